@@ -1,0 +1,12 @@
+public enum ADSResult
+{
+    None = 0,
+
+    TVReward,
+    DoubleKMFReward,
+    WheelLuckReward,
+    SaveCheckPointReward,
+    LoadCheckPointReward,
+    LastHopeReward,
+    SaveMoneyReward
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CharacterSkin : MonoBehaviour
+{
+    public CharacterSkinType skinType;
+    public Transform weaponContainer;
+}

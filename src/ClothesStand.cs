@@ -1,0 +1,15 @@
+using UnityEngine;
+using ZenroTia;
+
+public class ClothesStand : Quasatec.ActivatedItemPaused
+{
+    public override void Activate()
+    {
+        base.Activate();
+
+        Debug.Log("Open clothes inventory");
+        ShopProduct[] products = ShopBase.instance.GetProductsListOfCategory(ProductCategory.Clothes).products;
+        ChooseProductPopUp.instance.FiilInformation(products, myself);
+        ChooseProductPopUp.instance.Show();
+    }
+}

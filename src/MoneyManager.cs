@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZenroTia;
+
+public class MoneyManager : MonoBehaviour
+{
+}

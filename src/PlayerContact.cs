@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// this is due to the object being a child of the main door trigger object.
+/// needed to avoid sdversely affecting performance to have it on the door parent so the contact trigger is a child.
+/// </summary>
+public class PlayerContact : MonoBehaviour
+{
+    public event System.Action<Quasatec.Control> playerContactedEvent;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            Quasatec.Control pl = other.transform.parent.GetComponent<Quasatec.Control>();
+            if (playerContactedEvent != null)
+                playerContactedEvent(pl);
+        }
+    }
+}

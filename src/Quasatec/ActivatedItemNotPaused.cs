@@ -1,0 +1,6 @@
+namespace Quasatec
+{
+    public class ActivatedItemNotPaused : ActivatedItem
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace Quasatec {
+    [System.Serializable]
+    public class Damage {
+        protected int defValue;
+
+        public Damage (int defaultDamage) {
+            defValue = defaultDamage;
+        }
+
+        public Damage () {
+            defValue = 100;
+        }
+
+        public virtual int GetDamage (Ammo ammo) {
+            return defValue;
+        }
+
+        public virtual int GetSecondaryDamage (Ammo ammo) {
+            return defValue;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZenroTia;
+using Quasatec.Shop;
+
+namespace Quasatec.UI{
+    public class PopupShop_CategoryPanelBarrels : PopupShop_CategoryPanel
+    {
+        [Space(6)]
+        public PopupShop_ItemWeapon itemWeaponPref;
+
+        public override void Show()
+        {
+            base.Show();
+            UpdateInfo();
+            PopupShop_ItemWeapon.OnWeaponBought += ItemWeapon_OnWeaponBought;
+        }
+
+        private void ItemWeapon_OnWeaponBought(ShopProduct_Weapons productWeapon)
+        {
+            UpdateInfo();
+        }
+
+        public override void Hide()
+        {
+            PopupShop_ItemWeapon.OnWeaponBought -= ItemWeapon_OnWeaponBought;
+            base.Hide();
+        }
+
+        void UpdateInfo()
+        {
+            Clean();
+
+            ShopProduct[] vehicleProducts = ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
+
+            if (vehicleProducts.Length > 0)
+            {
+
+                foreach (ShopProduct product in vehicleProducts) {
+                    ShopProduct_Weapons productWeapon = (ShopProduct_Weapons)product;
+                    CreateWeaponItem(productWeapon);
+                }
+
+            }
+            else
+            {
+                CreateEmptyPlain();
+            }
+        
+        }
+
+        void CreateWeaponItem(ShopProduct_Weapons product)
+        {
+            PopupShop_ItemWeapon itemScript = Instantiate(itemWeaponPref, itemsContainer);
+
+            bool equiped = SkinManager_Weapon.instance.currentWeaponSkinType == product.skinType;
+
+            itemScript.Setup(product, equiped);
+        }
+
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Quasatec.UI
+{
+    public class PopupShop_ItemHero : MonoBehaviour
+    {
+    
+    }
+}

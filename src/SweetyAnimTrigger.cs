@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SweetyAnimTrigger : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Quasatec;
+
+public class TankBullet : EnemyBullet
+{
+}
