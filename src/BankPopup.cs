@@ -10,7 +10,6 @@ using UnityEngine;
 using ZenroTia;
 using System.Linq;
 using System.Collections.Generic;
-using BELMETIX.BattleRoyale.MappedTerrainFeatures;
 using UnityEngine.UI;
 
 

@@ -1,5 +1,4 @@
 using Quasatec.Enemies;
-using Quasatec.Tools;
 using System;
 using System.Collections;
 using System.Collections.Generic;

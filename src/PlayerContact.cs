@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class PlayerContact : MonoBehaviour
 {
-    public event System.Action<Quasatec.Control> playerContactedEvent;
+    public event System.Action<Control> playerContactedEvent;
 
     private void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Player")
         {
-            Quasatec.Control pl = other.transform.parent.GetComponent<Quasatec.Control>();
+            Control pl = other.transform.parent.GetComponent<Control>();
             if (playerContactedEvent != null)
                 playerContactedEvent(pl);
         }

@@ -17,6 +17,6 @@ public class ScrOb_ShopItem_Weapons : ScrOb_ShopItem
     public override void Apply()
     {
         base.Apply();
-        SkinManager_Weapon.instance.Switch(skinType);
+        Quasatec.SkinManager_Weapon.instance.Switch(skinType);
     }
 }

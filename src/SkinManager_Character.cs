@@ -29,7 +29,7 @@ public class SkinManager_Character : MonoBehaviour
     public Transform container;
 
     //====================================================
-    public SkinManager_Weapon weaponSkinManager;
+    public Quasatec.SkinManager_Weapon weaponSkinManager;
 
     [Space(7)]
 	public DoubleBarrel doubleBarrel;

@@ -128,7 +128,7 @@ public class TankMine : MonoBehaviour
                 {
                     continue;
                 }
-                enemy.Hit(damage, Quasatec.BulletType.Base);
+                enemy.Hit(damage, BulletType.Base);
                 return;
             }
         }

@@ -47,7 +47,7 @@ public class WeaponRentManager : RentManager
 
 		info.SetRentStartTime(DateTime.Now, timePeriod);
 
-        SkinManager_Weapon.instance.Switch(weaponType);
+        Quasatec.SkinManager_Weapon.instance.Switch(weaponType);
 
         Logger.Log(isDebug, "weapon " + weaponType + " was rented on period: " + timePeriod);
     }

@@ -12,5 +12,10 @@ namespace ZenroTia.Extensions
             if (routine != null)
                 mono.StopCoroutine(routine);
         }
+
+        public static void StopIfNotNull(this Coroutine routine, MonoBehaviour mono)
+        {
+            routine.Stop(mono);
+        }
     }
 }

@@ -1,0 +1,6 @@
+/*
+ * Enemy kinds that level configs count. The code names no member.
+ */
+public enum EnemyType
+{
+}

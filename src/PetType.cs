@@ -1,0 +1,6 @@
+/*
+ * Kind of a pet product. The code names no member.
+ */
+public enum PetType
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * Categories of the older shop (ScrOb_ShopItem lists).
+ */
+public enum ShopCategoryType
+{
+    bullets = 0,
+    weapons,
+    clothes
+}

@@ -1,0 +1,14 @@
+/*
+ * Categories of the shop's product lists (ShopBase.GetProductsOfCategory).
+ */
+namespace ZenroTia
+{
+    public enum ProductCategory
+    {
+        Action = 0,
+        Ammo,
+        Clothes,
+        Currency,
+        Weapon
+    }
+}

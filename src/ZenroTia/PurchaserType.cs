@@ -1,0 +1,10 @@
+/*
+ * Which in-app purchaser InAppPurchaserFactory builds. The factory ignores it and the code names
+ * no member.
+ */
+namespace ZenroTia
+{
+    public enum PurchaserType
+    {
+    }
+}
