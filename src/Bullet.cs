@@ -55,8 +55,8 @@ public class Bullet : MonoBehaviour
         Initialize();
 
         //sub
-        Control.plStartTunnel += onPlayerStartTunnel;
-        Control.plDoneTunnel += onPlayerDoneTunnel;
+        Control.OnPlayerTunnelEnter += onPlayerStartTunnel;
+        Control.OnPlayerTunnelExit += onPlayerDoneTunnel;
     }
 
     private void Initialize()
@@ -138,7 +138,7 @@ public class Bullet : MonoBehaviour
         distance = 0f;
         isShooting = false;
 
-        magnetWorker.SetActive(true);
+        magnetWorker.Activate();
 
         if (GameManager.isInitialized)
             stoppedRoom = GameManager.instance.currentRoom;
@@ -155,7 +155,7 @@ public class Bullet : MonoBehaviour
     private void ReallyLose()
     {
         SaveMeSystem.instance.SetActive(false);
-        GameOverPopUp.inst.open();
+        GameOverPopUp.inst.Show();
     }
 
     private void ShotRay()
@@ -255,8 +255,8 @@ public class Bullet : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        Control.plStartTunnel -= onPlayerStartTunnel;
-        Control.plDoneTunnel -= onPlayerDoneTunnel;
+        Control.OnPlayerTunnelEnter -= onPlayerStartTunnel;
+        Control.OnPlayerTunnelExit -= onPlayerDoneTunnel;
     }
 
     protected virtual void OnDisable()

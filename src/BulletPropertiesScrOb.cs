@@ -14,4 +14,5 @@ public class BulletPropertiesScrOb : ScriptableObject
 
     [Space(6)]
     public int damage;
+    public bool isRicochet;
 }

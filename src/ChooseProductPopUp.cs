@@ -17,7 +17,7 @@ public class ChooseProductPopUp : UiScreen
     private List<ShopProduct> products = new List<ShopProduct>();
 
     private int selectedProdIndex;
-    private ActivatedItemPaused callerStand;
+    private Quasatec.ActivatedItemPaused callerStand;
     private RentTimerUI rentTimer;
 
     void Awake()
@@ -36,7 +36,7 @@ public class ChooseProductPopUp : UiScreen
         rentTimer = GetComponent<RentTimerUI>();
     }
 
-    public void FiilInformation(ShopProduct[] _products, ActivatedItemPaused _stand)
+    public void FiilInformation(ShopProduct[] _products, Quasatec.ActivatedItemPaused _stand)
     {
         products.Clear();
         callerStand = _stand;

@@ -8,7 +8,7 @@ public class ClothesStand : Quasatec.ActivatedItemPaused
         base.Activate();
 
         Debug.Log("Open clothes inventory");
-        ShopProduct[] products = ShopBase.instance.GetProductsListOfCategory(ProductCategory.Clothes).products;
+        ShopProduct[] products = ZenroTia.ShopBase.instance.GetProductsListOfCategory(ProductCategory.Clothes).products;
         ChooseProductPopUp.instance.FiilInformation(products, myself);
         ChooseProductPopUp.instance.Show();
     }

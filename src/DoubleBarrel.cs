@@ -46,7 +46,7 @@ public class DoubleBarrel : MonoBehaviour
         if (CheckWall())
             return;
 
-        Bullet creator = BulletManager.instance.GetAvailable();
+        Quasatec.Bullet creator = BulletManager.instance.GetAvailable();
         if (creator == null)
         {
             SFXManager.PlaySFX(dryShotSFX);
@@ -73,7 +73,7 @@ public class DoubleBarrel : MonoBehaviour
         if (CheckWall())
             return;
 
-        Bullet creator = BulletManager.instance.GetAvailable();
+        Quasatec.Bullet creator = BulletManager.instance.GetAvailable();
         if (creator == null)
             return;
         creator.transform.position = muzzle.position;

@@ -57,14 +57,14 @@ public class GameScreen : UiScreen
 
 	public void pauseBtnClick()
 	{	
-		PausePopUp.inst.open();
+		PausePopUp.inst.Show();
 		PauseManager.pause();
 		PlayClick();
 	}
 
 	public void OnSettingsBtnClick()
 	{
-		SettingsScreen.inst.open();
+		SettingsScreen.inst.Show();
 		PlayClick();
 	}
 

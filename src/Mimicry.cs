@@ -37,7 +37,6 @@ public class Mimicry : Enemy
 		rb = GetComponent<Rigidbody>();
 		distance = 0;
 		step = 0;
-		isDead = false;
 	}
 
 	private void FixedUpdate()
@@ -199,7 +198,6 @@ public class Mimicry : Enemy
 	{
 		base.Death();
 		
-		isDead = true;
 		StopAllCoroutines();
 		
 		testModel.SetActive(false);

@@ -97,7 +97,7 @@ public class ShopPopUp : UiScreen {
 
     public void chooseCategory(ProductCategory productCategory) {
         currentCategory = productCategory;
-        ShopProduct[] products = ShopBase.instance.GetProductsOfCategory(productCategory);
+        ShopProduct[] products = ZenroTia.ShopBase.instance.GetProductsOfCategory(productCategory);
 		FillUp(products);
         PlayClick();
     }

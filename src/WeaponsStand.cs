@@ -27,7 +27,7 @@ public class WeaponsStand : ActivatedItem
 
     private void UpdateIcon(WeaponSkinType skinType)
     {
-        var products = ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon);
+        var products = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon);
         foreach (ShopProduct_Weapons product in products)
         {
             if(product.skinType == skinType)

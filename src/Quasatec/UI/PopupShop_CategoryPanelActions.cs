@@ -18,7 +18,7 @@ namespace Quasatec.UI{
         void Setup()
         {
             Clean();
-            ShopProduct[] actionProducts = ShopBase.instance.GetProductsOfCategory(ProductCategory.Action);
+            ShopProduct[] actionProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Action);
 
             List<ShopProduct> productsForEquipment = new List<ShopProduct>();
 

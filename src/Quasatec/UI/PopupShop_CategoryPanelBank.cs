@@ -21,7 +21,7 @@ namespace Quasatec.UI
 
             Clean();
 
-            ShopProduct[] currencyProducts = ShopBase.instance.GetProductsOfCategory(ProductCategory.Currency) as ShopProduct[];
+            ShopProduct[] currencyProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Currency) as ShopProduct[];
 
             if (currencyProducts.Length > 0)
             {

@@ -31,7 +31,7 @@ namespace Quasatec.UI{
         {
             Clean();
 
-            ShopProduct[] vehicleProducts = ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
+            ShopProduct[] vehicleProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
 
             if (vehicleProducts.Length > 0)
             {

@@ -147,7 +147,7 @@ namespace Quasatec.UI{
 
         List<ShopProductAmmo> GetRandomGizmosList()
         {
-            ShopProduct[] basicAmmoList = ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo);
+            ShopProduct[] basicAmmoList = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo);
 
             List<ShopProduct> basicAmmoKnownPaymentType = new List<ShopProduct>();
 

@@ -150,7 +150,7 @@ namespace Quasatec.UI
         {
             var info = LoadInfo();
 
-            ShopProductAmmo[] ammoProductsAll = Array.ConvertAll(ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo),
+            ShopProductAmmo[] ammoProductsAll = Array.ConvertAll(ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo),
                 item => (ShopProductAmmo)(object)item);
 
             List<BulletType> bulletTypes = info.lastBulletsList;

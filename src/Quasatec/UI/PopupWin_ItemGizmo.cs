@@ -22,7 +22,7 @@ namespace Quasatec.UI
 
         void InitIcon(BulletType bulletType)
         {
-            ShopBase shopBase = ShopBase.instance;
+            ZenroTia.ShopBase shopBase = ZenroTia.ShopBase.instance;
             var items = shopBase.GetProductsOfCategory(ProductCategory.Ammo);
 
             foreach (var product in items)

@@ -1,0 +1,72 @@
+// The typed commands: tap, axis, press, key, wait, look, quit. Each runs the frames it needs and prints what happened.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class Shell
+    {
+        readonly Action<string> print;
+
+        public Shell(Action<string> print)
+        {
+            this.print = print;
+        }
+
+        // Returns false when the session ends.
+        public bool Run(string line)
+        {
+            var words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return true;
+            string arg = string.Join(" ", words.Skip(1));
+            switch (words[0].ToLowerInvariant())
+            {
+                case "tap": Tap(arg); break;
+                case "axis":
+                    Input.SetAxis("Horizontal", float.Parse(words[1]));
+                    Input.SetAxis("Vertical", float.Parse(words[2]));
+                    Engine.Frame();
+                    break;
+                case "press": Input.PressButton(arg); Engine.Frame(); break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Frame(); break;
+                case "wait": Engine.Run(words.Length > 1 ? float.Parse(words[1]) : 1f); break;
+                case "look": Look(); break;
+                case "quit": return false;
+                default: print("[host] unknown command: " + words[0]); break;
+            }
+            if (Application.quitRequested) return false;
+            return true;
+        }
+
+        void Tap(string name)
+        {
+            var button = Engine.AllComponents<Button>(false).FirstOrDefault(b => b.name == name);
+            if (button != null)
+            {
+                if (!button.Tap()) print("[host] " + name + " is not interactable");
+            }
+            else
+            {
+                var target = Engine.Find(name);
+                if (target == null) { print("[host] nothing to tap named " + name); return; }
+                Engine.SendMessage(target, "OnMouseDown");
+            }
+            Engine.Frame();
+        }
+
+        public void Look()
+        {
+            var scene = SceneManager.GetActiveScene();
+            print("scene: " + scene.name + " (build index " + scene.buildIndex + ")");
+            var screens = Engine.AllComponents<UiScreen>(false).Where(s => s.isShown).Select(s => s.name);
+            print("screens: " + string.Join(", ", screens));
+            foreach (var text in Engine.AllComponents<Text>(false).Where(t => !string.IsNullOrEmpty(t.text)))
+                print("  text " + text.transform.parent.name + "/" + text.name + ": " + text.text.Replace("\n", " / "));
+            var buttons = Engine.AllComponents<Button>(false).Where(b => b.IsInteractable()).Select(b => b.name);
+            print("buttons: " + string.Join(", ", buttons));
+        }
+    }
+}
