@@ -138,24 +138,32 @@ namespace UnityEngine
         internal override void EngineUpdate()
         {
             if (controller == null) return;
-            if (held == null || held.Length != controller.states.Count) held = new bool[controller.states.Count];
-            for (int i = 0; i < controller.states.Count; i++)
+            var states = controller.states;
+            if (held == null || held.Length != states.Count)
             {
-                var s = controller.states[i];
+                held = new bool[states.Count];
+                if (current != null && states.Count > 0 && current == states[0]) held[0] = Holds(states[0]);
+            }
+            AnimatorState chosen = null;
+            for (int i = 0; i < states.Count; i++)
+            {
+                var s = states[i];
                 if (s.trigger != null)
                 {
-                    if (triggers.Remove(s.trigger)) { Enter(s); break; }
+                    if (chosen == null && triggers.Remove(s.trigger)) chosen = s;
                     continue;
                 }
-                bool now = s.boolName != null ? GetBool(s.boolName) == s.boolValue
-                    : s.intName != null ? GetInteger(s.intName) == s.intValue : false;
-                bool rising = now && !held[i];
-                held[i] = now;
-                if (rising) { Enter(s); break; }
+                bool now = Holds(s);
+                if (!now) held[i] = false;
+                else if (!held[i] && chosen == null) { held[i] = true; chosen = s; }
             }
+            if (chosen != null) Enter(chosen);
             float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
             if (dt > 0f) Advance(dt);
         }
+
+        bool Holds(AnimatorState s) => s.boolName != null ? GetBool(s.boolName) == s.boolValue
+            : s.intName != null && GetInteger(s.intName) == s.intValue;
 
         void Advance(float dt)
         {
