@@ -67,6 +67,12 @@ namespace Host
                 print("  text " + text.transform.parent.name + "/" + text.name + ": " + text.text.Replace("\n", " / "));
             var buttons = Engine.AllComponents<Button>(false).Where(b => b.IsInteractable()).Select(b => b.name);
             print("buttons: " + string.Join(", ", buttons));
+            if (Control.instance != null)
+                print("player: lives " + Control.lifes + ", armor " + Control.armor);
+            if (ZenroTia.Bank.isInitialized)
+                print("coins: " + ZenroTia.Bank.mainCurrency + " (session " + ZenroTia.Bank.mainCurrencySession + "), secondary " + ZenroTia.Bank.secondaryCurrency);
+            if (Quasatec.BulletManager.instance != null)
+                print("ammo: " + Quasatec.BulletManager.instance.GetAvailableCount());
         }
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
             if (r is IEnumerator e && !destroyed) StartCoroutine(e);
         }
 
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -88,16 +86,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             foreach (var i in Engine.invokes) if (i.owner == this && i.method == methodName) i.cancelled = true;
-        }
-        public bool IsInvoking()
-        {
-            foreach (var i in Engine.invokes) if (i.owner == this && !i.cancelled) return true;
-            return false;
-        }
-        public bool IsInvoking(string methodName)
-        {
-            foreach (var i in Engine.invokes) if (i.owner == this && !i.cancelled && i.method == methodName) return true;
-            return false;
         }
     }
 
@@ -319,14 +307,10 @@ namespace UnityEngine
         internal bool done;
         bool allow = true;
         public bool isDone => done;
-        public float progress => done ? 1f : 0.9f;
-        public int priority { get; set; }
         public bool allowSceneActivation { get => allow; set => allow = value; }
-        public event Action<AsyncOperation> completed;
         internal void Complete()
         {
             done = true;
-            try { completed?.Invoke(this); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -256,19 +256,14 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double timeD, unscaledTimeD, levelLoadTime;
+        internal static double timeD, unscaledTimeD;
         static float dt, udt, scale = 1f;
         static int frames;
 
         public static float time => (float)timeD;
-        public static double timeAsDouble => timeD;
         public static float deltaTime => dt;
         public static float unscaledDeltaTime => udt;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float timeSinceLevelLoad => (float)(timeD - levelLoadTime);
-        public static float smoothDeltaTime => dt;
-        public static float fixedTime => (float)timeD;
         public static float fixedDeltaTime { get => Engine.step; set => Engine.step = value; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount => frames;
@@ -284,7 +279,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeD = unscaledTimeD = levelLoadTime = 0;
+            timeD = unscaledTimeD = 0;
             dt = udt = 0f;
             scale = 1f;
             frames = 0;
@@ -294,7 +289,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     internal sealed class SceneData
     {
@@ -302,7 +297,6 @@ namespace UnityEngine.SceneManagement
         public readonly string name;
         public readonly int buildIndex;
         public readonly int handle = ++handles;
-        public bool loaded = true;
         public SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
     }
 
@@ -313,19 +307,7 @@ namespace UnityEngine.SceneManagement
 
         public string name => data?.name;
         public int buildIndex => data?.buildIndex ?? -1;
-        public bool isLoaded => data != null && data.loaded;
         public int handle => data?.handle ?? 0;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool IsValid() => data != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            var res = new List<GameObject>();
-            foreach (var g in Engine.objects)
-                if (!g.destroyed && g.tr != null && g.tr.parentT == null && g.ownScene == data && data != null) res.Add(g);
-            return res.ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => handle;
         public override string ToString() => name;
@@ -342,8 +324,6 @@ namespace UnityEngine.SceneManagement
         internal static SceneData active, forced;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static SceneData Current
         {
@@ -355,34 +335,12 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => registry.Count;
         public static Scene GetActiveScene() { var f = forced; forced = null; var s = Current; forced = f; return new Scene(s); }
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (var s in loaded) if (s.name == name) return new Scene(s);
-            return default;
-        }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !loaded.Contains(scene.data)) return false;
-            var old = active;
-            active = scene.data;
-            Fire(() => activeSceneChanged?.Invoke(new Scene(old), scene));
-            return true;
-        }
 
         public static void Register(string name, int buildIndex, Action build) => registry[name] = (buildIndex, build);
 
         public static void LoadScene(string sceneName) => Queue(sceneName, -1, LoadSceneMode.Single, null);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, -1, mode, null);
-        public static void LoadScene(int sceneBuildIndex) => Queue(null, sceneBuildIndex, LoadSceneMode.Single, null);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Queue(null, sceneBuildIndex, mode, null);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, -1, LoadSceneMode.Single, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, -1, mode, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Queue(null, sceneBuildIndex, LoadSceneMode.Single, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Queue(null, sceneBuildIndex, mode, new AsyncOperation());
 
         // Host start-up: loads a registered scene right away (not at the end of a frame).
         public static void LoadFirst(string name)
@@ -437,16 +395,12 @@ namespace UnityEngine.SceneManagement
                         if (!g.destroyed && g.tr != null && g.tr.parentT == null && Array.IndexOf(old, g.ownScene) >= 0)
                             Engine.DestroyTree(g);
                 loaded.Clear();
-                foreach (var s in old) { s.loaded = false; Fire(() => sceneUnloaded?.Invoke(new Scene(s))); }
             }
             var sd = new SceneData(r.name, r.index);
             loaded.Add(sd);
             if (r.mode == LoadSceneMode.Single || active == null)
             {
-                var prev = active;
                 active = sd;
-                Time.levelLoadTime = Time.timeD;
-                Fire(() => activeSceneChanged?.Invoke(new Scene(prev), new Scene(sd)));
             }
             var saved = forced;
             forced = sd;
@@ -475,8 +429,6 @@ namespace UnityEngine.SceneManagement
             active = null;
             forced = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
     }
 }

@@ -33,13 +33,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, true, position, rotation);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, true, position, rotation);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
@@ -91,7 +86,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get => tagValue; set => tagValue = value ?? "Untagged"; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Type[])null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -127,7 +121,6 @@ namespace UnityEngine
                 }
             }
         }
-        public Scene scene => new Scene(SceneOf);
         internal SceneData SceneOf => tr == null ? ownScene : tr.root.go.ownScene;
         internal bool InLoadedScene { get { var s = SceneOf; return s != null && s != SceneManager.prefabs; } }
 
@@ -168,7 +161,7 @@ namespace UnityEngine
                 return tr.ReplaceWith(new RectTransform());
             if (typeof(Transform).IsAssignableFrom(componentType)) return null;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0 })
                     if (req != null && req != componentType && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
@@ -199,12 +192,6 @@ namespace UnityEngine
         {
             var res = new List<T>();
             foreach (var c in comps) if (c is T t && !c.destroyed) res.Add(t);
-            return res.ToArray();
-        }
-        public Component[] GetComponents(Type type)
-        {
-            var res = new List<Component>();
-            foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) res.Add(c);
             return res.ToArray();
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -274,15 +261,11 @@ namespace UnityEngine
         public bool CompareTag(string tag) => go.CompareTag(tag);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
 
         internal virtual void EngineAwake() { }
@@ -340,7 +323,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -358,10 +340,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
         public string text => content;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(content);
         public override string ToString() => content;
     }
 

@@ -47,15 +47,12 @@ namespace UnityEngine
     {
         static string Str(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => Engine.log?.Invoke(Str(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Engine.log?.Invoke("[Warning] " + Str(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message)
         {
             Engine.errors.Add(Str(message));
             Engine.log?.Invoke("[Error] " + Str(message));
         }
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception)
         {
             Engine.exceptions.Add(exception);
@@ -64,9 +61,7 @@ namespace UnityEngine
             var at = exception.StackTrace?.Split('\n')[0].Trim();
             Engine.log?.Invoke("[Exception] " + text + (at != null ? " (" + at + ")" : ""));
         }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
     }
 
@@ -145,8 +140,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => D.ContainsKey(key);
         public static void DeleteKey(string key) { if (D.Remove(key)) Write(); }
-        public static void DeleteAll() { D.Clear(); Write(); }
-        public static void Save() { if (data != null) Write(); }
         internal static void Forget() { data = null; path = null; }
     }
 
@@ -174,11 +167,6 @@ namespace UnityEngine
             if (string.IsNullOrWhiteSpace(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             object inst = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : New(type);
             return Overwrite(json, inst);
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (!string.IsNullOrWhiteSpace(json)) Overwrite(json, objectToOverwrite);
         }
 
         static object Overwrite(string json, object inst)
@@ -340,13 +328,12 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
         public int tapCount { get; set; }
         public float deltaTime { get; set; }
@@ -361,22 +348,12 @@ namespace UnityEngine
         static int nextFinger;
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => buttonsUp.Contains(buttonName);
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-        public static bool GetMouseButton(int button) => keys.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => keysDown.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => keysUp.Contains(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition { get; private set; }
-        public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
-        public static bool anyKeyDown => keysDown.Count > 0 || buttonsDown.Count > 0;
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
 
         // Host feeders: an axis stays until set again; a press is down (and held) for exactly the next frame.
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
@@ -455,7 +432,6 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone { get { Wait(); return task.IsCompleted; } }
-        public float progress => isDone ? 1f : 0f;
         public string error { get { Wait(); return task.IsCompleted ? err : null; } }
         public byte[] bytes { get { Wait(); return data; } }
         public string text

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public AnimationClip() { }
-        public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
     // Host-side controller: states in order, the first is the default one.
@@ -59,8 +57,6 @@ namespace UnityEngine
             events.Sort((a, b) => a.time.CompareTo(b.time));
             return this;
         }
-
-        public AnimatorState Then(string nextState) { next = nextState; return this; }
     }
 
     public class Animator : Behaviour
@@ -84,12 +80,8 @@ namespace UnityEngine
             set { controller = value; held = null; if (isActiveAndEnabled) EnterDefault(); else current = null; }
         }
 
-        public string currentStateName => current?.name;
-        public float currentStateTime => stateTime;
-
         public void SetTrigger(string name) => triggers.Add(name);
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetInteger(string name, int value) => ints[name] = value;

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
     public class AudioClip : Object
     {
@@ -30,7 +30,6 @@ namespace UnityEngine
         bool playing;
         float position;
 
-        public bool isPlaying => playing;
         public float time { get => position; set => position = Mathf.Max(0f, value); }
 
         public void Play()

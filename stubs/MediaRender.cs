@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Sprite(string name) { this.name = name; }
     }
 
     public class Shader : Object
@@ -54,11 +53,8 @@ namespace UnityEngine
         public Color color { get => GetColor(ColorId); set => SetColor(ColorId, value); }
         public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) => colors[nameID] = value;
-        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int nameID) => colors.TryGetValue(nameID, out var c) ? c : Color.white;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public float GetFloat(string name) => floats.TryGetValue(Shader.PropertyToID(name), out var f) ? f : 0f;
     }
 
     public class Renderer : Component
@@ -101,19 +97,11 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[2];
 
-        public int positionCount
-        {
-            get => points.Length;
-            set => Array.Resize(ref points, Math.Max(0, value));
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= points.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             points[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class Mesh : Object
@@ -198,8 +186,6 @@ namespace UnityEngine
     {
         Mesh current;
         bool ownMesh;
-
-        public Mesh sharedMesh { get => current; set { current = value; ownMesh = false; } }
 
         // Like Unity: the first read makes this filter's own copy of the shared mesh (or a new empty one).
         public Mesh mesh

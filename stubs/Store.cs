@@ -5,13 +5,12 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable = 0, NonConsumable = 1, Subscription = 2 }
-    public enum PurchaseProcessingResult { Complete = 0, Pending = 1 }
-    public enum InitializationFailureReason { PurchasingUnavailable = 0, NoProductsAvailable = 1, AppNotKnown = 2 }
+    public enum ProductType { Consumable = 0, NonConsumable = 1 }
+    public enum PurchaseProcessingResult { Complete = 0 }
+    public enum InitializationFailureReason { NoProductsAvailable = 1 }
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable = 0, ExistingPurchasePending = 1, ProductUnavailable = 2, SignatureInvalid = 3,
-        UserCancelled = 4, PaymentDeclined = 5, DuplicateTransaction = 6, Unknown = 7
+        ProductUnavailable = 2, PaymentDeclined = 5
     }
 
     public interface IPurchasingModule { }
@@ -45,7 +44,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
         public bool hasReceipt => false;
-        public string receipt => null;
         public Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
         {
             this.definition = definition; this.metadata = metadata; this.availableToPurchase = availableToPurchase;
@@ -56,14 +54,12 @@ namespace UnityEngine.Purchasing
     {
         readonly Product[] items;
         public ProductCollection(IEnumerable<Product> products) { items = products.ToArray(); }
-        public Product[] all => (Product[])items.Clone();
         public Product WithID(string id) => Array.Find(items, p => p.definition.id == id);
     }
 
     public class PurchaseEventArgs
     {
         public Product purchasedProduct { get; }
-        public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
     }
 
     public interface IStoreListener
@@ -137,8 +133,7 @@ namespace UnityEngine.Analytics
 {
     public enum AnalyticsResult
     {
-        Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2, TooManyItems = 3, SizeLimitReached = 4,
-        TooManyRequests = 5, InvalidData = 6, UnsupportedPlatform = 7
+        Ok = 0
     }
 
     public static class Analytics

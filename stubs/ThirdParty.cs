@@ -21,7 +21,5 @@ namespace UnitySampleAssets.ImageEffects
 
 public class Joystick : MonoBehaviour
 {
-    public Vector2 startPosition;
-
-    public void UpdateStartPosition(Vector2 position) { startPosition = position; }
+    public void UpdateStartPosition(Vector2 position) { }
 }

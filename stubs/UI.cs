@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -29,18 +28,12 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor, highlightedColor;
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color(1f, 1f, 1f, 1f),
-            highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-            pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-            selectedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-            colorMultiplier = 1f,
-            fadeDuration = 0.1f
+            highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f)
         };
     }
 
