@@ -315,7 +315,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        sealed class Request { public string name; public int index; public Action build; public LoadSceneMode mode; public AsyncOperation op; }
+        sealed class Request { public string name; public int index; public Action build; public AsyncOperation op; }
 
         static readonly Dictionary<string, (int index, Action build)> registry = new Dictionary<string, (int, Action)>();
         static readonly List<Request> pending = new List<Request>();
@@ -339,8 +339,8 @@ namespace UnityEngine.SceneManagement
 
         public static void Register(string name, int buildIndex, Action build) => registry[name] = (buildIndex, build);
 
-        public static void LoadScene(string sceneName) => Queue(sceneName, -1, LoadSceneMode.Single, null);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, -1, LoadSceneMode.Single, new AsyncOperation());
+        public static void LoadScene(string sceneName) => Queue(sceneName, null);
+        public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, new AsyncOperation());
 
         // Host start-up: loads a registered scene right away (not at the end of a frame).
         public static void LoadFirst(string name)
@@ -349,28 +349,14 @@ namespace UnityEngine.SceneManagement
             ProcessPending();
         }
 
-        static Request Resolve(string name, int index)
+        static AsyncOperation Queue(string name, AsyncOperation op)
         {
-            if (name != null)
-                return registry.TryGetValue(name, out var e) ? new Request { name = name, index = e.index, build = e.build } : null;
-            foreach (var kv in registry)
-                if (kv.Value.index == index) return new Request { name = kv.Key, index = index, build = kv.Value.build };
-            return null;
-        }
-
-        static AsyncOperation Queue(string name, int index, LoadSceneMode mode, AsyncOperation op)
-        {
-            var r = Resolve(name, index);
-            if (r == null)
+            if (!registry.TryGetValue(name, out var e))
             {
-                Debug.LogError(name != null
-                    ? "Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"
-                    : "Scene with build index: " + index + " couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            r.mode = mode;
-            r.op = op;
-            pending.Add(r);
+            pending.Add(new Request { name = name, index = e.index, build = e.build, op = op });
             return op;
         }
 
@@ -387,21 +373,15 @@ namespace UnityEngine.SceneManagement
 
         static void Load(Request r)
         {
-            if (r.mode == LoadSceneMode.Single)
-            {
-                var old = loaded.ToArray();
-                for (int pass = 0; pass < 3; pass++)
-                    foreach (var g in Engine.objects.ToArray())
-                        if (!g.destroyed && g.tr != null && g.tr.parentT == null && Array.IndexOf(old, g.ownScene) >= 0)
-                            Engine.DestroyTree(g);
-                loaded.Clear();
-            }
+            var old = loaded.ToArray();
+            for (int pass = 0; pass < 3; pass++)
+                foreach (var g in Engine.objects.ToArray())
+                    if (!g.destroyed && g.tr != null && g.tr.parentT == null && Array.IndexOf(old, g.ownScene) >= 0)
+                        Engine.DestroyTree(g);
+            loaded.Clear();
             var sd = new SceneData(r.name, r.index);
             loaded.Add(sd);
-            if (r.mode == LoadSceneMode.Single || active == null)
-            {
-                active = sd;
-            }
+            active = sd;
             var saved = forced;
             forced = sd;
             bool defer = Engine.deferAwakeInBuild;
@@ -412,7 +392,7 @@ namespace UnityEngine.SceneManagement
             if (Engine.awakeSuspended == 0) Engine.WakeAll();
             var h = sceneLoaded;
             if (h != null)
-                foreach (UnityAction<Scene, LoadSceneMode> d in h.GetInvocationList()) Fire(() => d(new Scene(sd), r.mode));
+                foreach (UnityAction<Scene, LoadSceneMode> d in h.GetInvocationList()) Fire(() => d(new Scene(sd), LoadSceneMode.Single));
             r.op?.Complete();
         }
 

@@ -342,8 +342,8 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>(), buttonsRelease = new HashSet<string>();
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysRelease = new HashSet<KeyCode>();
+        static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsRelease = new HashSet<string>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysRelease = new HashSet<KeyCode>();
         static readonly List<Touch> touchList = new List<Touch>();
         static int nextFinger;
 
@@ -361,13 +361,13 @@ namespace UnityEngine
         public static void SetButton(string buttonName, bool held)
         {
             if (held && buttons.Add(buttonName)) buttonsDown.Add(buttonName);
-            if (!held && buttons.Remove(buttonName)) buttonsUp.Add(buttonName);
+            if (!held) buttons.Remove(buttonName);
         }
         public static void PressKey(KeyCode key) { keysDown.Add(key); keys.Add(key); keysRelease.Add(key); }
         public static void SetKey(KeyCode key, bool held)
         {
             if (held && keys.Add(key)) keysDown.Add(key);
-            if (!held && keys.Remove(key)) keysUp.Add(key);
+            if (!held) keys.Remove(key);
         }
         public static void SetMousePosition(Vector2 position) => mousePosition = new Vector3(position.x, position.y, 0f);
         public static void Click(Vector2 position, int button = 0) { SetMousePosition(position); PressKey(KeyCode.Mouse0 + button); }
@@ -378,9 +378,9 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            buttonsDown.Clear(); buttonsUp.Clear(); keysDown.Clear(); keysUp.Clear();
-            foreach (var b in buttonsRelease) if (buttons.Remove(b)) buttonsUp.Add(b);
-            foreach (var k in keysRelease) if (keys.Remove(k)) keysUp.Add(k);
+            buttonsDown.Clear(); keysDown.Clear();
+            buttons.ExceptWith(buttonsRelease);
+            keys.ExceptWith(keysRelease);
             buttonsRelease.Clear(); keysRelease.Clear();
             for (int i = touchList.Count - 1; i >= 0; i--)
             {
@@ -394,8 +394,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            axes.Clear(); buttons.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); buttonsRelease.Clear();
-            keys.Clear(); keysDown.Clear(); keysUp.Clear(); keysRelease.Clear();
+            axes.Clear(); buttons.Clear(); buttonsDown.Clear(); buttonsRelease.Clear();
+            keys.Clear(); keysDown.Clear(); keysRelease.Clear();
             touchList.Clear();
             nextFinger = 0;
             mousePosition = Vector3.zero;
