@@ -64,7 +64,7 @@ namespace Host
             var screens = Engine.AllComponents<UiScreen>(false).Where(s => s.isShown).Select(s => s.name);
             print("screens: " + string.Join(", ", screens));
             foreach (var text in Engine.AllComponents<Text>(false).Where(t => !string.IsNullOrEmpty(t.text)))
-                print("  text " + text.transform.parent.name + "/" + text.name + ": " + text.text.Replace("\n", " / "));
+                print("  text " + (text.transform.parent != null ? text.transform.parent.name + "/" : "") + text.name + ": " + text.text.Replace("\n", " / "));
             var buttons = Engine.AllComponents<Button>(false).Where(b => b.IsInteractable()).Select(b => b.name);
             print("buttons: " + string.Join(", ", buttons));
             if (Control.instance != null)
