@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Tilemaps (tile assets and a tilemap of cells filled by the host).
+// Stand-in for the Unity engine: UnityEngine.Tilemaps (tile assets and a tilemap of cells).
 using System;
 using System.Collections.Generic;
 
