@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Host
 {
-    public static class Assets
+    public static partial class Assets
     {
         public static RuntimeAnimatorController screen, intro;
         public static TextAsset localization;
@@ -21,6 +21,8 @@ namespace Host
 
             intro = new RuntimeAnimatorController("Intro");
             intro.AddState("intro", 2f).AddEvent(0.5f, "OnShoted").AddEvent(0.6f, "OnFirstSmokeStart").AddEvent(0.9f, "OnSecondSmokeStart");
+
+            MakeGame();
 
             localizationPath = Path.Combine(System.AppContext.BaseDirectory, "Data", "Localization.csv");
             localization = new TextAsset(File.ReadAllText(localizationPath)) { name = "Localization" };

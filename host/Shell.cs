@@ -52,10 +52,16 @@ namespace Host
             {
                 var target = Engine.Find(name);
                 if (target == null) { print("[host] nothing to tap named " + name); return; }
+                // A touch on the screen where the object stands (what a raycast from the camera sees), and its OnMouseDown.
+                var cam = Camera.main;
+                var view = cam != null ? cam.WorldToViewportPoint(target.transform.position + Vector3.up * 0.5f) : Vector3.zero;
+                if (view.z > 0) Input.AddTouch(new Vector2(view.x * Screen.width, view.y * Screen.height));
                 Engine.SendMessage(target, "OnMouseDown");
             }
             Engine.Frame();
         }
+
+        static string Pos(Vector3 p) => "(" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
 
         public void Look()
         {
@@ -63,12 +69,14 @@ namespace Host
             print("scene: " + scene.name + " (build index " + scene.buildIndex + ")");
             var screens = Engine.AllComponents<UiScreen>(false).Where(s => s.isShown).Select(s => s.name);
             print("screens: " + string.Join(", ", screens));
+            var popups = Engine.AllComponents<Quasatec.UI.UIScreenAdapter>(false).Select(s => s.name);
+            print("popups: " + string.Join(", ", popups));
             foreach (var text in Engine.AllComponents<Text>(false).Where(t => !string.IsNullOrEmpty(t.text)))
                 print("  text " + (text.transform.parent != null ? text.transform.parent.name + "/" : "") + text.name + ": " + text.text.Replace("\n", " / "));
             var buttons = Engine.AllComponents<Button>(false).Where(b => b.IsInteractable()).Select(b => b.name);
             print("buttons: " + string.Join(", ", buttons));
             if (Control.instance != null)
-                print("player: lives " + Control.lifes + ", armor " + Control.armor);
+                print("player: lives " + Control.lifes + ", armor " + Control.armor + ", at " + Pos(Control.instance.transform.position));
             if (ZenroTia.Bank.isInitialized)
                 print("coins: " + ZenroTia.Bank.mainCurrency + " (session " + ZenroTia.Bank.mainCurrencySession + "), secondary " + ZenroTia.Bank.secondaryCurrency);
             if (Quasatec.BulletManager.instance != null)

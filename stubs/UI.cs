@@ -86,4 +86,16 @@ namespace UnityEngine.UI
         string content = "";
         public string text { get => content; set => content = value ?? ""; }
     }
+
+    // Lays its active children out in a row, spacing apart, each frame (as the layout system would).
+    public class HorizontalLayoutGroup : MonoBehaviour
+    {
+        public float spacing;
+        internal override void EngineUpdate()
+        {
+            int i = 0;
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf) child.localPosition = new Vector3(spacing * i++, 0f, 0f);
+        }
+    }
 }
