@@ -90,7 +90,7 @@ public class LevelSchemePopup : UiScreen
 
             if (isCheckPoint)
             {
-                currentBlockNumb = i + 2;
+                currentBlockNumb = i + 1;
             }
         }
     }

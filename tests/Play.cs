@@ -27,6 +27,18 @@ namespace Game.Tests
             Boot.Start();
         }
 
+        // A player past the consent and the tutorial, started and arrived in home.
+        public static Play Home(Action prefs = null)
+        {
+            var play = new Play();
+            PlayerPrefs.SetInt("GDPR_AGREE", 1);
+            PlayerPrefs.SetInt("TUTOR_COMPLETE", 1);
+            prefs?.Invoke();
+            play.Restart();
+            play.Run("tap StartBtn", "wait 1");
+            return play;
+        }
+
         public void Run(params string[] commands)
         {
             foreach (var c in commands) shell.Run(c);
