@@ -40,9 +40,9 @@ namespace Host
             var shop = Go("OldShopBase").AddComponent<ShopBase>();
             shop.shopCategoryContents = Assets.ShopCategoryContents();
             var rents = Go("RentManagers");
-            rents.AddComponent<BulletRentManager>();
-            rents.AddComponent<WeaponRentManager>();
-            rents.AddComponent<SkinRentManager>();
+            rents.AddComponent<BulletRentManager>().rentedBullets = Assets.BulletRents();
+            rents.AddComponent<WeaponRentManager>().rentedWeapons = Assets.WeaponRents();
+            rents.AddComponent<SkinRentManager>().rentedSkins = Assets.SkinRents();
 
             var es = Go("EventSystem");
             es.AddComponent<UnityEngine.EventSystems.EventSystem>();

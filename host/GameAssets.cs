@@ -116,9 +116,9 @@ namespace Host
             });
         }
 
-        static ShopProductAmmo AmmoProduct(BulletType type, int count, int price)
+        static ShopProductAmmo AmmoProduct(BulletType type, int count, int price, string name = null)
         {
-            var p = Asset<ShopProductAmmo>("Ammo_" + type + "_x" + count);
+            var p = Asset<ShopProductAmmo>(name ?? "Ammo_" + type + "_x" + count);
             p.bulletType = type;
             p.ammoCount = count;
             p.isConsumable = true;
@@ -167,11 +167,13 @@ namespace Host
                 clothes.Add(c);
             }
 
+            // The gizmos' offers: one round of a bullet type each (the x2/x5 packs stay with the bullets' ammo properties).
             var ammo = new List<ShopProduct>();
             foreach (var b in Bullets())
             {
-                ammo.Add(b.ammoProperties.productAmmo_x2);
-                ammo.Add(b.ammoProperties.productAmmo_x5);
+                var gizmo = AmmoProduct(b.type, 1, 120, "Gizmo_" + b.type);
+                gizmo.titleCode = b.properties.titleCode;
+                ammo.Add(gizmo);
             }
 
             var currency = new List<ShopProduct>();
@@ -211,8 +213,30 @@ namespace Host
             {
                 new ShopCategoryContent { category = ShopCategoryType.weapons, items = Of(ProductCategory.Weapon) },
                 new ShopCategoryContent { category = ShopCategoryType.clothes, items = Of(ProductCategory.Clothes) },
-                new ShopCategoryContent { category = ShopCategoryType.bullets, items = new ShopProduct[0] },
+                new ShopCategoryContent { category = ShopCategoryType.bullets, items = Array.ConvertAll(Array.FindAll(Bullets(), b => b.type != BulletType.Base), BulletProduct) },
             };
+        }
+
+        static ShopProduct BulletProduct(Quasatec.Bullet bullet)
+        {
+            var p = Product<ShopProduct_Bullet>("Bullet_" + bullet.type, PaymentType.MainCurrency, 800);
+            p.bulletPref = bullet;
+            return p;
+        }
+
+        // The rent managers' records: one per item that is not the default, each under its own prefs key.
+        public static BulletRentManager.BulletRentInfo[] BulletRents() =>
+            Array.ConvertAll(new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon }, t => new BulletRentManager.BulletRentInfo { bulletType = t, prefsKey = "RENT_BULLET_" + t });
+
+        public static WeaponRentManager.WeaponRentInfo[] WeaponRents() =>
+            Array.ConvertAll(new[] { WeaponSkinType.Crone, WeaponSkinType.GoldenRush, WeaponSkinType.LadiesMan, WeaponSkinType.Bazooka }, t => new WeaponRentManager.WeaponRentInfo { weaponType = t, prefsKey = "RENT_WEAPON_" + t });
+
+        public static SkinRentManager.SkinRentInfo[] SkinRents()
+        {
+            var rents = new List<SkinRentManager.SkinRentInfo>();
+            for (var s = CharacterSkinType.DarkSauce; s < CharacterSkinType.NoBody; s++)
+                rents.Add(new SkinRentManager.SkinRentInfo { skinType = s, prefsKey = "RENT_SKIN_" + s });
+            return rents.ToArray();
         }
     }
 }

@@ -43,7 +43,8 @@ namespace Host
 
             var gameplay = Go("GameplayCanvas").AddComponent<GameplayCanvas>();
             gameplay.screenToOpenByDefault = 0;
-            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), LevelSchemePopupPrefab(), SettingsScreenPrefab(), ChooseProductPopUpPrefab(), ExitDialoguePrefab() };
+            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), LevelSchemePopupPrefab(), SettingsScreenPrefab(), ChooseProductPopUpPrefab(), ExitDialoguePrefab(), DailyRewardPopupPrefab() };
+            DailyRewardLoaderObject();
 
             var ui = Go("UIHome").AddComponent<UIHome>();
             ui.popupUpdatesIndex = 0;

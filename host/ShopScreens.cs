@@ -87,7 +87,7 @@ namespace Host
             item.textDescription = Label(item.transform, "Description", "");
             item.priceText = Label(item.transform, "Price", "");
             item.priceMoneyIcon = Go("MoneyIcon", item.priceText.transform).AddComponent<Image>();
-            item.activatedMarkerImg = Go("Equipped", item.transform);
+            item.activatedMarkerImg = Label(item.transform, "Equipped", "EQUIPPED").gameObject;
             item.buttonEquip = Button(item.transform, "EquipBtn", item.OnBuyBtnClick).gameObject;
             item.buttenBuy = Button(item.transform, "BuyBtn", item.OnBuyBtnClick).gameObject;
             return item;

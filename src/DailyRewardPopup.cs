@@ -65,6 +65,11 @@ public class DailyRewardPopup : UiScreen
         DailyRewardLoader.OnTimeReceived -= OnDailyRewardInfoReceived;
     }
 
+    private void OnDestroy()
+    {
+        UnsignOnDailyRewardInfoEvent();
+    }
+
     private void FillRewardScreen()
     {
         FillTakenDays();

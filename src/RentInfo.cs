@@ -139,6 +139,9 @@ public class RentInfo
     public void SetRentStartTime(DateTime dateTime, TimePeriodTime period)
     {
         _isRentNow = true;
+        isLoaded = true;
+        startRentTime = dateTime;
+        rentPeriod = period;
 
         RentData data = new RentData();
         data.startRentTime = dateTime.ToString();

@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+using Quasatec.Shop;
 using ZenroTia;
 
 public class ShopBase : MonoBehaviour
@@ -36,7 +37,7 @@ public class ShopBase : MonoBehaviour
     /// Returns the items of the first matching entry. When no entry matches it returns an empty
     /// array, never null.
     /// </summary>
-    public ShopProduct[] GetItemsOfCategory(ProductCategory category)
+    public ShopProduct[] GetItemsOfCategory(ShopCategoryType category)
     {
         foreach (ShopCategoryContent content in shopCategoryContents)
         {
@@ -53,28 +54,38 @@ public class ShopBase : MonoBehaviour
     }
     private ShopProduct FindClothes(CharacterSkinType clothesType)
     {
+        foreach (ShopProduct_Clothes clothes in GetItemsOfCategory(ShopCategoryType.clothes))
+        {
+            if (clothes.skinType == clothesType) { return clothes; }
+        }
         return null;
     }
 
     public CharacterSkinType GetRandomClothes_NotBought()
     {
-        List<ScrOb_ShopItem> _clothes = GetNotBoughtItemsFromCategory(ShopCategoryType.clothes);
+        List<ShopProduct> _clothes = GetNotBoughtItemsFromCategory(ShopCategoryType.clothes);
         if (_clothes.Count == 0) { return CharacterSkinType.Default; }
-        return CharacterSkinType.Default;
+        ShopProduct_Clothes randomClothes = GetRandomItemFromArray(_clothes.ToArray()) as ShopProduct_Clothes;
+        return randomClothes.skinType;
     }
 
     public void BuyClothesOfType(CharacterSkinType clothesType)
     {
     }
-    private List<ScrOb_ShopItem> GetNotBoughtItemsFromCategory(ShopCategoryType category)
+    private List<ShopProduct> GetNotBoughtItemsFromCategory(ShopCategoryType category)
     {
-        return new List<ScrOb_ShopItem>{ };
+        List<ShopProduct> notBought = new List<ShopProduct>();
+        foreach (ShopProduct item in GetItemsOfCategory(category))
+        {
+            if (!item.isPurchased) { notBought.Add(item); }
+        }
+        return notBought;
     }
     /// <summary>
     /// The upper bound of Random.Range is exclusive, so the index is always between 0 and Length -
     /// 1. An empty array would throw, which is why callers check Count first.
     /// </summary>
-    private ScrOb_ShopItem GetRandomItemFromArray(ScrOb_ShopItem[] items)
+    private ShopProduct GetRandomItemFromArray(ShopProduct[] items)
     {
         int randIndex = Random.Range(0, items.Length);
         return items[randIndex];
@@ -82,53 +93,61 @@ public class ShopBase : MonoBehaviour
 
     public WeaponSkinType GetRandomWeapon_NotBought()
     {
-        List<ScrOb_ShopItem> _weapons = GetNotBoughtItemsFromCategory(ShopCategoryType.weapons);
+        List<ShopProduct> _weapons = GetNotBoughtItemsFromCategory(ShopCategoryType.weapons);
         // DefaultDoubleBarrel signals that no weapon is left to offer. KillRewardPickUp checks for
         // this value and destroys itself.
         if (_weapons.Count == 0) { return WeaponSkinType.DefaultDoubleBarrel; }
         // The as cast yields null if the item picked is not a weapon item.
-        ScrOb_ShopItem_Weapons randomWeapon = GetRandomItemFromArray(_weapons.ToArray()) as ScrOb_ShopItem_Weapons;
+        ShopProduct_Weapons randomWeapon = GetRandomItemFromArray(_weapons.ToArray()) as ShopProduct_Weapons;
         return randomWeapon.skinType;
     }
     public void BuyWeaponOfType(WeaponSkinType weaponType)
     {
-        ScrOb_ShopItem weapon = FindWeapon(weaponType);
+        ShopProduct weapon = FindWeapon(weaponType);
         if (weapon == null) { return; }
         weapon.Purchase();
     }
-    private ScrOb_ShopItem FindWeapon(WeaponSkinType weaponType)
+    private ShopProduct FindWeapon(WeaponSkinType weaponType)
     {
+        foreach (ShopProduct_Weapons weapon in GetItemsOfCategory(ShopCategoryType.weapons))
+        {
+            if (weapon.skinType == weaponType) { return weapon; }
+        }
         return null;
     }
 
     public bool IsWeaponPurchased(WeaponSkinType weaponType)
     {
-        ScrOb_ShopItem weapon = FindWeapon(weaponType);
+        ShopProduct weapon = FindWeapon(weaponType);
         if(weapon == null) { return false; }
         return weapon.isPurchased;
     }
 
     public BulletType GetRandomBullet_NotBought()
     {
-        List<ScrOb_ShopItem> _bullets = GetNotBoughtItemsFromCategory(ShopCategoryType.bullets);
+        List<ShopProduct> _bullets = GetNotBoughtItemsFromCategory(ShopCategoryType.bullets);
         // Base plays the same "nothing left" role for bullets.
         if (_bullets.Count == 0) { return BulletType.Base; }
-        ScrOb_ShopItem_Bullets randomBullet = GetRandomItemFromArray(_bullets.ToArray()) as ScrOb_ShopItem_Bullets;
-        return randomBullet.bulletType;
+        ShopProduct_Bullet randomBullet = GetRandomItemFromArray(_bullets.ToArray()) as ShopProduct_Bullet;
+        return randomBullet.type;
     }
     public bool IsBulletPurchased(BulletType bulletType)
     {
-        ScrOb_ShopItem bullet = FindBullet(bulletType);
+        ShopProduct bullet = FindBullet(bulletType);
         if(bullet == null) { return false; }
         return bullet.isPurchased;
     }
-    private ScrOb_ShopItem FindBullet(BulletType bulletType)
+    private ShopProduct FindBullet(BulletType bulletType)
     {
+        foreach (ShopProduct_Bullet bullet in GetItemsOfCategory(ShopCategoryType.bullets))
+        {
+            if (bullet.type == bulletType) { return bullet; }
+        }
         return null;
     }
     public void BuyBulletOfType(BulletType bulletType)
     {
-        ScrOb_ShopItem bullet = FindBullet(bulletType);
+        ShopProduct bullet = FindBullet(bulletType);
         if (bullet == null) { return; }
         bullet.Purchase();
     }

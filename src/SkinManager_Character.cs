@@ -104,7 +104,7 @@ public class SkinManager_Character : MonoBehaviour
 
             if(target)
             {
-                if(!target.isPurchased)
+                if(!target.isPurchased && !SkinRentManager.instance.IsRented(skinType))
                 {
                     skinType = CharacterSkinType.Default;
                 }

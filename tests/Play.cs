@@ -27,12 +27,13 @@ namespace Game.Tests
             Boot.Start();
         }
 
-        // A player past the consent and the tutorial, started and arrived in home.
+        // A player past the consent and the tutorial, who took today's daily reward, started and arrived in home.
         public static Play Home(Action prefs = null)
         {
             var play = new Play();
             PlayerPrefs.SetInt("GDPR_AGREE", 1);
             PlayerPrefs.SetInt("TUTOR_COMPLETE", 1);
+            PlayerPrefs.SetString("DAILY_DATE", System.DateTime.Today.ToString());
             prefs?.Invoke();
             play.Restart();
             play.Run("tap StartBtn", "wait 1");

@@ -32,7 +32,7 @@ namespace DailyRewardNamespace
         public override bool CanReward()
         {
             randomBulletType = ShopBase.instance.GetRandomBullet_NotBought();
-            return randomBulletType != BulletType.NoBody;
+            return randomBulletType != BulletType.Base;
         }
 
         public override void Apply()
@@ -48,7 +48,12 @@ namespace DailyRewardNamespace
         public override bool CanReward()
         {
             randomWeaponType = ShopBase.instance.GetRandomWeapon_NotBought();
-            return randomWeaponType != WeaponSkinType.NoBody;
+            return randomWeaponType != WeaponSkinType.DefaultDoubleBarrel;
+        }
+
+        public override void Apply()
+        {
+            WeaponRentManager.instance.Rent(randomWeaponType, timePeriod);
         }
     }
 
@@ -61,7 +66,7 @@ namespace DailyRewardNamespace
         public override bool CanReward()
         {
             randomSkinType = ShopBase.instance.GetRandomClothes_NotBought();
-            return randomSkinType != CharacterSkinType.NoBody;
+            return randomSkinType != CharacterSkinType.Default;
         }
 
         public override void Apply()

@@ -52,7 +52,7 @@ namespace Quasatec
             string bulletTypeStr = PlayerPrefs.GetString (PREF_KEY_BULLET_TYPE);
             currentBulletType = (BulletType)Enum.Parse(typeof(BulletType), bulletTypeStr);
             if (currentBulletType != BulletType.Base) {
-                if (!FindBulletOfType (currentBulletType).IsPurchased ()) {
+                if (!FindBulletOfType (currentBulletType).IsPurchased () && !BulletRentManager.instance.IsRented (currentBulletType)) {
                     Debug.Log ("Bullet is not purchased. Reset to Base type");
                     currentBulletType = BulletType.Base;
                     Save (currentBulletType);
@@ -138,7 +138,7 @@ namespace Quasatec
         }
 
         private bool CanCreateNewBullets(BulletType newBulletType) {
-            return FindBulletOfType (newBulletType).GetRank () >= 0;
+            return FindBulletOfType (newBulletType).GetRank () >= 0 || BulletRentManager.instance.IsRented (newBulletType);
         }
         #endregion
 

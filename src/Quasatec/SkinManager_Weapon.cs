@@ -1,6 +1,6 @@
 /*
  * Restores the weapon skin from PlayerPrefs shortly after the component is enabled, falls back to
- * DefaultDoubleBarrel when the shop says the saved skin is not purchased, and sends every change
+ * DefaultDoubleBarrel when the saved skin is neither purchased nor rented, and sends every change
  * through Switch. Switch sets the shared current skin, swaps the gun sprite, applies the matching
  * product's boosters, saves the enum name and raises the static event, in that order.
  */
@@ -90,9 +90,9 @@ namespace Quasatec
                     if (product.skinType == skinType) skinProduct = product;
                 }
 
-                // For example, a saved GoldenRush whose product is not purchased becomes
+                // For example, a saved GoldenRush whose product is not purchased nor rented becomes
                 // DefaultDoubleBarrel.
-                if (skinProduct == null || skinProduct.isPurchased == false) skinType = WeaponSkinType.DefaultDoubleBarrel;
+                if (skinProduct == null || (skinProduct.isPurchased == false && !WeaponRentManager.instance.IsRented(skinType))) skinType = WeaponSkinType.DefaultDoubleBarrel;
             }
 
             return skinType;

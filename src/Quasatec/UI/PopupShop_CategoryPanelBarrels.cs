@@ -27,6 +27,12 @@ namespace Quasatec.UI{
             base.Hide();
         }
 
+        // The shop closes (and the scene unloads) without Hide: the panel stops listening there too.
+        void OnDisable()
+        {
+            PopupShop_ItemWeapon.OnWeaponBought -= ItemWeapon_OnWeaponBought;
+        }
+
         void UpdateInfo()
         {
             Clean();
