@@ -7,7 +7,7 @@ namespace Host
     public static partial class Scenes
     {
         // The loader asks the stand-in time server on this machine.
-        public static DailyRewardLoader DailyRewardLoaderObject()
+        static DailyRewardLoader DailyRewardLoaderObject()
         {
             var loader = Go("DailyRewardLoader").AddComponent<DailyRewardLoader>();
             loader.url = Servers.TimeServer.url;
