@@ -16,7 +16,7 @@ namespace Host
             Scenes.Layers();
             SceneManager.Register(FirstScene, 0, Scenes.First);
             SceneManager.Register(GameManager.HOME_SCENE_NAME, 1, Scenes.Home);
-            SceneManager.Register(GameManager.GAME_SCENE_NAME, 2, () => Scenes.NotBuilt(GameManager.GAME_SCENE_NAME));
+            SceneManager.Register(GameManager.GAME_SCENE_NAME, 2, Scenes.Game);
             SceneManager.Register(GameManager.MENU_SCENE_NAME, 3, Scenes.Menu);
             SceneManager.Register(GameManager.TUTORIAL_SCENE_NAME, 4, () => Scenes.NotBuilt(GameManager.TUTORIAL_SCENE_NAME));
             SceneManager.LoadFirst(FirstScene);

@@ -39,6 +39,7 @@ namespace Host
 
             var shop = Go("OldShopBase").AddComponent<ShopBase>();
             shop.shopCategoryContents = Assets.ShopCategoryContents();
+            Go("CollectableAmmoManager").AddComponent<CollectableAmmoManager>().propertiesTemplate = Assets.CollectableAmmo();
             var rents = Go("RentManagers");
             rents.AddComponent<BulletRentManager>();
             rents.AddComponent<WeaponRentManager>();

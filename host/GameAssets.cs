@@ -68,6 +68,19 @@ namespace Host
             return levels;
         }
 
+        // The ammo drop chances per theme (CollectableAmmoManager); PopupWin lists their bullet types.
+        public static CollectableAmmoProperties CollectableAmmo()
+        {
+            var p = Asset<CollectableAmmoProperties>("CollectableAmmoProperties");
+            p.ammoPrefs = new CollectableAmmo[0];
+            p.settingsProperties = Array.ConvertAll((LevelSetting[])Enum.GetValues(typeof(LevelSetting)), s => new CollectableAmmoSettingProperties
+            {
+                levelSetting = s,
+                bulletChances = Array.ConvertAll(new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon }, b => new CollectableAmmoChance { bulletType = b }),
+            });
+            return p;
+        }
+
         // One bullet prefab per ammo type the bullet manager knows.
         public static Quasatec.Bullet[] Bullets()
         {

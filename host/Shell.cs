@@ -63,6 +63,18 @@ namespace Host
 
         static string Pos(Vector3 p) => "(" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
 
+        static string RoomName(Room r) => "#" + r.Index + " " + r.name.Replace("(Clone)", "");
+
+        // The floor's rooms (cleared or not), the room the player is in and its doors with the rooms they lead to.
+        void LookFloor(Room current)
+        {
+            print("floor: " + (LevelFloor.inst.IsClear ? "clear" : "not clear") + ", current room " + (current != null ? RoomName(current) : "-"));
+            foreach (var r in Engine.AllComponents<Room>(true).OrderBy(r => r.Index))
+                print("  room " + RoomName(r) + (r.IsClear ? " clear" : "") + " at " + Pos(r.transform.position) + ", doors " + r.getDoors().Count);
+            foreach (var d in current != null ? current.getDoors() : new System.Collections.Generic.List<Door>())
+                print("  door at " + Pos(d.transform.position) + " to " + RoomName(d.getOtherDoor(d).OwnerRoom));
+        }
+
         public void Look()
         {
             var scene = SceneManager.GetActiveScene();
@@ -77,6 +89,8 @@ namespace Host
             print("buttons: " + string.Join(", ", buttons));
             if (Control.instance != null)
                 print("player: lives " + Control.lifes + ", armor " + Control.armor + ", at " + Pos(Control.instance.transform.position));
+            if (LevelFloor.inst != null && GameManager.instance != null)
+                LookFloor(GameManager.instance.currentRoom);
             if (ZenroTia.Bank.isInitialized)
                 print("coins: " + ZenroTia.Bank.mainCurrency + " (session " + ZenroTia.Bank.mainCurrencySession + "), secondary " + ZenroTia.Bank.secondaryCurrency);
             if (Quasatec.BulletManager.instance != null)

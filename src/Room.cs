@@ -507,7 +507,7 @@ public class Room : MonoBehaviour
         gameObject.SetActive(true);
         anim.ResetTrigger("light_down");
         anim.SetTrigger("light_up");
-        Room.activeRoom = myself;
+        Room.activeRoom = Myself;
     }
 
     public void lightDown()

@@ -123,6 +123,11 @@ public class Tunnel : MonoBehaviour
         spline.SetControlPoint(spline.ControlPointCount - 2, door2NormalPoint);
 
 
+        // The ride's length (Control.moveInTunnel) is measured along the finished spline.
+        length = 0;
+        for (int i = 1; i <= 100; i++)
+            length += (spline.GetPoint(i / 100f) - spline.GetPoint((i - 1) / 100f)).magnitude;
+
         // The tube is rebuilt from the finished spline.
         tube.Rebuild(GetComponent<Tunnel>());
 

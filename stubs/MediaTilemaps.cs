@@ -57,6 +57,8 @@ namespace UnityEngine.Tilemaps
 
         public TileBase GetTile(Vector3Int position) => cells.TryGetValue(position, out var t) && t ? t : null;
 
+        public void SetTile(Vector3Int position, TileBase tile) => cells[position] = tile;
+
         public void CompressBounds()
         {
             bounds = new BoundsInt();

@@ -13,13 +13,18 @@ namespace Delaunay
 
         public static List<Triangle> TriangulateByFlippingEdges(List<Room> rooms)
         {
-            // Rooms sharing a centre would make flat triangles; only the first of them is kept.
+            // Rooms sharing a centre would make flat triangles: only the first of them is triangulated, the others
+            // are joined to it by a flat triangle (a, b, b).
             List<Vertex> vertices = new List<Vertex>();
+            List<Triangle> sameCentre = new List<Triangle>();
             foreach (Room room in rooms)
             {
                 Vertex vertex = new Vertex(room);
-                if (!vertices.Exists(v => SamePlace(v, vertex)))
+                Vertex same = vertices.Find(v => SamePlace(v, vertex));
+                if (same == null)
                     vertices.Add(vertex);
+                else
+                    sameCentre.Add(new Triangle(same, vertex, vertex));
             }
 
             int n = vertices.Count;
@@ -50,6 +55,7 @@ namespace Delaunay
 
             if (result.Count == 0)
                 JoinAlongLine(vertices, result);
+            result.AddRange(sameCentre);
 
             return result;
         }

@@ -192,7 +192,6 @@ namespace Quasatec.UI
             SaveEverything();
             NotifyAboutScreenClosed(ClosePopupWinType.None);
             Hide();
-            LevelOver();
             GoHome();
         }
 
@@ -222,8 +221,8 @@ namespace Quasatec.UI
 
             if (LevelConfigMan.instance.isRoomBeforeBoss) nextFloor = -1;
 
-            LevelConfigMan.instance.setLevelFloor(nextFloor);
-            if (save) LevelConfigMan.instance.saveLevelFloor(nextFloor);
+            // A save has already moved on and stored the next floor (SaveEverything: LevelConfigMan.SaveNextFloor).
+            if (!save) LevelConfigMan.instance.setLevelFloor(nextFloor);
             LoadingScreen.instance.LoadScene("game");        
         }
     }
