@@ -18,7 +18,7 @@ namespace Host
             SceneManager.Register(GameManager.HOME_SCENE_NAME, 1, Scenes.Home);
             SceneManager.Register(GameManager.GAME_SCENE_NAME, 2, () => Scenes.NotBuilt(GameManager.GAME_SCENE_NAME));
             SceneManager.Register(GameManager.MENU_SCENE_NAME, 3, Scenes.Menu);
-            SceneManager.Register(GameManager.TUTORIAL_SCENE_NAME, 4, () => Scenes.NotBuilt(GameManager.TUTORIAL_SCENE_NAME));
+            SceneManager.Register(GameManager.TUTORIAL_SCENE_NAME, 4, Scenes.Tutorial);
             SceneManager.LoadFirst(FirstScene);
             Engine.Run(1f);
         }

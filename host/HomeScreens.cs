@@ -87,8 +87,9 @@ namespace Host
             Prefab(() =>
             {
                 var panel = Go("Panel", screen.transform);
-                Button(panel.transform, "ExitYesBtn", screen.OnExitYesBtnClick);
-                Button(panel.transform, "ExitNoBtn", screen.OnExitNoBtnClick);
+                Label(panel.transform, "Question", "", "ID_EXIT_QUESTION");
+                Button(panel.transform, "ExitYesBtn", screen.OnExitYesBtnClick, "ID_YES");
+                Button(panel.transform, "ExitNoBtn", screen.OnExitNoBtnClick, "ID_NO");
             });
             return screen;
         }

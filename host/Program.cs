@@ -10,7 +10,7 @@ namespace Host
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Console.WriteLine("[host] commands: tap NAME | axis H V | press BUTTON | key KEY | wait SECONDS | look | quit");
+            Console.WriteLine("[host] commands: tap NAME | axis H V | press BUTTON | key KEY | slide NAME VALUE | wait SECONDS | look | quit");
             Boot.Start();
             var shell = new Shell(Console.WriteLine);
             string line;

@@ -1,4 +1,4 @@
-// The typed commands: tap, axis, press, key, wait, look, quit. Each runs the frames it needs and prints what happened.
+// The typed commands: tap, axis, press, key, slide, wait, look, quit. Each runs the frames it needs and prints what happened.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -32,6 +32,7 @@ namespace Host
                     break;
                 case "press": Input.PressButton(arg); Engine.Frame(); break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Frame(); break;
+                case "slide": Slide(words[1], float.Parse(words[2])); break;
                 case "wait": Engine.Run(words.Length > 1 ? float.Parse(words[1]) : 1f); break;
                 case "look": Look(); break;
                 case "quit": return false;
@@ -61,6 +62,15 @@ namespace Host
             Engine.Frame();
         }
 
+        // Sets a slider's value as a drag does: its onValueChanged fires when the value changes.
+        void Slide(string name, float value)
+        {
+            var slider = Engine.AllComponents<Slider>(false).FirstOrDefault(s => s.name == name);
+            if (slider == null || !slider.IsInteractable()) { print("[host] no slider to drag named " + name); return; }
+            try { slider.value = value; } catch (Exception e) { Debug.LogException(e); }
+            Engine.Frame();
+        }
+
         static string Pos(Vector3 p) => "(" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
 
         public void Look()
@@ -75,6 +85,8 @@ namespace Host
                 print("  text " + (text.transform.parent != null ? text.transform.parent.name + "/" : "") + text.name + ": " + text.text.Replace("\n", " / "));
             var buttons = Engine.AllComponents<Button>(false).Where(b => b.IsInteractable()).Select(b => b.name);
             print("buttons: " + string.Join(", ", buttons));
+            var sliders = Engine.AllComponents<Slider>(false).Select(s => s.name + " " + s.value.ToString("0.##"));
+            if (sliders.Any()) print("sliders: " + string.Join(", ", sliders));
             if (Control.instance != null)
                 print("player: lives " + Control.lifes + ", armor " + Control.armor + ", at " + Pos(Control.instance.transform.position));
             if (ZenroTia.Bank.isInitialized)

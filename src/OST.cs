@@ -67,7 +67,7 @@ public class OST : MonoBehaviour
             return false;
         }
 
-        if (lastScene == HOME_INDEX && IsItNotMainMenuScene())
+        if (lastScene == HOME_INDEX && !IsItNotMainMenuScene())
         {
             return false;
         }

@@ -54,7 +54,8 @@ namespace UnityEngine.UI
         public bool Tap()
         {
             if (!isActiveAndEnabled || !IsInteractable()) return false;
-            onClick.Invoke();
+            // As the event system does: a handler's exception is logged, the game goes on.
+            try { onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             return true;
         }
     }
