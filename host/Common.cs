@@ -80,7 +80,6 @@ namespace Host
         public static Control Player(Vector3 position)
         {
             var root = Go("Player");
-            root.transform.position = position;
             var rb = root.AddComponent<Rigidbody>();
             rb.freezeRotation = true;
             var control = root.AddComponent<Control>();
@@ -169,6 +168,7 @@ namespace Host
             saveMe.muzzle = muzzle.transform;
             saveMe.muzzleArrow = Go("MuzzleArrow", muzzle.transform);
             saveMe.muzzleArrow.SetActive(false);
+            root.transform.position = position;
             return control;
         }
 

@@ -150,7 +150,13 @@ namespace Game.Tests
             play.Run("wait 6");
             Assert.NotEqual(start, trader.position);
 
-            play.Run("tap NewsCloseBtn", "axis 1 -0.5", "wait 0.8", "axis 0 0", "wait 1");
+            play.Run("tap NewsCloseBtn");
+            for (int i = 0; i < 100 && !RoboTrader.isTraderZone; i++)
+            {
+                var to = (trader.position - Control.instance.transform.position).normalized;
+                play.Run("axis " + to.x + " " + to.z, "wait 0.05");
+            }
+            play.Run("axis 0 0", "wait 1");
             Assert.True(RoboTrader.isTraderZone);
             var visual = Find("Visual").transform;
             bool playerLeft = Control.instance.transform.position.x < trader.position.x;

@@ -185,12 +185,7 @@ namespace Game.Tests
         [Fact]
         public void EachSceneGetsItsMusicAndAPlayerGoesThroughItsShuffledTracks()
         {
-            // One boot, as a real start (statics outlive a boot in the test process): the last scene is the first one.
-            var prefs = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllText(prefs, "GDPR_AGREE\ti\t1\nTUTOR_COMPLETE\ti\t1\n");
-            typeof(OST).GetField("lastScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
-            var play = new Play(prefs);
-            play.Run("tap StartBtn", "wait 1");
+            var play = Play.Home();
             Assert.StartsWith("menu_theme", AudioSource.played.Last());
 
             play.Run("tap NewsCloseBtn", "tap ExitPlayTrigger", "wait 1", "tap ContinueBtn", "wait 1");
