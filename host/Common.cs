@@ -81,7 +81,6 @@ namespace Host
         public static Control Player(Vector3 position)
         {
             var root = Go("Player");
-            root.transform.position = position;
             var rb = root.AddComponent<Rigidbody>();
             rb.freezeRotation = true;
             var control = root.AddComponent<Control>();
@@ -170,6 +169,7 @@ namespace Host
             saveMe.muzzle = muzzle.transform;
             saveMe.muzzleArrow = Go("MuzzleArrow", muzzle.transform);
             saveMe.muzzleArrow.SetActive(false);
+            root.transform.position = position;
             return control;
         }
 
