@@ -25,13 +25,13 @@ namespace Host
                 screen.itemPref.imgIcon = screen.itemPref.gameObject.AddComponent<Image>();
                 screen.itemPref.textValue = Label(screen.itemPref.transform, "AmmoCount", "");
 
-                var resume = Button(panel.transform, "ResumeBtn", screen.OnResumeBtnClick);
+                var resume = Button(panel.transform, "WinResumeBtn", screen.OnResumeBtnClick);
                 var saveResume = Button(panel.transform, "SaveResumeBtn", screen.OnSaveAndResumeBtnClick);
                 var saveHome = Button(panel.transform, "SaveHomeBtn", screen.OnSaveAndGoHomeBtnClick);
                 Set(screen, "saveResumePanel", PricePanel(saveResume.transform));
                 Set(screen, "saveHomePanel", PricePanel(saveHome.transform));
                 screen.floorsCompleteBtns = new[] { resume.gameObject, saveResume.gameObject, saveHome.gameObject };
-                screen.levelCompleteBtn = Button(panel.transform, "GoHomeBtn", screen.OnGoHomeBtnClick).gameObject;
+                screen.levelCompleteBtn = Button(panel.transform, "LevelCompleteBtn", screen.OnGoHomeBtnClick).gameObject;
             });
             return screen;
         }

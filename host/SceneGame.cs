@@ -28,7 +28,7 @@ namespace Host
 
             var gameplay = Go("GameplayCanvas").AddComponent<GameplayCanvas>();
             gameplay.screenToOpenByDefault = 0;
-            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), PopupWinPrefab(), SettingsScreenPrefab() };
+            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), PopupWinPrefab(), PausePopUpPrefab(), SettingsScreenPrefab() };
             FloorInfo(gameplay.transform);
         }
 

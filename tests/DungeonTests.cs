@@ -222,8 +222,8 @@ namespace Game.Tests
 
             Assert.True(Shown("PopupWin(Clone)"));
             Assert.Equal("FLOOR 1/3", Text("FloorNumber"));
-            Assert.True(Shown("ResumeBtn") && Shown("SaveResumeBtn") && Shown("SaveHomeBtn"));
-            Assert.False(Shown("GoHomeBtn") || Shown("BossIcon"));
+            Assert.True(Shown("WinResumeBtn") && Shown("SaveResumeBtn") && Shown("SaveHomeBtn"));
+            Assert.False(Shown("LevelCompleteBtn") || Shown("BossIcon"));
         }
 
         [Fact]
@@ -238,7 +238,7 @@ namespace Game.Tests
                 Assert.Equal("Level: 1", Text("Level"));
                 Assert.Equal("Floor: " + floor, Text("Floor"));
                 Assert.Equal(floor == 3, Shown("BossIcon"));
-                play.Run("tap ResumeBtn");
+                play.Run("tap WinResumeBtn");
                 Generated(play);
                 Assert.Equal(1, PlayerPrefs.GetInt("levelFloor"));
             }
@@ -251,8 +251,8 @@ namespace Game.Tests
             GameplayCanvas.instance.ShowPopupWin();
             play.Run("wait 0.1");
             Assert.Equal("Floor: -1", Text("Floor"));
-            Assert.False(Shown("ResumeBtn") || Shown("SaveResumeBtn") || Shown("SaveHomeBtn") || Shown("FloorNumber"));
-            play.Run("tap GoHomeBtn", "wait 1");
+            Assert.False(Shown("WinResumeBtn") || Shown("SaveResumeBtn") || Shown("SaveHomeBtn") || Shown("FloorNumber"));
+            play.Run("tap LevelCompleteBtn", "wait 1");
 
             Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
             Assert.Equal(2, PlayerPrefs.GetInt("level"));
