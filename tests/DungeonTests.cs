@@ -15,16 +15,10 @@ namespace Game.Tests
 {
     public class DungeonTests
     {
-        // From home a run starts at the given level and floor; enemies: the floor configs list the first enemy type.
-        static Play StartRun(int level = 1, int floor = 1, bool enemies = false)
+        // From home a run starts at level 1, floor 1; enemies: the floor configs list the first enemy type.
+        static Play StartRun(bool enemies = false)
         {
-            var play = new Play();
-            PlayerPrefs.SetInt("GDPR_AGREE", 1);
-            PlayerPrefs.SetInt("TUTOR_COMPLETE", 1);
-            PlayerPrefs.SetInt("level", level);
-            PlayerPrefs.SetInt("levelFloor", floor);
-            play.Restart();
-            play.Run("tap StartBtn", "wait 1");
+            var play = Play.Home();
             if (enemies)
                 foreach (var config in LevelConfigMan.instance.levelConfigs)
                     foreach (var f in config.levelFloors) f.enemies.Add(new EnemyTypeConfig());
