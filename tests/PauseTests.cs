@@ -14,15 +14,11 @@ namespace Game.Tests
         static GameObject Find(string name) => Engine.Find(name);
         static string Text(string button) => Find(button).transform.Find("Label").GetComponent<Text>().text;
 
-        // A run's HUD with its pause popup. Until the game scene holds the popup, home's canvas gets it as the game
-        // scene's does, and the pause button's handler is called (home hides that button).
+        // In a run, the HUD's pause button.
         static Play Paused()
         {
             var play = Play.Home();
-            play.Run("tap NewsCloseBtn");
-            Object.Instantiate(Scenes.PausePopUpPrefab(), GameplayCanvas.instance.transform).doneOut();
-            ScreenGamePlay.inst.pauseBtnClick();
-            play.Run("wait 0.5");
+            play.Run("tap NewsCloseBtn", "tap ExitPlayTrigger", "wait 1", "tap ContinueBtn", "wait 1", "tap PauseBtn", "wait 0.5");
             return play;
         }
 
@@ -40,18 +36,19 @@ namespace Game.Tests
         {
             var play = Paused();
             var player = Control.instance.transform;
+            float x = player.position.x;
             Assert.True(PausePopUp.inst.isShown);
             Assert.True(PauseManager.IsPaused);
             Assert.Equal(0f, Time.timeScale);
 
             play.Run("axis 1 0", "wait 0.5");
-            Assert.Equal(0f, player.position.x, 2);
+            Assert.Equal(x, player.position.x, 2);
 
             play.Run("tap ResumeBtn", "wait 0.5");
             Assert.False(PausePopUp.inst.isShown);
             Assert.Equal(1f, Time.timeScale);
             play.Run("wait 0.5");
-            Assert.True(player.position.x > 1f);
+            Assert.True(player.position.x > x + 1f);
 
             play.Run("axis 0 0");
             ScreenGamePlay.inst.pauseBtnClick();
@@ -112,7 +109,7 @@ namespace Game.Tests
             play.Run("tap SoundsBtn");
             Assert.Equal(1, PlayerPrefs.GetInt("SOUNDS_STATE"));
             Assert.True(music.enabled);
-            Assert.StartsWith("menu_theme", AudioSource.played.Last());
+            Assert.StartsWith("dungeon_theme", AudioSource.played.Last());
             Assert.Same(PausePopUp.inst.soundsActiveSprite, icon.sprite);
         }
 
