@@ -68,43 +68,48 @@ namespace Host
             return levels;
         }
 
-        // The ammo drop chances per theme (CollectableAmmoManager); PopupWin lists their bullet types.
+        // The ammo a killed enemy may drop and the drop chances per theme (CollectableAmmoManager); PopupWin lists their bullet types.
         public static CollectableAmmoProperties CollectableAmmo()
         {
             var p = Asset<CollectableAmmoProperties>("CollectableAmmoProperties");
-            p.ammoPrefs = new CollectableAmmo[0];
+            var types = new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon };
+            p.ammoPrefs = Array.ConvertAll(types, AmmoPrefab);
             p.settingsProperties = Array.ConvertAll((LevelSetting[])Enum.GetValues(typeof(LevelSetting)), s => new CollectableAmmoSettingProperties
             {
                 levelSetting = s,
-                bulletChances = Array.ConvertAll(new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon }, b => new CollectableAmmoChance { bulletType = b }),
+                bulletChances = Array.ConvertAll(types, b => new CollectableAmmoChance { bulletType = b, baseChance = 30, step = 6, bossBoost = 30 }),
             });
             return p;
         }
 
-        // One bullet prefab per ammo type the bullet manager knows.
+        // One bullet prefab per ammo type the bullet manager knows, with the abilities its hit code plays by rank (the
+        // second one behind the chance the type names: electroshock, crit; the base bullet falls back to the first).
         public static Quasatec.Bullet[] Bullets()
         {
             if (bullets != null) return bullets;
             bullets = new Quasatec.Bullet[]
             {
-                BulletPrefab<Quasatec.BulletBase>(BulletType.Base, BulletAbilityType.PushEnemy, BulletAbilityType.Crit_x5),
-                BulletPrefab<Quasatec.BulletElectric>(BulletType.Electric, BulletAbilityType.ElectroshokLarge, BulletAbilityType.LightningFromTheSky),
-                BulletPrefab<Quasatec.BulletFraction>(BulletType.Fraction, BulletAbilityType.Fraction_x5_SmallDistance, BulletAbilityType.Fraction_x5_LargeDistance),
-                BulletPrefab<BulletCarbon>(BulletType.Carbon, BulletAbilityType.RedirectToEnemy, BulletAbilityType.RedirectToPlayer),
+                BulletPrefab<Quasatec.BulletBase>(BulletType.Base, BulletAbilityType.RedirectToEnemy, BulletAbilityType.RedirectToPlayer),
+                BulletPrefab<Quasatec.BulletElectric>(BulletType.Electric, BulletAbilityType.LightningFromTheSky, BulletAbilityType.ElectroshokLarge,
+                    b => b.electricProperties = new Quasatec.BulletElectric.Properties { lightningsPref = LightningsPrefab() }),
+                BulletPrefab<Quasatec.BulletFraction>(BulletType.Fraction, BulletAbilityType.Fraction_x5_SmallDistance, BulletAbilityType.Fraction_x5_LargeDistance,
+                    b => b.propertiesFraction = new Quasatec.BulletFraction.Properties { smallBulletPref = SmallBulletPrefab(), smallBulletDistance = 4f }),
+                BulletPrefab<BulletCarbon>(BulletType.Carbon, BulletAbilityType.PushEnemy, BulletAbilityType.Crit_x5, b => b.carbonProperties = new BulletCarbon.Properties()),
             };
             return bullets;
         }
 
-        static Quasatec.Bullet BulletPrefab<T>(BulletType type, BulletAbilityType first, BulletAbilityType second) where T : Quasatec.Bullet
+        static Quasatec.Bullet BulletPrefab<T>(BulletType type, BulletAbilityType first, BulletAbilityType second, Action<T> setup = null) where T : Quasatec.Bullet
         {
             return Scenes.Prefab(() =>
             {
                 var g = Scenes.Go("Bullet_" + type);
+                g.layer = Scenes.BulletLayer;
                 var rb = g.AddComponent<Rigidbody>();
                 rb.isKinematic = true;
                 var collider = g.AddComponent<SphereCollider>();
-                collider.radius = 0.25f;
-                collider.isTrigger = true;
+                // One solid body: it hits enemies' trigger hit boxes in flight and lands on the floor once stopped.
+                collider.radius = 0.1f;
                 var anim = g.AddComponent<Animator>();
                 g.AddComponent<BulletAnimator>().fxIdle = Scenes.Go("IdleFX", g.transform).AddComponent<ParticleSystem>();
                 g.AddComponent<MagnetBulletWorker>();
@@ -112,6 +117,15 @@ namespace Host
                 skin.AddComponent<SpriteRenderer>().sprite = Sprite("bullet_" + type);
                 skin.AddComponent<BulletSkinRotator>();
                 var b = g.AddComponent<T>();
+                setup?.Invoke(b);
+                var pickUp = Scenes.Go("PickUp", g.transform).AddComponent<PickUpBullet>();
+                pickUp.gameObject.layer = Scenes.PlayerRadarLayer;
+                var pickUpZone = pickUp.gameObject.AddComponent<SphereCollider>();
+                pickUpZone.radius = 0.5f;
+                pickUpZone.isTrigger = true;
+                pickUp.baseGO = g;
+                pickUp.bullet = b;
+                pickUp.pickUpSFX = Clip("bullet_pick");
                 b.type = type;
                 b.properties = new Quasatec.Bullet.BulletProperties { distanceMax = 12f, speed = 15f, defaultDamage = 1, icon = Sprite("bullet_icon_" + type), titleCode = "ID_BULLET_" + type.ToString().ToUpperInvariant(), descCode = "ID_BULLET_DESC_" + type.ToString().ToUpperInvariant() };
                 b.ammoProperties = new AmmoProperties
@@ -177,6 +191,7 @@ namespace Host
             {
                 var c = Product<ShopProduct_Clothes>("Clothes_" + s, PaymentType.MainCurrency, s == CharacterSkinType.Default ? 0 : 250 * (int)s);
                 c.skinType = s;
+                c.boostType = (ClothesBoosterType)s;
                 clothes.Add(c);
             }
 

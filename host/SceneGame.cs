@@ -28,7 +28,7 @@ namespace Host
 
             var gameplay = Go("GameplayCanvas").AddComponent<GameplayCanvas>();
             gameplay.screenToOpenByDefault = 0;
-            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), PopupWinPrefab(), PausePopUpPrefab(), SettingsScreenPrefab() };
+            gameplay.screensInsts = new UiScreen[] { ScreenGamePlayPrefab(), PopupWinPrefab(), PausePopUpPrefab(), SettingsScreenPrefab(), DefeatPopUpPrefab(), LastChanceScreenPrefab(), PopupDefeatPrefab() };
             FloorInfo(gameplay.transform);
         }
 

@@ -83,6 +83,11 @@ namespace Host
                 print("  room " + RoomName(r) + (r.IsClear ? " clear" : "") + " at " + Pos(r.transform.position) + ", doors " + r.getDoors().Count);
             foreach (var d in current != null ? current.getDoors() : new System.Collections.Generic.List<Door>())
                 print("  door at " + Pos(d.transform.position) + " to " + RoomName(d.getOtherDoor(d).OwnerRoom));
+            foreach (var e in current != null ? current.GetComponentsInChildren<Enemy>() : new Enemy[0])
+                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
+            var drops = Engine.AllComponents<Quasatec.CollectableObject>(false).Select(c => c.name).Concat(Engine.AllComponents<KillRewardPickUp>(false).Select(r => r.name))
+                .Concat(Engine.AllComponents<TalteLix.Booster>(false).Select(b => "Booster"));
+            if (drops.Any()) print("  on the floor: " + string.Join(", ", drops.Select(n => n.Replace("(Clone)", ""))));
         }
 
         public void Look()

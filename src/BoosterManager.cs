@@ -12,7 +12,7 @@ public class BoosterProperties
 public class BoosterManager : MonoBehaviour
 {
 	public static BoosterManager instance;
-	public delegate void MagnetRangeChanged ();
+	public delegate void MagnetRangeChanged (float newRadiusMultiple = 1f);
 	public static event MagnetRangeChanged OnMagnetRangeChanged;
 
 	[Space(6)]

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BulletSkinController : MonoBehaviour
 {
-    public Bullet baseBullet;
+    public Quasatec.Bullet baseBullet;
 
     [Space(6)]
     public bool isSmallBullet;

@@ -1,9 +1,12 @@
 /*
- * Boosters an outfit gives, applied by BoosterManager.ApplyClothesBooster.
+ * Boosters an outfit gives (ShopProduct_Clothes.boostType), applied by BoosterManager.ApplyClothesBooster.
+ * None is 0: an outfit without a booster, as the default one.
  */
 public enum ClothesBoosterType
 {
-    Armor = 0,
+    None = 0,
+
+    Armor,
     Health,
     Money,
     Bullets,

@@ -66,7 +66,7 @@ public class Control : MonoBehaviour
     private Coroutine routine;
     private DeathManager deathManager;
 
-    private bool isAvailableTP;
+    private bool isAvailableTP = true;
     private bool tunneled;
     public static event Action<Door> OnPlayerTunnelEnter;
     public static event Action<Door> OnPlayerTunnelExit;
@@ -102,7 +102,7 @@ public class Control : MonoBehaviour
     }
     public int GetDefaultLifes()
     {
-        int def = Mathf.RoundToInt((float)defLifes * Quasatec.Boosters.lifeBoost);
+        int def = Mathf.RoundToInt((float)BoosterManager.GetMaxLifes() * Quasatec.Boosters.lifeBoost);
         return def;
     }
 
@@ -144,8 +144,9 @@ public class Control : MonoBehaviour
             {
 
                 if (dir.magnitude > 1f) dir = dir.normalized;
+                h = dir.x; v = dir.z;
 
-                rb.velocity = dir * speed * Quasatec.Boosters.speedBoost;
+                rb.velocity = dir * speed * Quasatec.Boosters.speedBoost * BoosterManager.speedMultiple;
             }
             else if (rb.velocity.sqrMagnitude > 0)
             {

@@ -35,8 +35,8 @@ public class KillRewardPickUp : MonoBehaviour
     private Transform target;
     private Rigidbody rb;
     /// <summary>
-    /// These are filled by the Setup*Reward methods in Awake. Of the three, only clothesType is
-    /// read again later, for the outfit rent in PickUp.
+    /// These are filled by the Setup*Reward methods in Awake. clothesType and weaponType are read
+    /// again later, for the outfit and weapon rents in PickUp.
     /// </summary>
     private BulletType bulletType;
     private CharacterSkinType clothesType;
@@ -246,7 +246,9 @@ public class KillRewardPickUp : MonoBehaviour
                 if(ZenroTia.Bank.isInitialized)
                     ZenroTia.Bank.instance.AddMainCurrencySession(rewardKMF);
                 break;
+            case KillRewardType.NK: if (ZenroTia.Bank.isInitialized) ZenroTia.Bank.instance.AddSecondaryCurrencySession(NK); break;
             case KillRewardType.ClothesSkin: SkinRentManager.instance.Rent(clothesType, TimePeriodTime._12Hours); break;
+            case KillRewardType.WeaponSkin: WeaponRentManager.instance.Rent(weaponType, TimePeriodTime._12Hours); break;
         }
         // Types that have no case above are simply removed, and the sound plays.
         if(destroyReward) { DestroyReward(); }

@@ -36,7 +36,7 @@ public class LastChanceScreen : UiScreen
     }
 
     [ContextMenu("Show")]
-    public void Show()
+    public override void Show()
     {
         baseObject.SetActive(true);
         StartTimer();

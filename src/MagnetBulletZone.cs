@@ -26,6 +26,7 @@ public class MagnetBulletZone : MonoBehaviour
         myCollider = GetComponent<SphereCollider>();
 
         Boosters.OnMagnetRangeChanged += UpdateRadius;
+        BoosterManager.OnMagnetRangeChanged += UpdateRadius;
     }
 
     private void Start()
@@ -35,11 +36,12 @@ public class MagnetBulletZone : MonoBehaviour
     private void OnDestroy()
     {
         Boosters.OnMagnetRangeChanged -= UpdateRadius;
+        BoosterManager.OnMagnetRangeChanged -= UpdateRadius;
     }
 
     public void UpdateRadius(float newRadiusMultiple = 1f)
     {
-        float newRadiusClamp = radius * Boosters.magnetRangeBoost;
+        float newRadiusClamp = radius * Boosters.magnetRangeBoost * BoosterManager.magnetRangeMultiple;
         newRadiusClamp = Mathf.Min(newRadiusClamp, maxRadius);
 
         myCollider.radius = newRadiusClamp;

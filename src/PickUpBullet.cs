@@ -3,7 +3,7 @@ using Quasatec;
 
 public class PickUpBullet : PickUpItem
 {
-    public Bullet bullet;
+    public Quasatec.Bullet bullet;
 
     public override void PickUp()
     {

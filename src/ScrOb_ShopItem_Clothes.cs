@@ -5,7 +5,7 @@ public class ScrOb_ShopItem_Clothes : ScrOb_ShopItem
 {
 	[Header("Clothes properties:")]
 	public CharacterSkinType skinType;
-	public BoostType boostType;
+	public ClothesBoosterType boostType;
 
 	public override void Apply()
 	{

@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         // Runs until the new floor is generated and the player stands in its main room.
-        static void Generated(Play play)
+        internal static void Generated(Play play)
         {
             for (int i = 0; i < 200 && (GameManager.instance == null || GameManager.instance.currentRoom == null); i++)
                 play.Run("wait 0.1");
@@ -43,7 +43,7 @@ namespace Game.Tests
         static int Axis(float f) => (int)Math.Round(f);
 
         // Walks the player into the door from a step inside its room and rides the tunnel to the other room.
-        static void GoThrough(Play play, Door door)
+        internal static void GoThrough(Play play, Door door)
         {
             Control.instance.transform.position = door.transform.position + door.Normal * 1.5f;
             play.Run("axis " + Axis(-door.Normal.x) + " " + Axis(-door.Normal.z), "wait 0.3", "axis 0 0");
@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         // Goes the shortest way to the first room that is the target, passing only through rooms that can be passed.
-        static void GoTo(Play play, Func<Room, bool> target, Func<Room, bool> pass)
+        internal static void GoTo(Play play, Func<Room, bool> target, Func<Room, bool> pass)
         {
             var way = new Dictionary<Room, List<Door>> { [Current] = new List<Door>() };
             var queue = new Queue<Room>(new[] { Current });

@@ -48,7 +48,13 @@ namespace Game.Tests
             Assert.Null(Engine.Find("ExitRoomTutorial"));
 
             play.Run("axis -1 1", "press A", "axis 0 0", "wait 1", "axis -1 1", "press A", "axis 0 0", "wait 1");
-            play.Run("axis 1 0", "press A", "axis 0 0", "wait 1", "axis 1 0", "press A", "axis 0 0", "wait 1");
+            // The bullets lie where they fell: walk to them, then shoot the other turret.
+            CombatTests.CollectBullets(play);
+            var right = Engine.Find("TurretRight");
+            CombatTests.ShootAt(play, right);
+            play.Run("wait 1");
+            CombatTests.ShootAt(play, right);
+            play.Run("wait 1");
             Assert.All(Engine.AllComponents<Turret>(false), t => Assert.False(t.isAlive));
             Assert.NotNull(Engine.Find("ExitRoomTutorial"));
 

@@ -86,25 +86,25 @@ namespace TalteLix
 
         private void CollectHealth()
         {
-            BoosterManager.instance.IncreaseLifes();
+            BoosterManager.instance.ApplyBooster(BoosterType.Health);
 			Debug.Log("Collect health buster");
         }
 
         private void CollectMagnetRange()
         {
-            BoosterManager.instance.IncreaseMagnetRange();
+            BoosterManager.instance.ApplyBooster(BoosterType.MagnetRange);
 			Debug.Log("Collect magnet range buster");
         }
 
         private void CollectSpeed()
         {
-            BoosterManager.instance.IncreaseSpeed();
+            BoosterManager.instance.ApplyBooster(BoosterType.Speed);
 			Debug.Log("Collect speed buster");
         }
 
         private void CollectArmor()
         {
-            BoosterManager.instance.IncreaseArmor();
+            BoosterManager.instance.ApplyBooster(BoosterType.Armor);
 			Debug.Log("Collect armor buster");
         }
 

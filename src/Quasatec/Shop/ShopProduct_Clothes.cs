@@ -8,7 +8,7 @@ namespace Quasatec.Shop
     {
         [Header("Clothes properties:")]
         public CharacterSkinType skinType;
-        public BoostType boostType;
+        public ClothesBoosterType boostType;
 
         public bool freeInProVersion;
 
@@ -21,6 +21,7 @@ namespace Quasatec.Shop
         public override void Apply()
         {
             SkinManager_Character.instance.Switch(skinType);
+            BoosterManager.instance.ApplyClothesBooster(boostType);
         }
 
         protected override bool IsPurchased()

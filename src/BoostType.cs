@@ -1,6 +1,0 @@
-/*
- * Boost of an outfit product. The code names no member.
- */
-public enum BoostType
-{
-}
