@@ -110,7 +110,9 @@ namespace Host
             var capsule = body.AddComponent<CapsuleCollider>();
             capsule.radius = 0.4f;
             capsule.height = 1f;
-            capsule.center = new Vector3(0, 0.5f, 0);
+            // Its bottom a little under the root: the root rests just above the floor, as the engine's contact offset keeps
+            // it, so the rays cast from it (teleport, auto-aim) meet the walls standing on the floor.
+            capsule.center = new Vector3(0, 0.45f, 0);
 
             var tBase = Go("Base", root.transform);
             control.tBase = tBase.transform;

@@ -14,9 +14,10 @@ namespace Game.Tests
     {
         // A run whose rooms hold the host's combat turret (until the enemies' own prefabs come): the rooms' enemy tile
         // spawns it and the floors list its type. The player stands in the first room with turrets.
-        static Play Run(Action prefs = null)
+        static Play Run(Action prefs = null, Action home = null)
         {
             var play = Play.Home(prefs);
+            home?.Invoke();
             foreach (var config in LevelConfigMan.instance.levelConfigs)
                 foreach (var f in config.levelFloors) f.enemies.Add(new EnemyTypeConfig());
             SceneManager.sceneLoaded += (scene, mode) =>
@@ -36,9 +37,9 @@ namespace Game.Tests
             return play;
         }
 
-        static Play Fight(Action prefs = null)
+        static Play Fight(Action prefs = null, Action home = null)
         {
-            var play = Run(prefs);
+            var play = Run(prefs, home);
             Func<Room, bool> turrets = r => r.GetComponentsInChildren<Turret>(true).Length > 0;
             DungeonTests.GoTo(play, turrets, r => !turrets(r));
             return play;
@@ -83,6 +84,32 @@ namespace Game.Tests
 
         // The shot button: on the screen's pad when it shows, else the gamepad's A.
         static void Shoot(Play play) => play.Run(UIGamepad.instance.gameObject.activeInHierarchy ? "tap ShotBtn" : "press A");
+
+        // Walks to what lies on the floor (ammo, rewards, boosters) until it is picked up or the tries run out.
+        static void PickUpDrops(Play play)
+        {
+            for (int i = 0; i < 60; i++)
+            {
+                var drops = Engine.AllComponents<CollectableObject>(false).Select(c => c.transform)
+                    .Concat(Engine.AllComponents<KillRewardPickUp>(false).Select(r => r.transform))
+                    .Concat(Engine.AllComponents<TalteLix.Booster>(false).Select(b => b.transform)).ToList();
+                if (drops.Count == 0) break;
+                var to = drops.OrderBy(d => Vector3.Distance(d.position, Control.instance.transform.position)).First().position - Control.instance.transform.position;
+                to.y = 0;
+                play.Run("axis " + to.normalized.x + " " + to.normalized.z, "wait 0.1");
+            }
+            play.Run("axis 0 0", "wait 0.5");
+        }
+
+        // Makes the turret drop these kill rewards (by their pickup's type, or the booster), every time, and the others
+        // (which a bullet flying on may kill) nothing.
+        static void Drops(Turret turret, params KillRewardType?[] types)
+        {
+            foreach (var other in Turrets()) other.GetComponent<KillReward>().killProps = new KillRewartProperties[0];
+            turret.GetComponent<KillReward>().killProps = Assets.KillRewards()
+                .Where(k => types.Contains(k.pref.GetComponent<KillRewardPickUp>()?.type))
+                .Select(k => new KillRewartProperties { pref = k.pref, chance = 100 }).ToArray();
+        }
 
         static Quasatec.Bullet Flying() => Engine.AllComponents<Quasatec.Bullet>(false).Single(b => b.isShooting);
 
@@ -186,6 +213,247 @@ namespace Game.Tests
             Assert.Equal(2, BulletManager.instance.GetAvailableCount());
             Assert.Contains("bullet_pick", AudioSource.played);
             Assert.True(bullets[1].activeSelf);
+        }
+
+        [Fact]
+        public void ARankOneFractionShotSplitsIntoFourSmallBulletsThatFlyTheirShortRange()
+        {
+            var play = Run(() =>
+            {
+                PlayerPrefs.SetString("BULLET_TYPE", "Fraction");
+                PlayerPrefs.SetInt("AMMO_BULLET_FRACTION", 10);
+                PlayerPrefs.SetInt("AMMO_BULLET_FRACTION_USED", 10);
+            });
+            play.Run("axis 0 1", "press A", "axis 0 0");
+            var main = Flying();
+            Assert.IsType<Quasatec.BulletFraction>(main);
+            var small = Engine.AllComponents<SmallBullet>(false);
+            Assert.Equal(new[] { 20f, 20f, 40f, 40f }, small.Select(b => Mathf.Round(Vector3.Angle(main.transform.forward, b.transform.forward))).OrderBy(a => a));
+            Assert.All(small, b => Assert.Equal(main.GetSecondaryDamage(), b.damage));
+            play.Run("wait 0.4");
+            Assert.Empty(Engine.AllComponents<SmallBullet>(false));
+            Assert.True(main.isShooting);
+        }
+
+        [Fact]
+        public void ARankTwoElectricHitShocksEveryEnemyAroundWithLightnings()
+        {
+            var play = Fight(() =>
+            {
+                PlayerPrefs.SetString("BULLET_TYPE", "Electric");
+                PlayerPrefs.SetInt("AMMO_BULLET_ELECTRIC", 20);
+                PlayerPrefs.SetInt("AMMO_BULLET_ELECTRIC_USED", 20);
+            }, () => Assets.Bullets()[1].GetComponent<Quasatec.BulletElectric>().electricProperties.chanceToElectrochokLarge = 100);
+            Control.instance.godMode = true;
+            var all = Turrets();
+            Assert.True(all.Length >= 2);
+            StandBy(play, all[0]);
+            Shoot(play);
+            play.Run("wait 0.3");
+            Assert.Empty(Turrets());
+            Assert.Contains(Engine.AllComponents<DigitalRuby.LightningBolt.LightningBoltScript>(false), l => !l.ManualMode && all.Any(t => t.gameObject == l.EndObject));
+        }
+
+        [Fact]
+        public void EachBulletTypeMakesTheAbilitiesItsRanksPlayAndFractionsNeedAFractionBullet()
+        {
+            var play = Play.Home();
+            var made = Assets.Bullets().ToDictionary(b => b.type, b => new[] { b.abilityFirst, b.abilitySecond }.Select(a => BulletAbilityFactory.GetAbilityClass(b, a).GetType()).ToArray());
+            Assert.Equal(new[] { typeof(BulletAbility_RedirectToEnemy), typeof(BulletAbility_RedirectToPlayer) }, made[BulletType.Base]);
+            Assert.Equal(new[] { typeof(BulletAbility_LightningFromTheSky), typeof(BulletAbility_ElectroshokLarge) }, made[BulletType.Electric]);
+            Assert.Equal(new[] { typeof(BulletAbility_FractionX5_SmallDistance), typeof(BulletAbility_FractionX5_LargeDistance) }, made[BulletType.Fraction]);
+            Assert.Equal(new[] { typeof(BulletAbility_PushEnemy), typeof(BulletAbility_CritX5) }, made[BulletType.Carbon]);
+            Assert.Throws<Exception>(() => BulletAbilityFactory.GetAbilityClass(Assets.Bullets()[0], BulletAbilityType.Fraction_x5_LargeDistance));
+        }
+
+        [Fact]
+        public void DamageGrowsWithTheUsedAmmoAndTheRankByBulletType()
+        {
+            var play = Play.Home(() =>
+            {
+                foreach (var (key, used) in new[] { ("BASE", 10), ("ELECTRIC", 20), ("FRACTION", 10), ("CARBON", 0) })
+                {
+                    PlayerPrefs.SetInt("AMMO_BULLET_" + key, 20);
+                    PlayerPrefs.SetInt("AMMO_BULLET_" + key + "_USED", used);
+                }
+            });
+            var bullets = Assets.Bullets().ToDictionary(b => b.type);
+            Assert.Equal(100 + 5 * 5 + 1, bullets[BulletType.Base].GetDamage());
+            Assert.Equal(100 + 5 * 15 + 20 * 2, bullets[BulletType.Electric].GetDamage());
+            Assert.Equal(100 + 5 * 5 + 20 * 1, bullets[BulletType.Fraction].GetDamage());
+            Assert.Equal(72, bullets[BulletType.Fraction].GetSecondaryDamage());
+            Assert.Equal(150, bullets[BulletType.Carbon].GetDamage());
+        }
+
+        [Fact]
+        public void AKilledEnemyDropsAmmoAndRewardsThatTheMagnetBringsIntoTheRun()
+        {
+            var play = Fight();
+            foreach (var setting in CollectableAmmoManager.instance.propertiesTemplate.settingsProperties)
+                foreach (var chance in setting.bulletChances)
+                {
+                    chance.baseChance = 100;
+                    chance.Reset();
+                }
+            Control.ResetLifes();
+            Control.instance.Hit(6);
+            Control.instance.godMode = true;
+            var turret = Turrets().Single(t => t.GetComponent<CollectableAmmoSpawnerOnDeath>() != null);
+            Drops(turret, KillRewardType.KMF, KillRewardType.NK, KillRewardType.Life, KillRewardType.Armor, KillRewardType.ClothesSkin);
+
+            Kill(play, turret);
+            PickUpDrops(play);
+            Assert.InRange(new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon }.Sum(BulletManager.instance.GetAmmoSessionCount), 1, 2);
+            Assert.InRange(ZenroTia.Bank.mainCurrencySession, 3, 6);
+            Assert.Equal(1, ZenroTia.Bank.secondaryCurrencySession);
+            Assert.Equal((5, 1), (Control.lifes, Control.armor));
+            Assert.Contains((CharacterSkinType[])Enum.GetValues(typeof(CharacterSkinType)), SkinRentManager.instance.IsRented);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void ABoosterPickupRaisesItsBoostForGoodAndThePlayerRunsFaster()
+        {
+            // Lives, armor and magnet are at their most: the booster can only be speed.
+            var play = Fight(() =>
+            {
+                PlayerPrefs.SetInt("AVAILABLE_LIFES", 10);
+                PlayerPrefs.SetInt("AVAILABLE_ARMOR", 10);
+                PlayerPrefs.SetFloat("MAGNET_RANGE", 2f);
+            });
+            Control.instance.godMode = true;
+            var turret = Turrets()[0];
+            Drops(turret, new KillRewardType?[] { null });
+            Kill(play, turret);
+            var booster = Engine.AllComponents<TalteLix.Booster>(false).Single();
+            Assert.Equal(1f, BoosterManager.speedMultiple);
+            PickUpDrops(play);
+            Assert.Null(Engine.Find(booster.transform.parent.name));
+            Assert.Equal(1.25f, BoosterManager.speedMultiple);
+            Assert.Equal(1.25f, PlayerPrefs.GetFloat("SPEED"));
+            var middle = (Middle - Control.instance.transform.position).normalized;
+            play.Run("axis " + middle.x + " " + middle.z, "wait 0.1");
+            Assert.InRange(Control.instance.GetComponent<Rigidbody>().velocity.magnitude, 5f * 1.2f, 5f * 1.25f);
+        }
+
+        [Fact]
+        public void PickupAndWeaponBoostersReachThePlayersLivesAndMagnet()
+        {
+            var play = Play.Home();
+            var magnet = MagnetBulletZone.instance.GetComponent<SphereCollider>();
+            Assert.Equal((5, 3f), (Control.instance.GetDefaultLifes(), magnet.radius));
+            BoosterManager.instance.ApplyBooster(BoosterType.Health);
+            BoosterManager.instance.ApplyBooster(BoosterType.MagnetRange);
+            Assert.Equal((6, 6), (Control.instance.GetDefaultLifes(), Control.lifes));
+            Assert.Equal(3.75f, magnet.radius);
+
+            var weapon = new Quasatec.Shop.ShopProduct_Weapons { boosters = new[] { new Quasatec.Shop.WeaponBooster { type = Quasatec.Shop.WeaponBoosterType.LifeBoost, multiplicator = 1.5f } } };
+            weapon.ApplyWeaponBoosters();
+            Assert.Equal((9, 9), (Control.instance.GetDefaultLifes(), Control.lifes));
+            Assert.Equal(3.75f, magnet.radius);
+        }
+
+        [Fact]
+        public void HitsTakeArmorFirstThenLivesAndTheLastOneKills()
+        {
+            var play = Run();
+            Control.instance.Hit(3);
+            Assert.Equal((5, 2), (Control.lifes, Control.armor));
+            Control.instance.Hit(4);
+            Assert.Equal((3, 0), (Control.lifes, Control.armor));
+            Control.instance.Hit(3);
+            Assert.Equal(0, Control.lifes);
+            Assert.False(Control.instance.tBase.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EnemyBulletsAndContactHurtThePlayerUntilDeathThenTheDefeatOffersAVideoThatNeverComes()
+        {
+            var play = Fight();
+            var turret = Turrets()[0];
+            StandBy(play, turret, 1.5f);
+            var to = turret.transform.position - Control.instance.transform.position;
+            play.Run("axis " + to.normalized.x + " " + to.normalized.z, "wait 0.3", "axis 0 0");
+            Assert.Equal(5, Control.lifes);
+            Assert.True(Control.armor < 5);
+            Assert.DoesNotContain("turret_shot", AudioSource.played);
+
+            for (int i = 0; i < 300 && Control.lifes == 5; i++) play.Run("wait 0.05");
+            Assert.Contains("turret_shot", AudioSource.played);
+            Assert.Equal(0, Control.armor);
+            for (int i = 0; i < 600 && Control.isAlive; i++) play.Run("wait 0.05");
+            Assert.Contains("player_death", AudioSource.played);
+            play.Run("wait 1.2");
+            Assert.True(Engine.Find("DefeatPopUp(Clone)").GetComponent<DefeatPopUp>().isShown);
+            play.Run("tap LastChanceBtn", "wait 0.5");
+            Assert.False(SaveMeSystem.isActive);
+            Assert.NotNull(Engine.Find("PopupDefeat(Clone)"));
+            Assert.Equal(0, Control.lifes);
+        }
+
+        [Fact]
+        public void TheDefeatHalvesTheRunsCoinsAndAmmoSavesThemAndGoesHome()
+        {
+            var play = Run(() => PlayerPrefs.SetInt("MAIN_CURRENCY", 10));
+            ZenroTia.Bank.instance.AddMainCurrencySession(7);
+            BulletManager.instance.AddAmmoSession(BulletType.Electric, 5);
+            var electric = Assets.Bullets()[1];
+            Control.instance.Hit(10);
+            play.Run("wait 1.2", "tap LastChanceBtn", "wait 3");
+            Assert.Equal("4", Engine.Find("Money").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Contains(Engine.AllComponents<Quasatec.UI.PopupWin_ItemGizmo>(false), g => g.currentBulletType == BulletType.Electric && g.textValue.text == "2");
+
+            play.Run("tap DefeatHomeBtn", "wait 2");
+            Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
+            Assert.Equal(14, ZenroTia.Bank.mainCurrency);
+            Assert.Equal(2, electric.GetAmmo().count);
+            Assert.Equal((5, 5), (Control.lifes, Control.armor));
+        }
+
+        [Fact]
+        public void TheLastChanceTurnsTheGunAndAHitWithItsOneShotRevivesThePlayer()
+        {
+            var play = Fight();
+            var turret = Turrets().First(t => Physics.OverlapSphere(t.transform.position + new Vector3(-2.5f, 0.5f, 0), 0.6f, Wall.maskValue).Length == 0
+                && Mathf.Abs(t.transform.position.x - 2.5f - Middle.x) < Current.TemplateSize.x / 2 - 1.5f);
+            Control.instance.Hit(10);
+            play.Run("wait 1.2");
+            Control.instance.transform.position = turret.transform.position + new Vector3(-2.5f, 0, 0);
+            Control.instance.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            play.Run("key Q");
+            Assert.True(SaveMeSystem.isActive);
+            Assert.True(Engine.Find("Hint").activeInHierarchy);
+            Assert.True(Control.instance.tBase.gameObject.activeSelf);
+            Shoot(play);
+            play.Run("wait 0.3");
+            Assert.False(SaveMeSystem.isActive);
+            Assert.Equal(2, Control.lifes);
+            Assert.Null(Engine.Find("Hint"));
+            Assert.True(SaveMeSystem.alreadyUsed);
+        }
+
+        [Fact]
+        public void TeleportDashesAlongTheStickAndStopsAtAWall()
+        {
+            var play = Run();
+            // A touch of the stick sets the way; the on-screen pad comes back when the stick rests.
+            play.Run("axis 0.1 0.1", "axis 0 0", "wait 5.5");
+            var from = Control.instance.transform.position;
+            play.Run("tap TeleportBtn", "wait 0.1");
+            Assert.True(Control.instance.IsTeleporting());
+            play.Run("wait 0.2");
+            var dash = Control.instance.transform.position - from;
+            Assert.Equal(3f, dash.magnitude, 1);
+            Assert.Equal(45f, Mathf.Atan2(dash.z, dash.x) * Mathf.Rad2Deg, 0);
+
+            // Towards the nearest wall (not a door) the dash ends on this side of it.
+            var wall = new[] { Vector3.right, Vector3.left, Vector3.forward, Vector3.back }
+                .Select(d => Physics.Raycast(Control.instance.transform.position, d, out var hit, 3f, LayerMask.GetMask("MainWall")) ? hit : (RaycastHit?)null)
+                .Where(h => h != null).Select(h => h.Value).OrderBy(h => h.distance).First();
+            var way = -wall.normal;
+            play.Run("axis " + way.x * 0.1f + " " + way.z * 0.1f, "axis 0 0", "wait 5.5", "tap TeleportBtn", "wait 0.3");
+            Assert.True(Vector3.Dot(Control.instance.transform.position - wall.point, way) < 0);
+            Assert.True(Control.instance.transform.position.y > -0.1f);
         }
     }
 }
