@@ -12,7 +12,7 @@ namespace Host
     public static partial class Scenes
     {
         // Layers as the project's tag manager names them.
-        public const int PlayerLayer = 8, EnemyLayer = 9, MainWallLayer = 10, RicochetLayer = 11, PlayerRadarLayer = 12;
+        public const int PlayerLayer = 8, EnemyLayer = 9, MainWallLayer = 10, RicochetLayer = 11, PlayerRadarLayer = 12, EnemyBulletLayer = 13, BulletLayer = 14;
 
         public static void Layers()
         {
@@ -21,6 +21,16 @@ namespace Host
             LayerMask.Define(MainWallLayer, "MainWall");
             LayerMask.Define(RicochetLayer, "RicochetElement");
             LayerMask.Define(PlayerRadarLayer, "PlayerRadar");
+            LayerMask.Define(EnemyBulletLayer, "EnemyBullet");
+            LayerMask.Define(BulletLayer, "Bullet");
+            // The collision matrix: what senses the player (radars, pick-up zones) touches only the player; enemy bullets
+            // touch only the player and the walls; the player's bullets pass through the player.
+            Physics.IgnoreLayerCollision(BulletLayer, PlayerLayer);
+            for (int layer = 0; layer < 32; layer++)
+            {
+                if (layer != PlayerLayer) Physics.IgnoreLayerCollision(PlayerRadarLayer, layer);
+                if (layer != PlayerLayer && layer != MainWallLayer && layer != RicochetLayer) Physics.IgnoreLayerCollision(EnemyBulletLayer, layer);
+            }
         }
 
         // The managers a level scene holds; the ones that keep themselves across loads (DontDestroyOnLoad) wake only once.

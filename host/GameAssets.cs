@@ -52,7 +52,7 @@ namespace Host
             return a;
         }
 
-        // Three levels' configs: start levels 1, 4 and 8, three regular floors each, more rooms as they go.
+        // Three levels' configs: start levels 1, 4 and 8, three regular floors each, more rooms and enemy kinds as they go.
         public static List<LevelScrObj> LevelConfigs()
         {
             if (levels != null) return levels;
@@ -62,7 +62,7 @@ namespace Host
                 var config = Asset<LevelScrObj>("LevelConfig_" + start);
                 config.startLevelNumber = start;
                 for (int floor = 1; floor <= 3; floor++)
-                    config.levelFloors.Add(new LevelFloorConfig { roomsAmount = 2 + floor + start / 4 });
+                    config.levelFloors.Add(new LevelFloorConfig { roomsAmount = 2 + floor + start / 4, enemies = FloorEnemies(start, floor) });
                 levels.Add(config);
             }
             return levels;

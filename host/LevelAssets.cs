@@ -10,7 +10,7 @@ namespace Host
 {
     public static partial class Assets
     {
-        // Room templates, top row first, in the letters of RoomTemplateObj: O corner, X wall, R rock, E enemy.
+        // Room templates, top row first, in the letters of RoomTemplateObj: O corner, X wall, R rock, E enemy; B the boss.
         static readonly string[] StartRoom =
         {
             "OXXXXXXXXO", "XR.......X", "X........X", "X........X", "X........X",
@@ -36,7 +36,7 @@ namespace Host
         {
             "OXXXXXXXXXXXXXXXXO", "X................X", "X..R..........R..X", "X................X", "X................X",
             "X................X", "X................X", "X................X", "X................X", "X................X",
-            "X................X", "X................X", "X................X", "X................X", "X..R..........R..X",
+            "X................X", "X........B.......X", "X................X", "X................X", "X..R..........R..X",
             "X................X", "X................X", "OXXXXXXXXXXXXXXXXO",
         };
 
@@ -62,7 +62,8 @@ namespace Host
             {
                 ['O'] = Tile<SpawnerTile>("CornerTile", WallPrefab("CornerWall", RoomObjType.cornerwall)),
                 ['R'] = Tile<PropTile>("RockTile", Obstacle<RoomObj>("Rock", RoomObjType.rock, Scenes.RicochetLayer, new Vector3(0.8f, 1, 0.8f))),
-                ['E'] = Tile<SpawnerTile>("EnemyTile", EnemyPrefab()),
+                ['E'] = EnemyTile(),
+                ['B'] = BossTile(),
             };
             var wall = WallPrefab("Wall", RoomObjType.wall);
             foreach (var face in new[] { WallFace.back, WallFace.forward, WallFace.left, WallFace.right })
@@ -158,16 +159,6 @@ namespace Host
                 wall.possibleBlocks.Add(block);
             });
             return wall;
-        }
-
-        // A plain enemy (EnemyNew: one life, no moves of its own) of the first enemy type; the floor configs name no
-        // enemies, so the rooms spawn it only where a config lists that type.
-        static RoomObj EnemyPrefab()
-        {
-            var enemy = Obstacle<RoomObj>("Enemy", RoomObjType.enemy, Scenes.EnemyLayer, new Vector3(0.8f, 1, 0.8f));
-            enemy.gameObject.AddComponent<EnemyLevelConfig>();
-            enemy.gameObject.AddComponent<EnemyNew>();
-            return enemy;
         }
 
         static Sucker Sucker(Transform parent, string name)

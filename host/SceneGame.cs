@@ -1,5 +1,5 @@
 // The dungeon ("game"): the player and managers, the level generator with its prefabs, the themes' materials,
-// the minimap, and the gameplay canvas with the HUD, the win popup and the floor readouts.
+// the minimap, the boss life bar, and the gameplay canvas with the HUD, the win popup and the floor readouts.
 using System.Reflection;
 using UnityEngine;
 
@@ -25,6 +25,7 @@ namespace Host
             Assets.LevelPrefabs(generator);
 
             Minimap();
+            BossLifesBar();
 
             var gameplay = Go("GameplayCanvas").AddComponent<GameplayCanvas>();
             gameplay.screenToOpenByDefault = 0;

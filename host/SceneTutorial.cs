@@ -72,38 +72,13 @@ namespace Host
             return room;
         }
 
-        // A turret with no radar: it never wakes, so it stands as a target until shot dead.
+        // The game's turret with its radar off: it never wakes, so it stands as a target until shot dead.
         static Turret SleepingTurret(string name, Vector3 position)
         {
-            var g = Go(name);
-            g.transform.position = position;
-            var turret = g.AddComponent<Turret>();
-            var hitBox = Box(g.transform, "HitBox", position + Vector3.up * 0.5f, new Vector3(1, 1, 1), EnemyLayer, true);
-            hitBox.gameObject.tag = "Enemy";
-            turret.hitBoxCollider = hitBox;
-            turret.solidCollider = Box(g.transform, "Solid", position + Vector3.up * 0.5f, new Vector3(0.8f, 1, 0.8f), EnemyLayer);
-
-            var body = Go("Body", g.transform);
-            var animator = body.AddComponent<Animator>();
-            var controller = new RuntimeAnimatorController("Turret");
-            controller.AddState("sleep", 1f, loop: true);
-            controller.AddState("death", 0.5f, trigger: "death");
-            controller.AddState("already_dead", 0f, trigger: "already_dead");
-            animator.runtimeAnimatorController = controller;
-            body.AddComponent<TurretAnimator>().fxDeathPref = Prefab(() => Go("TurretDeathFX").AddComponent<ParticleSystem>());
-
-            var muzzle = Go("Muzzle", body.transform).transform;
-            muzzle.localPosition = Vector3.up * 0.6f;
-            Set(turret, "separateMuzzleTransform", muzzle);
-            Set(turret, "bodyMuzzleTransform", body.transform);
-            Set(turret, "laser", Go("Laser", g.transform));
-            turret.properties = new TurretProperties();
-            turret.shotProperties = new ShotBehavior.ShotProperties { muzzle = muzzle };
-            var sfx = Go("SFX", g.transform);
-            sfx.AddComponent<AudioSource>();
-            var turretSFX = new TurretSFX { wakeUpSFX = Assets.Clip("turret_wake"), shotSFX = Assets.Clip("turret_shot"), deathSFX = Assets.Clip("turret_death") };
-            Set(turretSFX, "enemySFX", sfx.AddComponent<EnemySFX>());
-            Set(turret, "turretSFX", turretSFX);
+            var turret = Assets.Turret(false);
+            turret.name = name;
+            turret.transform.position = position;
+            turret.GetComponentInChildren<PlayerRadar>().gameObject.SetActive(false);
             return turret;
         }
     }

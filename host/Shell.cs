@@ -83,6 +83,11 @@ namespace Host
                 print("  room " + RoomName(r) + (r.IsClear ? " clear" : "") + " at " + Pos(r.transform.position) + ", doors " + r.getDoors().Count);
             foreach (var d in current != null ? current.getDoors() : new System.Collections.Generic.List<Door>())
                 print("  door at " + Pos(d.transform.position) + " to " + RoomName(d.getOtherDoor(d).OwnerRoom));
+            foreach (var e in current != null ? current.GetComponentsInChildren<Enemy>() : new Enemy[0])
+                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
+            var drops = Engine.AllComponents<Quasatec.CollectableObject>(false).Select(c => c.name).Concat(Engine.AllComponents<KillRewardPickUp>(false).Select(r => r.name))
+                .Concat(Engine.AllComponents<TalteLix.Booster>(false).Select(b => "Booster"));
+            if (drops.Any()) print("  on the floor: " + string.Join(", ", drops.Select(n => n.Replace("(Clone)", ""))));
         }
 
         public void Look()
@@ -102,11 +107,23 @@ namespace Host
             if (Control.instance != null)
                 print("player: lives " + Control.lifes + ", armor " + Control.armor + ", at " + Pos(Control.instance.transform.position));
             if (LevelFloor.inst != null && GameManager.instance != null)
+            {
                 LookFloor(GameManager.instance.currentRoom);
+                LookBoss();
+            }
             if (ZenroTia.Bank.isInitialized)
                 print("coins: " + ZenroTia.Bank.mainCurrency + " (session " + ZenroTia.Bank.mainCurrencySession + "), secondary " + ZenroTia.Bank.secondaryCurrency);
             if (Quasatec.BulletManager.instance != null)
                 print("ammo: " + Quasatec.BulletManager.instance.GetAvailableCount());
+        }
+
+        // The boss (EnemyNew) and the enemies it casts or summons, which stand outside the room's objects.
+        void LookBoss()
+        {
+            foreach (var boss in Engine.AllComponents<Quasatec.Enemies.EnemyNew>(false))
+                print("  boss " + boss.name.Replace("(Clone)", "") + " at " + Pos(boss.transform.position) + (boss.isAlive ? ", life " + ((boss as MegaBro)?.lifesNormalized ?? 1f).ToString("0.00") : ", dead"));
+            foreach (var e in Engine.AllComponents<Enemy>(false).Where(e => e.GetComponent<RoomObj>() == null))
+                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
         }
     }
 }

@@ -1,6 +1,19 @@
 /*
- * Enemy kinds that level configs count. The code names no member.
+ * Enemy kinds that level configs count (EnemyTypeConfig) and enemy prefabs carry (EnemyLevelConfig): one per enemy
+ * class a room spawns, the first-met first.
  */
 public enum EnemyType
 {
+    AngryBrain = 0,
+
+    Slowboat,
+    Sweety,
+    SadSlug,
+    Slytherin,
+    Tank,
+    Turret,
+    Unicorn,
+    Mimicry,
+    Chest,
+    Snuppy
 }

@@ -82,6 +82,15 @@ public class MegaBro : Boss {
 		behaviorHeal = new MegaBroBehavior_Heal (this);
 		behaviorShaman = new MegaBroBehavior_Shaman(this);
 		behaviorRage = new MegaBroBehavior_Rage(this);
+
+		MegaBroAnimatorEvents.OnNeedTurnOffColliders += TurnOffColliders;
+		MegaBroAnimatorEvents.OnNeedTurnOnColliders += TurnOnColliders;
+	}
+
+	private void OnDestroy()
+	{
+		MegaBroAnimatorEvents.OnNeedTurnOffColliders -= TurnOffColliders;
+		MegaBroAnimatorEvents.OnNeedTurnOnColliders -= TurnOnColliders;
 	}
 
 	protected override int InitLifes()
@@ -215,6 +224,7 @@ public class MegaBro : Boss {
 		base.Death();
 
 		currentBehavior.Stop();
+		StopAllCoroutines();
 
 		SetActiveColliders(false);
 
@@ -424,6 +434,16 @@ public class MegaBro : Boss {
     }
 
     #endregion
+
+    private void TurnOffColliders()
+    {
+    	SetActiveColliders(false);
+    }
+
+    private void TurnOnColliders()
+    {
+    	SetActiveColliders(true);
+    }
 
     public void SetActiveColliders(bool isActive)
 	{

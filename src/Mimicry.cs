@@ -54,7 +54,7 @@ public class Mimicry : Enemy
 	{
 		if(target != null) return;
 		
-		base.SetTarget(_target);
+		SetTargetImmediately(_target);
 		
 		StartPreparing();
 	}

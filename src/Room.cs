@@ -161,9 +161,6 @@ public class Room : MonoBehaviour
                         continue;
                     }
 
-                    position.x += Random.Range(-tileToCheck.spawnAreaSize.x / 2.0f, tileToCheck.spawnAreaSize.x / 2.0f);
-                    position.z += Random.Range(-tileToCheck.spawnAreaSize.y / 2.0f, tileToCheck.spawnAreaSize.y / 2.0f);
-
                     Quaternion rot = Quaternion.identity;
 
                     bool facingDir = false;
@@ -241,8 +238,11 @@ public class Room : MonoBehaviour
 
                     for (int i = 0; i < amougntToSpawn; i++)
                     {
-                        // create the new object and put it in place
-                        RoomObj newObj = Instantiate(objToSpawn, position, rot);
+                        // create the new object and put it in place, each copy on its own spot of the tile's area
+                        Vector3 spawnPosition = position;
+                        spawnPosition.x += Random.Range(-tileToCheck.spawnAreaSize.x / 2.0f, tileToCheck.spawnAreaSize.x / 2.0f);
+                        spawnPosition.z += Random.Range(-tileToCheck.spawnAreaSize.y / 2.0f, tileToCheck.spawnAreaSize.y / 2.0f);
+                        RoomObj newObj = Instantiate(objToSpawn, spawnPosition, rot);
 
                         newObj.init(Myself, levelConfig.setting);
 

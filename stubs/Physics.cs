@@ -20,10 +20,25 @@ namespace UnityEngine
         }
 
         static Dictionary<long, Pair> touching = new Dictionary<long, Pair>();
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>();
 
         static Physics()
         {
-            Engine.resetting += () => { autoSimulation = true; touching.Clear(); };
+            Engine.resetting += () => { autoSimulation = true; touching.Clear(); ignoredLayers.Clear(); };
+        }
+
+        // The project's layer collision matrix, set by the host: colliders on two ignored layers never touch.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+            if (ignore) ignoredLayers.Add(key);
+            else ignoredLayers.Remove(key);
+        }
+
+        static bool Ignored(Collider a, Collider b)
+        {
+            int l1 = a.gameObject.layer, l2 = b.gameObject.layer;
+            return ignoredLayers.Contains(Mathf.Min(l1, l2) * 32 + Mathf.Max(l1, l2));
         }
 
         internal static void EngineStep(float dt) { Simulate(dt); }
@@ -71,7 +86,7 @@ namespace UnityEngine
                     // Deepest overlaps first, so a body sliding along a row of tiles is not caught on their seams.
                     var hits = new List<KeyValuePair<float, int>>();
                     for (int j = 0; j < n; j++)
-                        if (!ReferenceEquals(owner[j], rb) && !cols[j].isTrigger && Near(shapes[i], shapes[j], 0) && Shape.Depth(shapes[i], shapes[j]) > Skin)
+                        if (!ReferenceEquals(owner[j], rb) && !cols[j].isTrigger && !Ignored(cols[i], cols[j]) && Near(shapes[i], shapes[j], 0) && Shape.Depth(shapes[i], shapes[j]) > Skin)
                             hits.Add(new KeyValuePair<float, int>(Volume(shapes[i], shapes[j]), j));
                     hits.Sort((x, y) => y.Key.CompareTo(x.Key));
                     foreach (var h in hits)
@@ -196,7 +211,7 @@ namespace UnityEngine
                 for (int j = 0; j < n; j++)
                 {
                     if (i == j || ReferenceEquals(owner[j], owner[i]) || (owner[j] is object && cols[j].id < cols[i].id)) continue;
-                    if (!Near(shapes[i], shapes[j], Contact)) continue;
+                    if (!Near(shapes[i], shapes[j], Contact) || Ignored(cols[i], cols[j])) continue;
                     bool trigger = cols[i].isTrigger || cols[j].isTrigger;
                     float depth = Shape.Depth(shapes[i], shapes[j]);
                     if (trigger ? depth <= Skin : depth <= -Contact) continue;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Delaunay;
 using KruskalStuff;
-using Quasatec.Enemies;
 using Quasatec.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,20 +14,20 @@ namespace Game.Tests
 {
     public class DungeonTests
     {
-        // From home a run starts at level 1, floor 1; enemies: the floor configs list the first enemy type.
-        static Play StartRun(bool enemies = false)
+        // From home a run starts at level 1, floor 1; the floor configs list the given enemy kinds (none: rooms clear on entry).
+        internal static Play StartRun(params EnemyType[] enemies)
         {
             var play = Play.Home();
-            if (enemies)
-                foreach (var config in LevelConfigMan.instance.levelConfigs)
-                    foreach (var f in config.levelFloors) f.enemies.Add(new EnemyTypeConfig());
+            EnemyTests.NoAmmoDrops();
+            foreach (var config in LevelConfigMan.instance.levelConfigs)
+                foreach (var f in config.levelFloors) f.enemies = enemies.Select(t => new EnemyTypeConfig { type = t }).ToList();
             play.Run("tap ExitPlayTrigger", "wait 1", "tap ContinueBtn");
             Generated(play);
             return play;
         }
 
         // Runs until the new floor is generated and the player stands in its main room.
-        static void Generated(Play play)
+        internal static void Generated(Play play)
         {
             for (int i = 0; i < 200 && (GameManager.instance == null || GameManager.instance.currentRoom == null); i++)
                 play.Run("wait 0.1");
@@ -38,12 +37,12 @@ namespace Game.Tests
 
         static List<Room> Rooms() => Engine.AllComponents<Room>(true).OrderBy(r => r.Index).ToList();
 
-        static Room Current => GameManager.instance.currentRoom;
+        internal static Room Current => GameManager.instance.currentRoom;
 
         static int Axis(float f) => (int)Math.Round(f);
 
         // Walks the player into the door from a step inside its room and rides the tunnel to the other room.
-        static void GoThrough(Play play, Door door)
+        internal static void GoThrough(Play play, Door door)
         {
             Control.instance.transform.position = door.transform.position + door.Normal * 1.5f;
             play.Run("axis " + Axis(-door.Normal.x) + " " + Axis(-door.Normal.z), "wait 0.3", "axis 0 0");
@@ -66,7 +65,7 @@ namespace Game.Tests
         }
 
         // Goes the shortest way to the first room that is the target, passing only through rooms that can be passed.
-        static void GoTo(Play play, Func<Room, bool> target, Func<Room, bool> pass)
+        internal static void GoTo(Play play, Func<Room, bool> target, Func<Room, bool> pass)
         {
             var way = new Dictionary<Room, List<Door>> { [Current] = new List<Door>() };
             var queue = new Queue<Room>(new[] { Current });
@@ -162,11 +161,11 @@ namespace Game.Tests
         [Fact]
         public void EnteringARoomClosesItsDoorsUntilItsEnemiesAreDead()
         {
-            var play = StartRun(enemies: true);
-            Func<Room, bool> hasEnemies = r => r.GetComponentsInChildren<EnemyNew>(true).Length > 0;
+            var play = StartRun(EnemyType.AngryBrain, EnemyType.Slowboat, EnemyType.Sweety, EnemyType.Slytherin, EnemyType.Tank, EnemyType.Turret, EnemyType.Unicorn, EnemyType.Mimicry);
+            Func<Room, bool> hasEnemies = r => r.GetComponentsInChildren<Enemy>(true).Length > 0;
             GoTo(play, hasEnemies, r => !hasEnemies(r));
             var room = Current;
-            var enemies = room.GetComponentsInChildren<EnemyNew>();
+            var enemies = room.GetComponentsInChildren<Enemy>();
 
             Assert.NotEmpty(enemies);
             Assert.False(room.IsClear);
@@ -178,11 +177,11 @@ namespace Game.Tests
             Assert.False(Control.instance.IsTunneled);
             Assert.Equal(room, Current);
 
-            foreach (var e in enemies.Skip(1)) e.Hit(1);
+            foreach (var e in enemies.Skip(1)) e.Hit(1000, BulletType.Base);
             play.Run("wait 1.5");
             Assert.False(room.IsClear);
 
-            enemies[0].Hit(1);
+            enemies[0].Hit(1000, BulletType.Base);
             play.Run("wait 1.5");
             Assert.True(room.IsClear);
             Assert.All(room.getDoors(), d => Assert.False(d.entryCol.enabled));
