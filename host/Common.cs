@@ -51,9 +51,9 @@ namespace Host
             shop.shopCategoryContents = Assets.ShopCategoryContents();
             Go("CollectableAmmoManager").AddComponent<CollectableAmmoManager>().propertiesTemplate = Assets.CollectableAmmo();
             var rents = Go("RentManagers");
-            rents.AddComponent<BulletRentManager>();
-            rents.AddComponent<WeaponRentManager>();
-            rents.AddComponent<SkinRentManager>();
+            rents.AddComponent<BulletRentManager>().rentedBullets = Assets.BulletRents();
+            rents.AddComponent<WeaponRentManager>().rentedWeapons = Assets.WeaponRents();
+            rents.AddComponent<SkinRentManager>().rentedSkins = Assets.SkinRents();
 
             var es = Go("EventSystem");
             es.AddComponent<UnityEngine.EventSystems.EventSystem>();

@@ -12,10 +12,10 @@ namespace Game.Tests
     {
         static string Speech() => Engine.Find("Speech")?.GetComponent<Text>().text;
 
-        // The first start after the consent: Robo greets and tells the next step.
+        // The first start after the consent: Robo greets and tells the next step (today's daily reward is taken, so home adds no coins).
         static Play FirstStart()
         {
-            var play = new Play();
+            var play = new Play(before: () => PlayerPrefs.SetString("DAILY_DATE", System.DateTime.Today.ToString()));
             play.Run("tap StartBtn", "tap OkBtn", "wait 0.5");
             return play;
         }
