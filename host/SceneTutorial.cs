@@ -78,7 +78,7 @@ namespace Host
             var turret = Assets.Turret(false);
             turret.name = name;
             turret.transform.position = position;
-            turret.GetComponentInChildren<PlayerRadar>().gameObject.SetActive(false);
+            turret.gameObject.GetComponentInChildren<PlayerRadar>(true).gameObject.SetActive(false);
             return turret;
         }
     }

@@ -110,7 +110,8 @@ namespace Game.Tests
         public void SweetyKeepsAwayShootsAndItsDeathBlastHurtsThePlayerNearby()
         {
             var play = Arena();
-            var sweety = Spawn<Sweety>(EnemyType.Sweety, 1.5f, 0);
+            PlaceThePlayer(-3, 0);
+            var sweety = Spawn<Sweety>(EnemyType.Sweety, -1.5f, 0);
             float near = Vector3.Distance(sweety.transform.position, Player);
             play.Run("wait 2");
             Assert.True(Vector3.Distance(sweety.transform.position, Player) > near + 0.5f);
@@ -325,9 +326,9 @@ namespace Game.Tests
             var start = boss.transform.position;
             var bar = Engine.Find("BossLifesBar").GetComponent<UnityEngine.UI.Slider>();
             Assert.True(boss.isTriggered);
+            Assert.True(Until(play, 3, () => Vector3.Distance(start, boss.transform.position) > 0.5f));
             Assert.True(Until(play, 5, () => Played("megabro_energyShot") >= 3));
             Assert.True(Until(play, 1, () => Played("player_hit") >= 1));
-            Assert.True(Vector3.Distance(start, boss.transform.position) > 0.5f);
 
             // At level 1 a hit only makes it flinch.
             boss.Hit(boss.lifesCount - 1);
