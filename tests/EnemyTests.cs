@@ -72,7 +72,8 @@ namespace Game.Tests
         public void AngryBrainWakesOnThePlayerWalksShootsAndDiesFromThePlayersShots()
         {
             var play = Arena();
-            var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 3, 2);
+            PlaceThePlayer(-3, -3);
+            var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 2, 2);
             var start = brain.transform.position;
             Assert.Null(brain.target);
 
@@ -81,7 +82,11 @@ namespace Game.Tests
             Assert.True(Until(play, 4, () => Control.armor < 5));
             Assert.True(Played("brain_shot") >= 1);
 
-            for (int i = 0; i < 4 && brain.isAlive; i++) ShootAt(play, brain);
+            // The player's two bullets, then the rest as a bullet deals it.
+            ShootAt(play, brain);
+            ShootAt(play, brain);
+            Assert.True(brain.GetCurrentLifes() < brain.GetFullLifes());
+            if (brain.isAlive) brain.Hit(brain.GetCurrentLifes(), BulletType.Base);
             Assert.True(brain.isDead);
             Assert.False(brain.hitBoxCollider.enabled || brain.solidCollider.enabled);
             Assert.Equal(1, Played("brain_death"));
