@@ -1,11 +1,9 @@
 // The combat assets made in code in their plainest working form: the fraction's small bullet, the electric bullet's
-// lightnings, the collectable ammo, the kill rewards (coins, NK, a life, armor, a booster pickup) and the smallest root
-// Enemy the combat jobs need until the enemies' own prefabs come: a turret that wakes when the player comes near,
-// shoots, hurts on contact and drops kill rewards.
+// lightnings, the collectable ammo and the kill rewards the enemies drop (coins, NK, a life, armor, a booster pickup,
+// a skin to rent).
 using System;
 using DigitalRuby.LightningBolt;
 using Quasatec;
-using Quasatec.Enemies;
 using UnityEngine;
 
 namespace Host
@@ -137,11 +135,14 @@ namespace Host
             });
         }
 
-        // What a killed enemy may drop, with its chance: coins always, the rest now and then.
+        static KillRewartProperties[] killRewards;
+
+        // What a killed enemy may drop, with its chance: coins always, the rest now and then (made once per start).
         public static KillRewartProperties[] KillRewards()
         {
+            if (killRewards != null && killRewards[0].pref != null) return killRewards;
             KillRewartProperties Drop(GameObject pref, float chance) => new KillRewartProperties { pref = pref, chance = chance };
-            return new[]
+            return killRewards = new[]
             {
                 Drop(PickUpReward(KillRewardType.KMF, p => { p.minKMF = 3; p.maxKMF = 6; }), 100),
                 Drop(PickUpReward(KillRewardType.NK, p => p.NK = 1), 20),
@@ -151,68 +152,6 @@ namespace Host
                 Drop(PickUpReward(KillRewardType.WeaponSkin, p => p.rewardWeaponsPrefs = Array.ConvertAll(Skins<WeaponSkinType>(), s => Look<RewardWeapon>("Weapon_" + s, r => r.weaponType = s))), 5),
                 Drop(BoosterReward(), 15),
             };
-        }
-
-        public static EnemyBullet EnemyBulletPrefab()
-        {
-            return Scenes.Prefab(() =>
-            {
-                var g = Scenes.Go("EnemyBullet");
-                g.layer = Scenes.EnemyBulletLayer;
-                g.AddComponent<Rigidbody>().isKinematic = true;
-                var collider = g.AddComponent<SphereCollider>();
-                collider.radius = 0.2f;
-                collider.isTrigger = true;
-                g.AddComponent<SpriteRenderer>().sprite = Sprite("enemy_bullet");
-                var bullet = g.AddComponent<EnemyBullet>();
-                bullet.speed = 8f;
-                bullet.distance = 15f;
-                bullet.damage = 1;
-                return bullet;
-            });
-        }
-    }
-
-    public static partial class Scenes
-    {
-        // The tutorial's turret made a room's enemy: a body the player's shots push, a radar that wakes it, the animator
-        // states that raise its wake-up and shot events, its bullets, a contact that hurts and the rewards it drops.
-        public static RoomObj CombatEnemyPrefab()
-        {
-            return Prefab(() =>
-            {
-                var turret = SleepingTurret("CombatTurret", Vector3.zero);
-                var g = turret.gameObject;
-                var body = g.AddComponent<Rigidbody>();
-                body.constraints = RigidbodyConstraints.FreezeAll;
-                g.AddComponent<EnemyLevelConfig>();
-                var controller = g.GetComponentInChildren<Animator>(true).runtimeAnimatorController;
-                controller.AddState("idle", 1f, loop: true, boolName: "idle").AddEvent(0f, "Handle_WokeUpTriggered");
-                controller.AddState("shot", 0.2f, trigger: "shot", next: "idle").AddEvent(0.1f, "Handle_ShootTriggered");
-                turret.shotProperties.bulletPref = Assets.EnemyBulletPrefab();
-
-                var radar = Go("Radar", g.transform);
-                radar.layer = PlayerRadarLayer;
-                radar.AddComponent<SphereCollider>().isTrigger = true;
-                var scan = radar.AddComponent<PlayerRadar>();
-                scan.radius = 6f;
-                scan.playerMask = LayerMask.GetMask("Player");
-                scan.baseEnemy = turret;
-                var contact = Box(g.transform, "Contact", new Vector3(0, 0.5f, 0), new Vector3(1.2f, 1, 1.2f), EnemyLayer, true);
-                var hitBox = contact.gameObject.AddComponent<HitBoxEnemy>();
-                hitBox.baseEnemy = turret;
-                hitBox.damageToPlayer = true;
-
-                var reward = g.AddComponent<KillReward>();
-                reward.maxDistance = 1.5f;
-                reward.wallMask = LayerMask.GetMask("MainWall");
-                reward.killProps = Assets.KillRewards();
-
-                var obj = g.AddComponent<RoomObj>();
-                obj.type = RoomObjType.enemy;
-                obj.cols = g.GetComponentsInChildren<Collider>(true);
-                return obj;
-            });
         }
     }
 }

@@ -107,11 +107,23 @@ namespace Host
             if (Control.instance != null)
                 print("player: lives " + Control.lifes + ", armor " + Control.armor + ", at " + Pos(Control.instance.transform.position));
             if (LevelFloor.inst != null && GameManager.instance != null)
+            {
                 LookFloor(GameManager.instance.currentRoom);
+                LookBoss();
+            }
             if (ZenroTia.Bank.isInitialized)
                 print("coins: " + ZenroTia.Bank.mainCurrency + " (session " + ZenroTia.Bank.mainCurrencySession + "), secondary " + ZenroTia.Bank.secondaryCurrency);
             if (Quasatec.BulletManager.instance != null)
                 print("ammo: " + Quasatec.BulletManager.instance.GetAvailableCount());
+        }
+
+        // The boss (EnemyNew) and the enemies it casts or summons, which stand outside the room's objects.
+        void LookBoss()
+        {
+            foreach (var boss in Engine.AllComponents<Quasatec.Enemies.EnemyNew>(false))
+                print("  boss " + boss.name.Replace("(Clone)", "") + " at " + Pos(boss.transform.position) + (boss.isAlive ? ", life " + ((boss as MegaBro)?.lifesNormalized ?? 1f).ToString("0.00") : ", dead"));
+            foreach (var e in Engine.AllComponents<Enemy>(false).Where(e => e.GetComponent<RoomObj>() == null))
+                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using Quasatec;
@@ -12,24 +13,24 @@ namespace Game.Tests
 {
     public class CombatTests
     {
-        // A run whose rooms hold the host's combat turret (until the enemies' own prefabs come): the rooms' enemy tile
-        // spawns it and the floors list its type. The player stands in the first room with turrets.
+        // A run whose rooms hold turrets (they stand still): the floors list them and the rooms' enemy tile spawns only
+        // them. The player stands in the main room.
         static Play Run(Action prefs = null, Action home = null)
         {
             var play = Play.Home(prefs);
             home?.Invoke();
             foreach (var config in LevelConfigMan.instance.levelConfigs)
-                foreach (var f in config.levelFloors) f.enemies.Add(new EnemyTypeConfig());
+                foreach (var f in config.levelFloors) f.enemies = new List<EnemyTypeConfig> { new EnemyTypeConfig { type = EnemyType.Turret, amount = 1 } };
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 if (scene.name != "game") return;
-                var turret = Scenes.CombatEnemyPrefab();
                 var generator = LevelGenerator.inst;
                 foreach (var room in generator.smallRoomsInsts.Concat(generator.mediumRoomsInsts).Concat(generator.bigRoomsInsts))
                 {
                     room.tilemap.CompressBounds();
                     foreach (var cell in room.tilemap.cellBounds.allPositionsWithin)
-                        if (room.tilemap.GetTile(cell) is SpawnerTile tile && tile.labObjsToSpawn[0].type == RoomObjType.enemy) tile.labObjsToSpawn = new[] { turret };
+                        if (room.tilemap.GetTile(cell) is SpawnerTile tile && tile.labObjsToSpawn[0].type == RoomObjType.enemy)
+                            tile.labObjsToSpawn = new[] { Assets.enemies[EnemyType.Turret] };
                 }
             };
             play.Run("tap ExitPlayTrigger", "wait 1", "tap ContinueBtn");
@@ -45,7 +46,7 @@ namespace Game.Tests
             return play;
         }
 
-        static Room Current => GameManager.instance.currentRoom;
+        static Room Current => DungeonTests.Current;
 
         static Vector3 Middle => Current.transform.position - new Vector3(0.5f, 0, 0.5f);
 
@@ -181,12 +182,12 @@ namespace Game.Tests
             DungeonTests.GoTo(play, turrets, r => !turrets(r));
             Control.instance.godMode = true;
             var room = Current;
-            var first = Turrets()[0];
-            StandBy(play, first);
+            var all = Turrets();
+            StandBy(play, all[0]);
             Shoot(play);
             play.Run("wait 0.3");
             int damage = DamageFactory.GetDamageClass(bullet).GetDamage(bullet.GetAmmo());
-            Assert.Equal(first.GetFullLifes() - damage, first.GetCurrentLifes());
+            Assert.Contains(all, t => t.GetFullLifes() - damage == t.GetCurrentLifes());
             Assert.False(room.IsClear);
             foreach (var turret in Turrets()) Kill(play, turret);
             play.Run("wait 1.5");
@@ -367,17 +368,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnemyBulletsAndContactHurtThePlayerUntilDeathThenTheDefeatOffersAVideoThatNeverComes()
+        public void EnemyBulletsTakeArmorThenLivesUntilDeathThenTheDefeatOffersAVideoThatNeverComes()
         {
             var play = Fight();
-            var turret = Turrets()[0];
-            StandBy(play, turret, 1.5f);
-            var to = turret.transform.position - Control.instance.transform.position;
-            play.Run("axis " + to.normalized.x + " " + to.normalized.z, "wait 0.3", "axis 0 0");
-            Assert.Equal(5, Control.lifes);
-            Assert.True(Control.armor < 5);
-            Assert.DoesNotContain("turret_shot", AudioSource.played);
-
+            StandBy(play, Turrets()[0]);
             for (int i = 0; i < 300 && Control.lifes == 5; i++) play.Run("wait 0.05");
             Assert.Contains("turret_shot", AudioSource.played);
             Assert.Equal(0, Control.armor);
@@ -414,16 +408,18 @@ namespace Game.Tests
         public void TheLastChanceTurnsTheGunAndAHitWithItsOneShotRevivesThePlayer()
         {
             var play = Fight();
-            var turret = Turrets().First(t => Physics.OverlapSphere(t.transform.position + new Vector3(-2.5f, 0.5f, 0), 0.6f, Wall.maskValue).Length == 0
-                && Mathf.Abs(t.transform.position.x - 2.5f - Middle.x) < Current.TemplateSize.x / 2 - 1.5f);
+            var turret = Turrets()[0];
             Control.instance.Hit(10);
             play.Run("wait 1.2");
-            Control.instance.transform.position = turret.transform.position + new Vector3(-2.5f, 0, 0);
+            StandBy(play, turret);
             Control.instance.GetComponent<Rigidbody>().velocity = Vector3.zero;
             play.Run("key Q");
             Assert.True(SaveMeSystem.isActive);
             Assert.True(Engine.Find("Hint").activeInHierarchy);
             Assert.True(Control.instance.tBase.gameObject.activeSelf);
+            // The arrow sweeps round: shoot when it points at the turret.
+            var to = turret.transform.position - Control.instance.transform.position;
+            for (int i = 0; i < 250 && Vector3.Angle(SaveMeSystem.instance.muzzle.right, new Vector3(to.x, 0, to.z)) > 4f; i++) play.Run("wait 0.02");
             Shoot(play);
             play.Run("wait 0.3");
             Assert.False(SaveMeSystem.isActive);

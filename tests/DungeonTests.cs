@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Delaunay;
 using KruskalStuff;
-using Quasatec.Enemies;
 using Quasatec.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,13 +14,13 @@ namespace Game.Tests
 {
     public class DungeonTests
     {
-        // From home a run starts at level 1, floor 1; enemies: the floor configs list the first enemy type.
-        static Play StartRun(bool enemies = false)
+        // From home a run starts at level 1, floor 1; the floor configs list the given enemy kinds (none: rooms clear on entry).
+        internal static Play StartRun(params EnemyType[] enemies)
         {
             var play = Play.Home();
-            if (enemies)
-                foreach (var config in LevelConfigMan.instance.levelConfigs)
-                    foreach (var f in config.levelFloors) f.enemies.Add(new EnemyTypeConfig());
+            EnemyTests.NoAmmoDrops();
+            foreach (var config in LevelConfigMan.instance.levelConfigs)
+                foreach (var f in config.levelFloors) f.enemies = enemies.Select(t => new EnemyTypeConfig { type = t }).ToList();
             play.Run("tap ExitPlayTrigger", "wait 1", "tap ContinueBtn");
             Generated(play);
             return play;
@@ -38,7 +37,7 @@ namespace Game.Tests
 
         static List<Room> Rooms() => Engine.AllComponents<Room>(true).OrderBy(r => r.Index).ToList();
 
-        static Room Current => GameManager.instance.currentRoom;
+        internal static Room Current => GameManager.instance.currentRoom;
 
         static int Axis(float f) => (int)Math.Round(f);
 
@@ -162,11 +161,11 @@ namespace Game.Tests
         [Fact]
         public void EnteringARoomClosesItsDoorsUntilItsEnemiesAreDead()
         {
-            var play = StartRun(enemies: true);
-            Func<Room, bool> hasEnemies = r => r.GetComponentsInChildren<EnemyNew>(true).Length > 0;
+            var play = StartRun(EnemyType.AngryBrain, EnemyType.Slowboat, EnemyType.Sweety, EnemyType.Slytherin, EnemyType.Tank, EnemyType.Turret, EnemyType.Unicorn, EnemyType.Mimicry);
+            Func<Room, bool> hasEnemies = r => r.GetComponentsInChildren<Enemy>(true).Length > 0;
             GoTo(play, hasEnemies, r => !hasEnemies(r));
             var room = Current;
-            var enemies = room.GetComponentsInChildren<EnemyNew>();
+            var enemies = room.GetComponentsInChildren<Enemy>();
 
             Assert.NotEmpty(enemies);
             Assert.False(room.IsClear);
@@ -178,11 +177,11 @@ namespace Game.Tests
             Assert.False(Control.instance.IsTunneled);
             Assert.Equal(room, Current);
 
-            foreach (var e in enemies.Skip(1)) e.Hit(1);
+            foreach (var e in enemies.Skip(1)) e.Hit(1000, BulletType.Base);
             play.Run("wait 1.5");
             Assert.False(room.IsClear);
 
-            enemies[0].Hit(1);
+            enemies[0].Hit(1000, BulletType.Base);
             play.Run("wait 1.5");
             Assert.True(room.IsClear);
             Assert.All(room.getDoors(), d => Assert.False(d.entryCol.enabled));
