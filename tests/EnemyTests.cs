@@ -132,7 +132,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SadSlugWalksToADeadEnemyAndRevivesIt()
+        public void SadSlugWalksToADeadEnemyAndRevivesItAndTheRevivedOneFindsThePlayerAgain()
         {
             var play = Arena();
             var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 3, 2);
@@ -143,6 +143,7 @@ namespace Game.Tests
 
             Assert.True(Until(play, 8, () => brain.isAlive));
             Assert.Equal(1, Played("slug_rebirth"));
+            Assert.True(Until(play, 1, () => brain.target != null));
             Assert.True(Vector3.Distance(slug.transform.position, brain.transform.position) <= slug.rebirthRadius);
             Assert.True(brain.hitBoxCollider.enabled);
 
@@ -343,7 +344,7 @@ namespace Game.Tests
 
             boss.Hit(1);
             Assert.True(boss.isDead);
-            Assert.False(boss.collidersForDeactivateInWarmBehavior.Any(c => c.enabled));
+            Assert.All(boss.collidersForDeactivateInWarmBehavior, c => Assert.False(c.enabled));
             Assert.Contains(UnityEngine.Analytics.Analytics.events, e => e.name == "First boss win");
             play.Run("wait 1.5");
             Assert.True(room.IsClear);
