@@ -235,20 +235,20 @@ namespace Game.Tests
             Assert.True(Until(play, 1, () => Control.armor < armor));
             Assert.Equal(1, Played("unicorn_aggressive"));
 
-            // Charging again, it runs on past the wall's line: the wall stops it.
-            Control.instance.godMode = true;
-            PlaceThePlayer(-3, 2);
-            Assert.True(Until(play, 6, () => Played("unicorn_run") > 1));
-            var direction = (Player - unicorn.transform.position).normalized;
-            unicorn.transform.position = DungeonTests.Current.transform.position + new Vector3(1.5f, 0, -2) - direction * 1.5f;
-            play.Run("wait 1");
-            var stopped = unicorn.transform.position;
-            play.Run("wait 0.5");
-            Assert.True(Vector3.Distance(stopped, unicorn.transform.position) < 0.05f);
-
             unicorn.Hit(1000, BulletType.Base);
             Assert.True(unicorn.isDead);
             Assert.False(unicorn.enabled);
+
+            // Another runs along the room at the player; put beside the wall in its way, it stops there, then goes on.
+            Control.instance.godMode = true;
+            PlaceThePlayer(3, 0);
+            var runner = Spawn<Unicorn>(EnemyType.Unicorn, -2, 0);
+            Assert.True(Until(play, 4, () => Played("unicorn_run") > 1));
+            runner.transform.position = DungeonTests.Current.transform.position + new Vector3(2.5f, 0, 2.5f);
+            play.Run("wait 0.5");
+            var stopped = runner.transform.position;
+            Assert.True(stopped.x - DungeonTests.Current.transform.position.x > 2.8f);
+            Assert.True(Until(play, 4, () => Vector3.Distance(stopped, runner.transform.position) > 0.5f));
         }
 
         [Fact]
