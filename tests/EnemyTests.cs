@@ -135,6 +135,7 @@ namespace Game.Tests
         public void SadSlugWalksToADeadEnemyAndRevivesItAndTheRevivedOneFindsThePlayerAgain()
         {
             var play = Arena();
+            PlaceThePlayer(1, -3);
             var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 3, 2);
             var slug = Spawn<SadSlug>(EnemyType.SadSlug, -3, -2);
             play.Run("wait 0.5");
