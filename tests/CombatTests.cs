@@ -187,7 +187,8 @@ namespace Game.Tests
             Shoot(play);
             play.Run("wait 0.3");
             int damage = DamageFactory.GetDamageClass(bullet).GetDamage(bullet.GetAmmo());
-            Assert.Contains(all, t => t.GetFullLifes() - damage == t.GetCurrentLifes());
+            // A bullet flies on through what it hits, so a ricochet may bring it back for a second hit.
+            Assert.Contains(all, t => t.GetCurrentLifes() < t.GetFullLifes() && (t.GetFullLifes() - t.GetCurrentLifes()) % damage == 0);
             Assert.False(room.IsClear);
             foreach (var turret in Turrets()) Kill(play, turret);
             play.Run("wait 1.5");
@@ -332,8 +333,9 @@ namespace Game.Tests
             Assert.Null(Engine.Find(booster.transform.parent.name));
             Assert.Equal(1.25f, BoosterManager.speedMultiple);
             Assert.Equal(1.25f, PlayerPrefs.GetFloat("SPEED"));
-            var middle = (Middle - Control.instance.transform.position).normalized;
-            play.Run("axis " + middle.x + " " + middle.z, "wait 0.1");
+            // A way with nothing solid in it for the next metre.
+            var open = Directions.EightDirections.Select(d => d.normalized).First(d => Physics.SphereCastAll(Control.instance.transform.position + Vector3.up * 0.6f, 0.4f, d, 1f, ~LayerMask.GetMask("Player")).All(h => h.collider.isTrigger));
+            play.Run("axis " + open.x + " " + open.z, "wait 0.1");
             Assert.InRange(Control.instance.GetComponent<Rigidbody>().velocity.magnitude, 5f * 1.2f, 5f * 1.25f);
         }
 

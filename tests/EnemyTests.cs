@@ -138,6 +138,8 @@ namespace Game.Tests
             PlaceThePlayer(1, -3);
             var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 3, 2);
             var slug = Spawn<SadSlug>(EnemyType.SadSlug, -3, -2);
+            // The brain drops nothing: a reward lying by the corpse would stop the slug short of it.
+            brain.GetComponent<KillReward>().killProps = new KillRewartProperties[0];
             play.Run("wait 0.5");
             brain.Hit(1000, BulletType.Base);
             Assert.True(brain.isDead);
