@@ -46,6 +46,8 @@ namespace Game.Tests
 
         static Vector3 Player => Control.instance.transform.position;
 
+        static int Health => Control.armor + Control.lifes;
+
         static void PlaceThePlayer(float x, float z) => Control.instance.transform.position = DungeonTests.Current.transform.position + new Vector3(x, 0, z);
 
         static int Played(string clip) => AudioSource.played.Count(c => c == clip);
@@ -125,10 +127,10 @@ namespace Game.Tests
             Control.instance.godMode = false;
             var inward = (DungeonTests.Current.transform.position - sweety.transform.position).normalized;
             Control.instance.transform.position = sweety.transform.position + inward * 1.5f;
-            int armor = Control.armor;
+            int health = Health;
             sweety.Hit(1000, BulletType.Base);
             Assert.True(sweety.isDead);
-            Assert.Equal(armor - 2, Control.armor);
+            Assert.Equal(health - 2, Health);
         }
 
         [Fact]
@@ -196,14 +198,14 @@ namespace Game.Tests
             var mines = Engine.AllComponents<TankMine>(false);
             Assert.InRange(mines.Count, 1, 3);
             play.Run("wait 2");
-            int armor = Control.armor;
+            int health = Health;
             Control.instance.transform.position = mines[0].transform.position;
             play.Run("wait 0.5");
             Assert.NotNull(mines[0]);
             Assert.True(Played("mine_armed") >= 1);
             play.Run("wait 0.7");
             Assert.True(mines[0] == null);
-            Assert.True(Control.armor < armor);
+            Assert.True(Health < health);
         }
 
         [Fact]
