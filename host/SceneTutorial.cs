@@ -79,6 +79,8 @@ namespace Host
             turret.name = name;
             turret.transform.position = position;
             turret.gameObject.GetComponentInChildren<PlayerRadar>(true).gameObject.SetActive(false);
+            // Targets to learn on: they drop no kill rewards (a reward goes under the dungeon's current room, and here is none).
+            Object.DestroyImmediate(turret.GetComponent<KillReward>());
             return turret;
         }
     }

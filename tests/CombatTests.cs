@@ -423,7 +423,8 @@ namespace Game.Tests
             var to = turret.transform.position - Control.instance.transform.position;
             for (int i = 0; i < 250 && Vector3.Angle(SaveMeSystem.instance.muzzle.right, new Vector3(to.x, 0, to.z)) > 4f; i++) play.Run("wait 0.02");
             Shoot(play);
-            play.Run("wait 0.3");
+            // Checked as the hit revives: the turrets go on shooting afterwards.
+            for (int i = 0; i < 15 && SaveMeSystem.isActive; i++) play.Run("wait 0.02");
             Assert.False(SaveMeSystem.isActive);
             Assert.Equal(2, Control.lifes);
             Assert.Null(Engine.Find("Hint"));

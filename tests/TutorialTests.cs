@@ -44,8 +44,6 @@ namespace Game.Tests
         public void ShootingBothTurretsOpensTheExitThatSavesTheCoinsCompletesTheTutorialAndGoesHome()
         {
             var play = FirstStart();
-            // The coins counted below are the run's own: the turrets drop none.
-            foreach (var t in Engine.AllComponents<Turret>(false)) t.GetComponent<KillReward>().killProps = new KillRewartProperties[0];
             play.Run("wait 2.5", "axis 0 1", "wait 2.2", "axis 0 0", "wait 0.2");
             Assert.Null(Engine.Find("ExitRoomTutorial"));
 
