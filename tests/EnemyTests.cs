@@ -34,11 +34,13 @@ namespace Game.Tests
         }
 
         // The host's room prefab of a kind put into the player's room at an offset from its centre, as the room's init
-        // and activation do with a tile's object.
+        // and activation do with a tile's object. It drops no kill rewards: one lying about would block a walk or heal.
         static T Spawn<T>(EnemyType type, float x, float z) where T : Component
         {
             var room = DungeonTests.Current;
             var obj = UnityEngine.Object.Instantiate(Assets.enemies[type], room.transform.position + new Vector3(x, 0, z), Quaternion.identity);
+            var reward = obj.GetComponent<KillReward>();
+            if (reward != null) reward.killProps = new KillRewartProperties[0];
             obj.init(room, LevelConfigMan.instance.getCurrentConfig().setting);
             obj.activate();
             return obj.GetComponent<T>();
@@ -140,8 +142,6 @@ namespace Game.Tests
             PlaceThePlayer(1, -3);
             var brain = Spawn<AngryBrain>(EnemyType.AngryBrain, 3, 2);
             var slug = Spawn<SadSlug>(EnemyType.SadSlug, -3, -2);
-            // The brain drops nothing: a reward lying by the corpse would stop the slug short of it.
-            brain.GetComponent<KillReward>().killProps = new KillRewartProperties[0];
             play.Run("wait 0.5");
             brain.Hit(1000, BulletType.Base);
             Assert.True(brain.isDead);
