@@ -251,7 +251,8 @@ namespace Game.Tests
             Assert.True(all.Length >= 2);
             StandBy(play, all[0]);
             Shoot(play);
-            play.Run("wait 0.3");
+            // Looked at as the shock kills: the lightnings last a moment.
+            for (int i = 0; i < 15 && Turrets().Length > 0; i++) play.Run("wait 0.02");
             Assert.Empty(Turrets());
             Assert.Contains(Engine.AllComponents<DigitalRuby.LightningBolt.LightningBoltScript>(false), l => !l.ManualMode && all.Any(t => t.gameObject == l.EndObject));
         }
