@@ -84,7 +84,7 @@ namespace Host
             foreach (var d in current != null ? current.getDoors() : new System.Collections.Generic.List<Door>())
                 print("  door at " + Pos(d.transform.position) + " to " + RoomName(d.getOtherDoor(d).OwnerRoom));
             foreach (var e in current != null ? current.GetComponentsInChildren<Enemy>() : new Enemy[0])
-                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
+                LookEnemy(e);
             var drops = Engine.AllComponents<Quasatec.CollectableObject>(false).Select(c => c.name).Concat(Engine.AllComponents<KillRewardPickUp>(false).Select(r => r.name))
                 .Concat(Engine.AllComponents<TalteLix.Booster>(false).Select(b => "Booster"));
             if (drops.Any()) print("  on the floor: " + string.Join(", ", drops.Select(n => n.Replace("(Clone)", ""))));
@@ -117,13 +117,15 @@ namespace Host
                 print("ammo: " + Quasatec.BulletManager.instance.GetAvailableCount());
         }
 
+        void LookEnemy(Enemy e) => print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
+
         // The boss (EnemyNew) and the enemies it casts or summons, which stand outside the room's objects.
         void LookBoss()
         {
             foreach (var boss in Engine.AllComponents<Quasatec.Enemies.EnemyNew>(false))
                 print("  boss " + boss.name.Replace("(Clone)", "") + " at " + Pos(boss.transform.position) + (boss.isAlive ? ", life " + ((boss as MegaBro)?.lifesNormalized ?? 1f).ToString("0.00") : ", dead"));
             foreach (var e in Engine.AllComponents<Enemy>(false).Where(e => e.GetComponent<RoomObj>() == null))
-                print("  enemy " + e.name.Replace("(Clone)", "") + " at " + Pos(e.transform.position) + (e.isAlive ? ", lives " + e.GetCurrentLifes() : ", dead"));
+                LookEnemy(e);
         }
     }
 }

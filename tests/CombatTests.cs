@@ -41,9 +41,15 @@ namespace Game.Tests
         static Play Fight(Action prefs = null, Action home = null)
         {
             var play = Run(prefs, home);
+            GoToTurrets(play);
+            return play;
+        }
+
+        // Goes to the nearest room with turrets through rooms without.
+        static void GoToTurrets(Play play)
+        {
             Func<Room, bool> turrets = r => r.GetComponentsInChildren<Turret>(true).Length > 0;
             DungeonTests.GoTo(play, turrets, r => !turrets(r));
-            return play;
         }
 
         static Room Current => DungeonTests.Current;
@@ -146,8 +152,7 @@ namespace Game.Tests
             Assert.Equal("shot", AudioSource.played.Last(c => c != "ricochet"));
             CollectBullets(play);
 
-            Func<Room, bool> turrets = r => r.GetComponentsInChildren<Turret>(true).Length > 0;
-            DungeonTests.GoTo(play, turrets, r => !turrets(r));
+            GoToTurrets(play);
             Control.instance.godMode = true;
             var turret = Turrets()[0];
             StandBy(play, turret);
@@ -177,9 +182,8 @@ namespace Game.Tests
             Assert.False(bullet.isShooting);
             Assert.True(bullet.transform.position.x < start.x - 2f);
 
-            Func<Room, bool> turrets = r => r.GetComponentsInChildren<Turret>(true).Length > 0;
             CollectBullets(play);
-            DungeonTests.GoTo(play, turrets, r => !turrets(r));
+            GoToTurrets(play);
             Control.instance.godMode = true;
             var room = Current;
             var all = Turrets();
