@@ -108,6 +108,8 @@ namespace Host
         {
             return Reward("Reward_Booster", g =>
             {
+                // KillReward reads every reward's KillRewardPickUp; the booster zone below picks this one up.
+                g.AddComponent<KillRewardPickUp>();
                 var zone = Scenes.Go("Booster", g.transform);
                 zone.AddComponent<SphereCollider>().isTrigger = true;
                 var booster = zone.AddComponent<TalteLix.Booster>();

@@ -193,8 +193,9 @@ namespace Host
         public static void PlayerInput()
         {
             var input = Go("InputControl");
-            input.AddComponent<InputControl>();
+            // The poller updates first: it switches the control type before InputControl reads the A button.
             input.AddComponent<GamepadInput>();
+            input.AddComponent<InputControl>();
         }
 
         // The gameplay HUD (ScreenGamePlay): lives and armor, minimap button, pause/settings, money, bullets and the on-screen gamepad.

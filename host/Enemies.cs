@@ -85,7 +85,8 @@ namespace Host
         {
             var hit = Scenes.Box(g.transform, "HitBox", g.transform.position + new Vector3(0, 0.5f, 0), new Vector3(1.1f, 1, 1.1f), Scenes.EnemyLayer, true);
             hit.tag = "Enemy";
-            var solid = Scenes.Box(g.transform, "Solid", g.transform.position + new Vector3(0, 0.5f, 0), new Vector3(0.8f, 1, 0.8f), Scenes.EnemyLayer);
+            // On the Default layer: Enemy.GetNearestEnemies finds one collider (the hit box) per enemy on the Enemy layer.
+            var solid = Scenes.Box(g.transform, "Solid", g.transform.position + new Vector3(0, 0.5f, 0), new Vector3(0.8f, 1, 0.8f), 0);
             return (hit, solid);
         }
 
@@ -501,7 +502,9 @@ namespace Host
         // A chest in the room: it takes no hits and has no life to lose.
         static ChestDestroyable Chest(bool inRoom)
         {
-            return Body<ChestDestroyable>("Chest", EnemyType.Chest, inRoom, moves: false);
+            var chest = Body<ChestDestroyable>("Chest", EnemyType.Chest, inRoom, moves: false);
+            chest.lifes = 0;
+            return chest;
         }
 
         // A boss (EnemyNew) whose attacks its code leaves empty: it wakes, takes a hit and dies.

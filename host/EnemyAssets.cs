@@ -20,7 +20,7 @@ namespace Host
         static CapsuleCollider Capsule(GameObject g, string name, float radius, bool trigger)
         {
             var c = Scenes.Go(name, g.transform).AddComponent<CapsuleCollider>();
-            c.gameObject.layer = Scenes.EnemyLayer;
+            c.gameObject.layer = trigger ? Scenes.EnemyLayer : 0;
             c.center = new Vector3(0, 1, 0);
             c.radius = radius;
             c.height = 2f;

@@ -49,7 +49,8 @@ namespace Host
 
                 var tile = Go("FloorTile");
                 screen.floorTilePref = tile.AddComponent<FloorTile>();
-                screen.floorTilePref.baseTileImg = tile.AddComponent<Image>();
+                // Its image on a child: the container keeps its own Image children when it clears the tiles.
+                screen.floorTilePref.baseTileImg = Go("Base", tile.transform).AddComponent<Image>();
                 screen.floorTilePref.title = Label(tile.transform, "Title", "");
                 screen.floorTilePref.checkPointFlag = Go("CheckPointFlag", tile.transform);
                 screen.floorTilePref.checkBoxImg = Go("CheckBox", tile.transform);

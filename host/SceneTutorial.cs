@@ -42,7 +42,8 @@ namespace Host
             // Lines across the room: each says the next step once.
             foreach (float z in new[] { -5f, 0f })
                 Box(null, "TutorialStep", new Vector3(0, 1, z), new Vector3(TutorialHalfWidth * 2, 2, 1), 0, true).gameObject.AddComponent<TutorialStepCollider>();
-            Hint("TeleportHint", new Vector3(0, 1, -2), "TUTOR_TELEPORT_HINT", "ID_TUTOR_TELEPORT");
+            // Past the last step line: the hint's timed bubble would close a step said after it.
+            Hint("TeleportHint", new Vector3(0, 1, 3), "TUTOR_TELEPORT_HINT", "ID_TUTOR_TELEPORT");
             Hint("ExitHint", new Vector3(0, 1, 8), "TUTOR_EXIT_HINT", "ID_TUTOR_EXIT");
         }
 

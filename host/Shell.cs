@@ -24,7 +24,12 @@ namespace Host
             string arg = string.Join(" ", words.Skip(1));
             switch (words[0].ToLowerInvariant())
             {
-                case "tap": Tap(arg); break;
+                case "tap":
+                    // "tap NAME N": the N-th of the buttons that share NAME.
+                    int nth;
+                    if (words.Length > 2 && int.TryParse(words[words.Length - 1], out nth)) Tap(string.Join(" ", words.Skip(1).Take(words.Length - 2)), nth);
+                    else Tap(arg);
+                    break;
                 case "axis":
                     Input.SetAxis("Horizontal", float.Parse(words[1]));
                     Input.SetAxis("Vertical", float.Parse(words[2]));
@@ -42,13 +47,14 @@ namespace Host
             return true;
         }
 
-        void Tap(string name)
+        void Tap(string name, int nth = 1)
         {
-            var button = Engine.AllComponents<Button>(false).FirstOrDefault(b => b.name == name);
+            var button = Engine.AllComponents<Button>(false).Where(b => b.name == name).ElementAtOrDefault(nth - 1);
             if (button != null)
             {
                 if (!button.Tap()) print("[host] " + name + " is not interactable");
             }
+            else if (nth > 1) { print("[host] no button " + name + " " + nth); return; }
             else
             {
                 var target = Engine.Find(name);

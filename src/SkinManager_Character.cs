@@ -85,6 +85,17 @@ public class SkinManager_Character : MonoBehaviour
         type = CheckLegalityOfSkin(type);
 
         Switch(type);
+        ApplyClothesBooster(type);
+    }
+
+    // The worn outfit's booster comes back with it, as the weapon skin's boosters do when it loads.
+    private void ApplyClothesBooster(CharacterSkinType skinType)
+    {
+        foreach (Quasatec.Shop.ShopProduct_Clothes item in ZenroTia.ShopBase.instance.GetProductsOfCategory(ZenroTia.ProductCategory.Clothes))
+        {
+            if (item.skinType == skinType)
+                BoosterManager.instance.ApplyClothesBooster(item.boostType);
+        }
     }
 
     private CharacterSkinType CheckLegalityOfSkin(CharacterSkinType skinType) //check is this skin purchased or not

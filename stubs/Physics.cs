@@ -142,7 +142,8 @@ namespace UnityEngine
             if (rb.Frozen(5)) w.z = 0;
             if (w.magnitude > rb.maxAngularVelocity) w = w.normalized * rb.maxAngularVelocity;
             rb.angularVelocity = w;
-            Vector3 p = rb.hasMove ? rb.move : t.position;
+            // A frozen axis holds against MovePosition too, so a body kept on the floor stays on it.
+            Vector3 p = rb.hasMove ? t.position + rb.Constrain(rb.move - t.position) : t.position;
             rb.hasMove = false;
             t.position = p + v * dt;
         }

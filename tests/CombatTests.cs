@@ -114,7 +114,7 @@ namespace Game.Tests
         {
             foreach (var other in Turrets()) other.GetComponent<KillReward>().killProps = new KillRewartProperties[0];
             turret.GetComponent<KillReward>().killProps = Assets.KillRewards()
-                .Where(k => types.Contains(k.pref.GetComponent<KillRewardPickUp>()?.type))
+                .Where(k => types.Contains(k.pref.GetComponentInChildren<TalteLix.Booster>(true) != null ? null : k.pref.GetComponent<KillRewardPickUp>().type))
                 .Select(k => new KillRewartProperties { pref = k.pref, chance = 100 }).ToArray();
         }
 
@@ -331,11 +331,11 @@ namespace Game.Tests
             Control.instance.godMode = true;
             var turret = Turrets()[0];
             Drops(turret, new KillRewardType?[] { null });
-            Kill(play, turret);
-            var booster = Engine.AllComponents<TalteLix.Booster>(false).Single();
             Assert.Equal(1f, BoosterManager.speedMultiple);
+            // The magnet pulls the booster in as it pulls the other rewards.
+            Kill(play, turret);
             PickUpDrops(play);
-            Assert.Null(Engine.Find(booster.transform.parent.name));
+            Assert.Empty(Engine.AllComponents<TalteLix.Booster>(true));
             Assert.Equal(1.25f, BoosterManager.speedMultiple);
             Assert.Equal(1.25f, PlayerPrefs.GetFloat("SPEED"));
             // A way with nothing solid in it for the next metre.

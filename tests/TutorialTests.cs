@@ -31,13 +31,16 @@ namespace Game.Tests
 
             play.Run("axis 0 1", "wait 1", "axis 0 0");
             Assert.Equal("Turrets ahead! Tap the shot button to shoot them.", Speech());
-            play.Run("axis 0 1", "wait 0.5", "axis 0 0");
+            // The last step stays said: no hint's timer closes it.
+            play.Run("axis 0 1", "wait 1", "axis 0 0", "wait 5");
+            Assert.Equal("Bullets stay where they fall. Walk near and they fly back to you.", Speech());
+            play.Run("axis 0 1", "wait 0.6", "axis 0 0");
             Assert.Equal("Tap teleport to dash out of danger.", Speech());
             Assert.Equal(1, PlayerPrefs.GetInt("TUTOR_TELEPORT_HINT"));
 
             play.Restart();
-            play.Run("tap StartBtn", "wait 3", "axis 0 1", "wait 1.6", "axis 0 0");
-            Assert.Equal("Turrets ahead! Tap the shot button to shoot them.", Speech());
+            play.Run("tap StartBtn", "wait 3", "axis 0 1", "wait 2.6", "axis 0 0");
+            Assert.Equal("Bullets stay where they fall. Walk near and they fly back to you.", Speech());
         }
 
         [Fact]

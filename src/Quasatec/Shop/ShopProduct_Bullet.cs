@@ -16,6 +16,12 @@ namespace Quasatec.Shop
             BulletManager.instance.UpdateBulletsToNew(bulletPref.type);
         }
 
+        // A bullet is owned by its ammo's rank, not by a stored purchase flag.
+        protected override bool IsPurchased()
+        {
+            return bulletPref.IsPurchased();
+        }
+
         void ApplyRent()
         {
             BulletRentManager.instance.Rent(bulletPref.type, TimePeriodTime._12Hours);
