@@ -318,6 +318,18 @@ namespace Game.Tests
             Assert.Empty(Engine.exceptions);
         }
 
+        // The NK outfit's chance reads the type of every reward the enemy may drop, the booster's too.
+        [Fact]
+        public void WearingTheNkOutfitAKillEndsItsDeath()
+        {
+            var play = Fight(() => { PlayerPrefs.SetInt("SHOP_PRODUCT_Clothes_CARL", 1); PlayerPrefs.SetString("CHARACTER_SKIN", "CARL"); });
+            Assert.True(BoosterManager.clothes_nkBooster);
+            Control.instance.godMode = true;
+            Kill(play, Turrets()[0]);
+            Assert.Contains("turret_death", AudioSource.played);
+            Assert.Empty(Engine.exceptions);
+        }
+
         [Fact]
         public void ABoosterPickupRaisesItsBoostForGoodAndThePlayerRunsFaster()
         {

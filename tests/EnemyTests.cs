@@ -124,6 +124,8 @@ namespace Game.Tests
             float near = Vector3.Distance(sweety.transform.position, Player);
             play.Run("wait 2");
             Assert.True(Vector3.Distance(sweety.transform.position, Player) > near + 0.5f);
+            // Away from a player who stands a little higher, it stays on the floor.
+            Assert.Equal(0f, sweety.transform.position.y, 3);
             Assert.True(Played("sweety_shot") >= 2);
 
             Control.instance.godMode = false;
@@ -274,15 +276,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AChestTakesNoHitsAndCountsAsNoEnemyOfItsRoom()
+        public void AChestTakesNoHitsAndCountsAsNoEnemyOfItsRoomEvenRevived()
         {
             var play = Arena();
+            PlaceThePlayer(3, -4);
             var chest = Spawn<ChestDestroyable>(EnemyType.Chest, 3, 0);
             play.Run("wait 1");
             Assert.True(chest.isDead);
             chest.Hit(1000, BulletType.Base);
             Assert.True(chest.hitBoxCollider.enabled);
             Assert.NotNull(chest);
+
+            Spawn<SadSlug>(EnemyType.SadSlug, -3, 2);
+            Assert.True(Until(play, 8, () => Played("slug_rebirth") > 0));
+            Assert.True(chest.isDead);
+        }
+
+        // An electroshock strikes each other enemy near the struck one once.
+        [Fact]
+        public void TheNearestEnemiesAreEachOtherEnemyOnce()
+        {
+            var play = Arena();
+            var tank = Spawn<Tank>(EnemyType.Tank, 3, 0);
+            var others = new Enemy[] { Spawn<Tank>(EnemyType.Tank, -3, 0), Spawn<SadSlug>(EnemyType.SadSlug, 0, 3) };
+            play.Run("wait 0.1");
+            var near = Enemy.GetNearestEnemies(tank, 20f);
+            Assert.Equal(2, near.Length);
+            Assert.All(others, e => Assert.Contains(e, near));
         }
 
         [Fact]

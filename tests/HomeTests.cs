@@ -79,6 +79,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFirstPressOfAAfterThePadCameBackActivatesTheZone()
+        {
+            var play = Play.Home();
+            play.Run("tap NewsCloseBtn", "axis 0 -1", "wait 1.1", "axis 0 0", "wait 6");
+            Assert.NotNull(Find("ShotBtn"));
+
+            play.Run("press A", "wait 0.5");
+            Assert.True(LevelSchemePopup.instance.isShown);
+        }
+
+        [Fact]
         public void ATapOnAPausedItemOpensItsPopupWithTheGamePausedUntilItCloses()
         {
             var play = Play.Home();
@@ -116,7 +127,10 @@ namespace Game.Tests
             Assert.False(LevelSchemePopup.instance.isShown);
             Assert.Equal(1f, Time.timeScale);
 
-            play.Run("tap ExitPlayTrigger", "wait 1", "key Escape", "wait 1");
+            play.Run("tap ExitPlayTrigger", "wait 1");
+            // Shown again, it holds each tile once.
+            Assert.Equal(new[] { "FLOOR 1", "FLOOR 2", "FLOOR 3" }, Engine.AllComponents<FloorTile>(false).Select(t => t.title.text));
+            play.Run("key Escape", "wait 1");
             Assert.False(LevelSchemePopup.instance.isShown);
             Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
         }

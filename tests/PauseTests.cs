@@ -153,6 +153,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedGermanLanguageShowsTheSettingsInGerman()
+        {
+            var play = new Play(before: () => PlayerPrefs.SetString("LANGUAGE", "German"));
+            play.Run("tap SettingsBtn", "wait 0.5");
+            Assert.Equal("FORTSCHRITT ZURÜCKSETZEN", Text("ResetBtn"));
+        }
+
+        [Fact]
         public void AnUnlistedSystemLanguageFallsBackToEnglishAndAMissingKeyShowsEmpty()
         {
             var play = new Play();

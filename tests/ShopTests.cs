@@ -108,6 +108,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheWornOutfitsBoosterComesBackOnTheNextStart()
+        {
+            var play = Home(() => PlayerPrefs.SetInt("SHOP_PRODUCT_Clothes_DarkSauce", 1));
+            play.Run("tap ClothesStand", "wait 0.5", "tap NextProductBtn", "tap ChooseBtn", "wait 1");
+            Assert.Equal(6, Control.armor);
+
+            play.Restart();
+            play.Run("tap StartBtn", "wait 1");
+            Assert.Equal(6, Control.armor);
+        }
+
+        [Fact]
         public void TheVendingMachineSellsAnActionPackOnceAndTheRoboTraderOffersWhatIsLeft()
         {
             var play = Home(() => PlayerPrefs.SetInt("MAIN_CURRENCY", 500));
@@ -190,6 +202,21 @@ namespace Game.Tests
 
             TapItem(play, "Base bullet", null);
             Assert.Equal("Base", PlayerPrefs.GetString("BULLET_TYPE"));
+        }
+
+        // The list repeats its item's name: the host's tap picks the N-th.
+        [Fact]
+        public void TheWorkbenchDescribesTheAbilityOfEachRankInTheChosenLanguage()
+        {
+            var play = Home();
+            play.Run("tap Workbanch", "wait 0.5", "tap BulletItem(Clone) 3", "tap RankTwoBtn");
+            Assert.Equal("Splits into 4 shards at close range.", Text("Description"));
+            play.Run("tap BulletItem(Clone) 4", "tap RankThreeBtn");
+            Assert.Equal("25% chance of x5 damage.", Text("Description"));
+
+            play.Restart(() => PlayerPrefs.SetString("LANGUAGE", "Russian"));
+            play.Run("tap StartBtn", "wait 1", "tap NewsCloseBtn", "tap Workbanch", "wait 0.5", "tap BulletItem(Clone) 2", "tap RankTwoBtn");
+            Assert.Equal("Обрушивает молнию на поражённого врага.", Text("Description"));
         }
 
         [Fact]
@@ -276,6 +303,15 @@ namespace Game.Tests
             });
             Assert.Equal(300, Bank.mainCurrency);
             Assert.Equal("300", Engine.Find("Day6").transform.Find("CoinsReward(Clone)").GetComponentInChildren<Text>().text);
+
+            // A bullet is owned once its rank is reached.
+            play = Home(() =>
+            {
+                nextDay(1)();
+                foreach (var b in new[] { "ELECTRIC", "FRACTION", "CARBON" }) PlayerPrefs.SetInt("AMMO_BULLET_" + b + "_USED", 5);
+            });
+            Assert.Equal(100, Bank.mainCurrency);
+            Assert.DoesNotContain(new[] { BulletType.Electric, BulletType.Fraction, BulletType.Carbon }, BulletRentManager.instance.IsRented);
             Assert.Empty(Engine.exceptions);
         }
 
