@@ -60,6 +60,8 @@ public class Localization : MonoBehaviour
                 language = Language.Russuan;
                 break;
             case SystemLanguage.Chinese:
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
                 language = Language.Chinese;
                 break;
             case SystemLanguage.Korean:
@@ -135,10 +137,10 @@ public class Localization : MonoBehaviour
 
         for (int l = 1; l < lines.Length; l++)  // Enumerate each string and separate them by ',' parameter.
         {
-            string[] words = lines[l].Split(','); //separate words in line
-            if(words.Length != 9)   // Last row is always null, break that.
+            string[] words = lines[l].TrimEnd('\r').Split(','); //separate words in line
+            if(words.Length != 9)   // Last row is always null, skip that and any row with a wrong column count.
             {
-                break;
+                continue;
             }
             localizator.ID.Add(words[0]);
             localizator.ENG.Add(words[1]);
@@ -203,7 +205,7 @@ public class Localization : MonoBehaviour
         {
             Load();
         }
-        int count = langWords.Length;
+        int count = langWords != null ? langWords.Length : 0;    // Still null while the online dictionary downloads.
         for (int i = 0; i < count; i++) {
 			if (ID == langWords [i].ID) {
 				return langWords [i].words [(int)instance.language];

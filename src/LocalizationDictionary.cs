@@ -108,6 +108,11 @@ public class LocalizationDictionary : MonoBehaviour
         LocalizationParser.OnSpreadsheetDownloaded -= OnGoogleSpreadsheetDownloaded;
     }
 
+    void OnDestroy()
+    {
+        UnsignOnGoogleDownloaingSpreadsheet();
+    }
+
     private void LogDownloadingInfo(GoogleSpreadsheetResponse response)
     {
         Logger.Log(isDebug, "Google response: error = " + response.error.ToString() + ", text = " + response.text);
@@ -213,10 +218,10 @@ public class LocalizationDictionary : MonoBehaviour
     }
 
     [ContextMenu("Update dictionary")]
-    public void DownloadSpreadsheetEditorMode(string _spreadsheetTitle)
+    public void DownloadSpreadsheetEditorMode()
     {
         WebClient client = new WebClient();
-        string url = LocalizationParser.GetSpreadsheetURL(_spreadsheetTitle);
+        string url = LocalizationParser.GetSpreadsheetURL(onlineSpreadsheetTitle);
         Stream stream = client.OpenRead(url);
         StreamReader sr = new StreamReader(stream);
         string text = sr.ReadToEnd();

@@ -46,7 +46,10 @@ public class LocalizationParser : MonoBehaviour
         }
 
         if(string.IsNullOrEmpty(webRequest.text))
+        {
             BreakDownloading();
+            yield break;
+        }
 
         var response = new GoogleSpreadsheetResponse() { text = webRequest.text };
         NotifyAboutDownloaded(response);

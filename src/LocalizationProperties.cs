@@ -131,6 +131,10 @@ public class LocalizationProperties : MonoBehaviour {
     SystemLanguage GetSystemLanguageIfPossible()
     {
         var result = Application.systemLanguage;
+        if (result == SystemLanguage.ChineseSimplified || result == SystemLanguage.ChineseTraditional)
+        {
+            result = SystemLanguage.Chinese;
+        }
         result = GetAvailableLanguageFromList(result);
         return result;
     }

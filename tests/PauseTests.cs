@@ -175,6 +175,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChineseSystemLanguageStartsInChinese()
+        {
+            var play = new Play();
+            PlayerPrefs.DeleteKey("LANGUAGE");
+            Application.systemLanguage = SystemLanguage.ChineseSimplified;
+            play.Run("tap StartBtn", "tap OkBtn", "wait 0.5");
+            Assert.Equal("Chinese", PlayerPrefs.GetString("LANGUAGE"));
+            Assert.Equal("开始", LocalizationDictionary.GetWords("ID_PLAY"));
+
+            Application.systemLanguage = SystemLanguage.ChineseTraditional;
+            Assert.Equal(Language.Chinese, new GameObject("Localization").AddComponent<Localization>().language);
+        }
+
+        [Fact]
+        public void TheOldLocalizationAnswersTheKeyWhileItDownloadsAndReadsPastABadRow()
+        {
+            var play = new Play();
+            var localization = new GameObject("Localization").AddComponent<Localization>();
+            Assert.Equal("ID_PLAY", localization.GetWord("ID_PLAY"));
+
+            localization.ParseText("ID,ENG,RUS,CHN,KOR,JPN,ESP,FRA,GER\nID_A,Hello, you,-,-,-,-,-,-,-\nID_B,Bye,-,-,-,-,-,-,-\n");
+            Assert.Equal("Bye", localization.GetWord("ID_B"));
+        }
+
+        [Fact]
         public void ResetProgressGoesBackToLevelOneFloorOne()
         {
             var play = Play.Home(() => { PlayerPrefs.SetInt("level", 4); PlayerPrefs.SetInt("levelFloor", 3); });
