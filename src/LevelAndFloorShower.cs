@@ -10,6 +10,7 @@ public class LevelAndFloorShower : MonoBehaviour {
     {
         if(LevelConfigMan.instance == null)
         {
+            enabled = false;
             Destroy(this);
         }
     }

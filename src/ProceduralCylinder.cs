@@ -1,10 +1,10 @@
 /*
  * Builds a tube mesh along a tunnel's spline, with rings of vertices placed at sampled spline
- * points and closed with a flat cap at each end. Rebuild makes a new mesh on every call and fills
- * four parallel arrays: vertices, UVs, normals and triangle indices. The indices hold the start
- * cap, then the side quads, then the end cap. At the end it inverts all normals and triangle
- * windings, so the surface faces inward. The tangent helper works on any mesh that already has
- * triangles, vertices, UVs and normals.
+ * points and closed with a flat cap at each end. Rebuild makes its mesh on the first call and
+ * clears it on later ones, then fills four parallel arrays: vertices, UVs, normals and triangle
+ * indices. The indices hold the start cap, then the side quads, then the end cap. At the end it
+ * inverts all normals and triangle windings, so the surface faces inward. The tangent helper works
+ * on any mesh that already has triangles, vertices, UVs and normals.
  */
 using UnityEngine;
 
@@ -21,8 +21,8 @@ public class ProceduralCylinder : MonoBehaviour {
     public int radialSegments = DEFAULT_RADIAL_SEGMENTS;
     public int heightSegments = DEFAULT_HEIGHT_SEGMENTS;
     /// <summary>
-    /// Radius and length are private and keep their defaults, so every ring has radius 1 and rows
-    /// are spaced length / heightSegments apart.
+    /// Radius and length are private and keep their defaults, so every ring has radius 1; the rows
+    /// sit at their spline points, from the tunnel's start to its end.
     /// </summary>
     private float radius = DEFAULT_RADIUS;
     private float length = DEFAULT_HEIGHT;
@@ -48,9 +48,17 @@ public class ProceduralCylinder : MonoBehaviour {
     }
 
     [ContextMenu("Rebuild")]
+    public void Rebuild()
+    {
+        Rebuild(GetComponentInParent<Tunnel>());
+    }
+
     public void Rebuild(Tunnel tunnel)
     {
-        modelMesh = new Mesh();
+        if (modelMesh == null)
+            modelMesh = new Mesh();
+        else
+            modelMesh.Clear();
         modelMesh.name = "ProceduralCylinderMesh";
         meshFilter = gameObject.GetComponent<MeshFilter>();
         meshFilter.mesh = modelMesh;
@@ -91,9 +99,9 @@ public class ProceduralCylinder : MonoBehaviour {
 
         for (int row = 0; row < numVertexRows; row++)
         {
-            // The parameter is row / numVertexRows, so with 3 rows the samples are taken at 0, 1/3
-            // and 2/3.
-            var point = tunnel.spline.GetPoint((float)row / numVertexRows);
+            // The parameter is row / heightSegments, so with 3 rows the samples are taken at 0, 1/2
+            // and 1.
+            var point = tunnel.spline.GetPoint((float)row / heightSegments);
 
             Vector3 diff = point - lastPos;
 
@@ -116,10 +124,9 @@ public class ProceduralCylinder : MonoBehaviour {
                 if (col == numVertexColumns - 1)
                     radialAngle = 0.0f;
 
-                // The ring is first laid out in the XY plane around the spline point, shifted
-                // along z by row * heightPerSegment, then turned about the point by the yaw
-                // rotation.
-                vertices[row * numVertexColumns + col] = point + new Vector3(radius * Mathf.Cos(radialAngle), radius * Mathf.Sin(radialAngle), row * heightPerSegment);
+                // The ring is first laid out in the XY plane around the spline point, then turned
+                // about the point by the yaw rotation.
+                vertices[row * numVertexColumns + col] = point + new Vector3(radius * Mathf.Cos(radialAngle), radius * Mathf.Sin(radialAngle), 0);
                 vertices[row * numVertexColumns + col] = dirRotation * (vertices[row * numVertexColumns + col] - point) + point;
                 // These normals point out from the spline point; they are inverted after the loop.
                 normals[row * numVertexColumns + col] = (vertices[row * numVertexColumns + col] - point).normalized;

@@ -13,6 +13,11 @@ using UnityEngine;
 public class Tube : MonoBehaviour
 {
     [ContextMenu("Generate")]
+    public void generate()
+    {
+        generate(GetComponentInParent<Tunnel>());
+    }
+
     public void generate(Tunnel tunnel)
     {
         var mesh = gameObject.GetComponent<MeshFilter>().mesh;
@@ -33,8 +38,9 @@ public class Tube : MonoBehaviour
 
         int numVertsInConnector = circleVerts * 2 + 2;
 
-        // The cast applies before the multiplication, so a door distance of 7.8 gives 7 * 4 = 28.
-        int subdivs = (int)(tunnel.pos2.position - tunnel.pos1.position).magnitude * 4;
+        // The cast applies before the multiplication, so a door distance of 7.8 gives 7 * 4 = 28;
+        // doors under one unit apart still get one subdivision.
+        int subdivs = Mathf.Max(1, (int)(tunnel.pos2.position - tunnel.pos1.position).magnitude * 4);
 
         // The array holds 200 * subdivs vertices, for example 5600 for 28 subdivisions.
         var verts = new Vector3[(numVertsInCurves * 2 + numVertsInConnector * 2) * subdivs];
@@ -144,11 +150,11 @@ public class Tube : MonoBehaviour
         count = 0;
         while (count < numVertsInCurves)
         {
-            normals[count++] = Vector3.down;
+            normals[count++] = Vector3.back;
         }
         while (count < numVertsInCurves * 2)
         {
-            normals[count++] = Vector3.up;
+            normals[count++] = Vector3.forward;
         }
 
         int vertexAmount = numVertsInCurves * 2 + numVertsInConnector;
@@ -158,7 +164,7 @@ public class Tube : MonoBehaviour
             side2 = (side2 == circleVerts) ? 0 : side2;
             float progressPerStep = (float)(side2++) / circleVerts;
             float a = progressPerStep * angle;
-            normals[count] = new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a));
+            normals[count] = new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0);
             normals[count + 1] = normals[count];
             count += 2;
         }
@@ -170,7 +176,7 @@ public class Tube : MonoBehaviour
             float progressPerStep = (float)(side2++) / circleVerts;
             float a = progressPerStep * angle;
             // Inner wall normals are the negated outer wall normals.
-            normals[count] = -new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a));
+            normals[count] = -new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0);
             normals[count + 1] = normals[count];
             count += 2;
         }

@@ -1,10 +1,10 @@
 /*
  * A prop tile that orients itself to a neighbouring wall. GetTileData scans the 3x3 block around
  * the cell for the first SpawnerTile with a face direction, rotates the sprite about z to match
- * and locks that transform. size and centerOffset scan the same block and, when they find a left
- * or right face, swap width and height so the footprint runs along that wall; otherwise they fall
- * back to the base footprint. One GetNearFacingDir overload takes the ITilemap that tile rendering
- * passes in, and the other takes the Tilemap used by the footprint queries.
+ * and locks that transform. size and centerOffset scan the same block and, when its first faced
+ * tile is a left or right face, swap width and height so the footprint runs along that wall;
+ * otherwise they fall back to the base footprint. One GetNearFacingDir overload takes the ITilemap
+ * that tile rendering passes in, and the other takes the Tilemap used by the footprint queries.
  */
 using UnityEngine;
 using UnityEngine.Tilemaps;
@@ -145,10 +145,15 @@ public class WallPropTile : PropTile
 
                 WallFace nearWallFace = GetNearFacingDir(tilemap, newPos);
 
-                // Back and forward faces don't stop this scan; it keeps looking for a left or
-                // right face anywhere in the block. For example, _1x2 becomes 2 by 1, so a
-                // two-cell prop beside a side wall spans x instead of y.
-                if (nearWallFace == WallFace.left || nearWallFace == WallFace.right)
+                // The first faced tile decides, as in GetTileData: a back or forward face keeps
+                // the base footprint, a left or right face swaps it. For example, _1x2 becomes 2
+                // by 1, so a two-cell prop beside a side wall spans x instead of y.
+                if (nearWallFace == WallFace.back || nearWallFace == WallFace.forward)
+                {
+                    tileScale = base.size(tilemap, position);
+                    endLoop = true;
+                }
+                else if (nearWallFace == WallFace.left || nearWallFace == WallFace.right)
                 {
                     if (sizeType == SizeType._1x1)
                     {
@@ -189,7 +194,7 @@ public class WallPropTile : PropTile
             if (endLoop) break;
         }
 
-        // No side-facing neighbour was found, so the unrotated base footprint applies.
+        // No faced neighbour was found, so the unrotated base footprint applies.
         if(!endLoop)
         {
             tileScale = base.size(tilemap, position);
@@ -215,8 +220,13 @@ public class WallPropTile : PropTile
 
                 // Mirrors the swap in size: the base _1x2 offset (0,-0.5) becomes (0.5,0), moving
                 // the centre along x to match the 2 by 1 footprint. _3x1 becomes (0,-1) to match
-                // its 1 by 3 span.
-                if (nearWallFace == WallFace.left || nearWallFace == WallFace.right)
+                // its 1 by 3 span. A back or forward face first keeps the base offset.
+                if (nearWallFace == WallFace.back || nearWallFace == WallFace.forward)
+                {
+                    centerOffset = base.centerOffset(tilemap, position);
+                    endLoop = true;
+                }
+                else if (nearWallFace == WallFace.left || nearWallFace == WallFace.right)
                 {
 
                     if (sizeType == SizeType._1x1)

@@ -134,6 +134,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachTunnelsTubeHasItsRingsOnTheSplineFromEndToEnd()
+        {
+            StartRun();
+            foreach (var t in Engine.AllComponents<Tunnel>(true))
+            {
+                var verts = t.tube.GetComponent<MeshFilter>().mesh.vertices;
+                int columns = t.tube.radialSegments + 1;
+                for (int row = 0; row <= t.tube.heightSegments; row++)
+                {
+                    var ring = verts.Skip(row * columns).Take(columns - 1).ToArray();
+                    var centre = ring.Aggregate(Vector3.zero, (a, v) => a + v) / ring.Length;
+                    Assert.True(Vector3.Distance(t.spline.GetPoint((float)row / t.tube.heightSegments), centre) < 0.01f);
+                }
+            }
+        }
+
+        [Fact]
         public void WalkingIntoADoorRidesTheTunnelToTheOtherRoom()
         {
             var play = StartRun();
@@ -297,6 +314,25 @@ namespace Game.Tests
             Assert.Equal(1, count("PlayerMark"));
             Assert.Equal(2, count("ClearMark"));
             Assert.Equal("Room: " + Current.name, Text("CurrentRoom"));
+        }
+
+        [Fact]
+        public void AWallPropFacingABackWallFirstKeepsItsFootprintUnturned()
+        {
+            Engine.Reset();
+            var map = new GameObject("Tilemap").AddComponent<Tilemap>();
+            var back = (SpawnerTile)ScriptableObject.CreateInstance(typeof(SpawnerTile));
+            var left = (SpawnerTile)ScriptableObject.CreateInstance(typeof(SpawnerTile));
+            var prop = (WallPropTile)ScriptableObject.CreateInstance(typeof(WallPropTile));
+            back.faceDir = WallFace.back;
+            left.faceDir = WallFace.left;
+            prop.sizeType = SizeType._1x2;
+            map.SetTile(new Vector3Int(0, 0, 0), back);
+            map.SetTile(new Vector3Int(1, 1, 0), prop);
+            map.SetTile(new Vector3Int(2, 2, 0), left);
+
+            Assert.Equal(new Vector3(1, 2, 0), prop.size(map, new Vector3Int(1, 1, 0)));
+            Assert.Equal(new Vector3(0, -0.5f, 0), prop.centerOffset(map, new Vector3Int(1, 1, 0)));
         }
 
         // Rooms at the given centres, as the generator has them after init (an empty template, so no objects).
