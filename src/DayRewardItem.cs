@@ -34,6 +34,11 @@ public class DayRewardItem : MonoBehaviour
         LocalizationDictionary.OnLocalizatorInitialized -= Translate;
     }
 
+    void OnDestroy()
+    {
+        UnsignOnLocalizatorInitializedEvent();
+    }
+
     private void Translate()
     {
         UnsignOnLocalizatorInitializedEvent();

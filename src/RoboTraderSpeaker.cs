@@ -39,6 +39,14 @@ public class RoboTraderSpeaker : MonoBehaviour
     {
         roboCanvas = bubleCloudTextField.gameObject.GetComponentInParent<Canvas>();
     }
+    private void OnEnable()
+    {
+        // Disabling the object ends the timer coroutine; a line still showing gets its timer again.
+        if (isSpeaking)
+        {
+            StartCooldown();
+        }
+    }
 
     /// <summary>
     /// Takes a localization key, not display text. The bubble stays open until DeactivateCloud

@@ -1,7 +1,7 @@
 /*
  * Base screen for the UI. Show activates every direct child and fires the "in" trigger. Hide only
- * fires "out", and doneOut deactivates the children. The screen's own GameObject stays active, so
- * its scripts keep running while hidden.
+ * fires "out" (a screen without an animator runs doneOut at once), and doneOut deactivates the
+ * children. The screen's own GameObject stays active, so its scripts keep running while hidden.
  */
 using UnityEngine;
 
@@ -14,8 +14,11 @@ public class UiScreen : MonoBehaviour {
 
     public virtual void Hide() {
 
-		// Children stay active and isShown stays true until doneOut runs.
-		anim.SetTrigger("out");
+		// Children stay active and isShown stays true until doneOut runs; without an animator it runs at once.
+		if(anim)
+			anim.SetTrigger("out");
+		else
+			doneOut();
 	}
 
     public virtual void Show()
@@ -40,7 +43,10 @@ public class UiScreen : MonoBehaviour {
     }
 
     public virtual void instantClose() {
-		anim.SetTrigger("close");
+		if(anim)
+			anim.SetTrigger("close");
+		else
+			doneOut();
 	}
 
     public virtual void closePopUpBtnClick()

@@ -178,6 +178,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRoboTradersLineStillClosesAfterItWasDisabledWhileSpeaking()
+        {
+            var play = Play.Home();
+            var speaker = RoboTraderSpeaker.instance;
+            play.Run("wait 6");
+            Assert.True(speaker.isSpeaking);
+
+            speaker.gameObject.SetActive(false);
+            speaker.gameObject.SetActive(true);
+            play.Run("wait 11");
+            Assert.False(speaker.isSpeaking);
+            Assert.False(speaker.bubleCloud.activeSelf);
+        }
+
+        [Fact]
         public void TheTvOffersAnAdWhoseVideoNeverComesSoNoCoins()
         {
             var play = Play.Home();

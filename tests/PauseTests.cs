@@ -60,6 +60,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APauseWithoutAnAnimatorClosesAndResumes()
+        {
+            var play = Paused();
+            PausePopUp.inst.anim = null;
+            play.Run("tap ResumeBtn", "wait 0.5");
+
+            Assert.False(PausePopUp.inst.isShown);
+            Assert.Null(Find("ResumeBtn"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void GoHomeUnpausesAndLoadsHome()
         {
             var play = Paused();

@@ -163,6 +163,18 @@ namespace Game.Tests
             Assert.Null(Engine.Find("RefreshProBtn"));
         }
 
+        [Fact]
+        public void GizmosOfferTheOneKnownPriceRoundThatTheShopHas()
+        {
+            var play = Home();
+            var shop = ZenroTia.ShopBase.instance;
+            shop.productLists = shop.productLists.Select(l => l.category != ProductCategory.Ammo ? l : new ProductList { category = l.category, products = l.products.Take(1).ToArray() }).ToArray();
+            play.Run("tap MoneyBtn", "wait 0.5", "tap TabGizmosBtn", "wait 0.5");
+
+            Assert.Single(Engine.AllComponents<PopupShop_ItemGizmos>(false));
+            Assert.Empty(Engine.exceptions);
+        }
+
         [Theory]
         [InlineData(10, 1, 1, 1200)]
         [InlineData(31, 2, 3, 1740)]
@@ -276,6 +288,19 @@ namespace Game.Tests
             Assert.Equal(shown, DailyRewardPopup.instance.isShown);
             Assert.Equal(newDay, PlayerPrefs.GetInt("DAILY_DAY_NUMB"));
             Assert.Equal(DateTime.Today, DateTime.Parse(PlayerPrefs.GetString("DAILY_DATE")));
+        }
+
+        [Fact]
+        public void TheNextDayPaysOnceThoughAnEarlierHomesPopupWasRefused()
+        {
+            var play = Home();
+            PlayerPrefs.SetString("DAILY_DATE", DateTime.Today.AddDays(-1).ToString());
+            LoadingScreen.instance.LoadScene("04 HOME");
+            play.Run("wait 1");
+
+            Assert.True(DailyRewardPopup.instance.isShown);
+            Assert.Equal(50, Bank.mainCurrency);
+            Assert.Empty(Engine.exceptions);
         }
 
         [Fact]

@@ -13,6 +13,7 @@ namespace Quasatec.UI{
         {
             base.Show();
             UpdateInfo();
+            PopupShop_ItemWeapon.OnWeaponBought -= ItemWeapon_OnWeaponBought;
             PopupShop_ItemWeapon.OnWeaponBought += ItemWeapon_OnWeaponBought;
         }
 

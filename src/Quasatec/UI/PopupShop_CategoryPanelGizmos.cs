@@ -166,7 +166,7 @@ namespace Quasatec.UI{
 
             List<ShopProductAmmo> resultList = new List<ShopProductAmmo>();
 
-            for (int i = 0; i < choisenCount; i++)
+            for (int i = 0; i < choisenCount && basicAmmoKnownPaymentType.Count > 0; i++)
             {
                 int index = Random.Range(0, basicAmmoKnownPaymentType.Count);
                 resultList.Add(basicAmmoKnownPaymentType[index] as ShopProductAmmo);

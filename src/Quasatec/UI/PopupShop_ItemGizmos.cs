@@ -32,7 +32,7 @@ namespace Quasatec.UI
 
             if (price > 1000)
             {
-                return (price / 1000).ToString() + " K";
+                return (price / 1000f).ToString("0.#") + " K";
             }
 
             return productAmmo.GetPrice();

@@ -127,7 +127,9 @@ namespace Quasatec.UI
                 if (Bank.instance.IsEnoughMainCurrencySession(cost))
                 {
                     Bank.instance.SpendMainCurrencySession(cost);
+                    NotifyAboutScreenClosed(ClosePopupWinType.Resume);
                     SaveEverything();
+                    Hide();
                     GoToTheNextFloor(true);
                 }
             }
@@ -158,7 +160,9 @@ namespace Quasatec.UI
                 if (Bank.instance.IsEnoughMainCurrencySession(cost))
                 {
                     Bank.instance.SpendMainCurrencySession(cost);
+                    NotifyAboutScreenClosed(ClosePopupWinType.GoHome);
                     SaveEverything();
+                    Hide();
                     GoHome();
                 }
             }
