@@ -105,7 +105,7 @@ namespace Host
             boss.behaviorUnderwormProperties = new MegaBroBehavior_UndergroundWarm.Properties
             {
                 skin = MegaBroSkin.Invisible, speed = 6f, distanceMin = 3f, distanceMax = 5f, restBeforeStartDuration = 0.5f, shotType = ShotType.EightSide,
-                shotProperties = new ShotBehavior.ShotProperties { bulletPref = bullet, muzzle = muzzle },
+                shotProperties = new MegaBroShotBehavior_TrippleShot.Properties { bulletPref = bullet, muzzle = muzzle },
             };
             boss.behaviorHealProperties = new MegaBroBehavior_Heal.Properties
             {

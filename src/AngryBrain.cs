@@ -174,7 +174,7 @@ public class AngryBrain : Enemy
 
     public override void Attack()
     {
-        direction = target.position - muzzle.position;
+        Vector3 direction = target.position - muzzle.position;
 
         if (IsWallThere(direction))
             return;

@@ -388,7 +388,7 @@ public class MegaBro : Boss {
 			{
 				SetBehavior(behaviorUndegroundWorm);
 			}
-			else if(lifesCurrent < 10)
+			else if(lifesCurrent <= 10)
 			{
 				SetBehavior(behaviorHeal);
 			}
@@ -411,7 +411,7 @@ public class MegaBro : Boss {
 			{
 				SetBehavior(behaviorUndegroundWorm);
 			}
-			else if(lifesCurrent < stageTwo)
+			else if(lifesCurrent <= stageTwo)
 			{
 				SetBehavior(behaviorHeal);
 			}

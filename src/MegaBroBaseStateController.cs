@@ -102,7 +102,11 @@ public class MegaBroBaseStateController : MegaBroController
     public override void ShotImmediatly()
     {
         if (target == null)
+        {
+            shotTimer = 0f;
+            isShooting = false;
             return;
+        }
 
         source.PlayEnergyShot();
 

@@ -31,7 +31,10 @@ public class MegaBroController : MonoBehaviour {
         }
 
         if (availableDirs.Count == 0)
+        {
             Debug.LogError("There is no possible ways to walk");
+            return Vector3.zero;
+        }
 
         int index = Random.Range(0, availableDirs.Count);
         return availableDirs[index];

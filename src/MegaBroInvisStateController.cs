@@ -97,7 +97,7 @@ public class MegaBroInvisStateController : MegaBroController
         }
 
         Rotate();
-        rb.MovePosition(rb.position += direction * distPerFrame);
+        rb.MovePosition(rb.position + direction.normalized * distPerFrame);
     }
 
     private void Appearance()

@@ -217,7 +217,7 @@ public class Tank : Enemy
             }
         }
 
-        walkDistance = Random.Range(minMoveDistance, maxWalkDistance);
+        walkDistance = Random.Range(minWalkDistance, maxWalkDistance);
 
         if (moveHorizontal && !moveVertical)
         {
@@ -248,6 +248,7 @@ public class Tank : Enemy
                 walkDistance = Random.Range(minWalkDistance, rh.distance - 2f);
             }
         }
+        float leftWalkDistance = walkDistance;
         if (Physics.Raycast(myTransform.position, Vector3.right, out rh, maxWalkDistance, wallMask.value))
         {
             if (rh.distance < minWalkDistance)
@@ -278,6 +279,7 @@ public class Tank : Enemy
         if (left)
         {
             moveDirection = Vector3.left;
+            walkDistance = leftWalkDistance;
         }
         else if (right)
         {
@@ -306,6 +308,7 @@ public class Tank : Enemy
                 walkDistance = Random.Range(minWalkDistance, rh.distance - 2f);
             }
         }
+        float topWalkDistance = walkDistance;
         if (Physics.Raycast(myTransform.position, Vector3.back, out rh, maxWalkDistance, wallMask.value))
         {
             if (rh.distance < minWalkDistance + 2f)
@@ -336,6 +339,7 @@ public class Tank : Enemy
         if (top)
         {
             moveDirection = Vector3.forward;
+            walkDistance = topWalkDistance;
         }
         else if (bottom)
         {
@@ -347,12 +351,14 @@ public class Tank : Enemy
 
     public override void Attack()
     {        
+        Vector3 walkDirection = moveDirection;
         moveDirection = target.position - muzzle.position;
         Rotate();
 
         if (IsWallThere(moveDirection) || SaveMeSystem.isActive)
         {
             //Я не хочу стрелять в стены :/
+            moveDirection = walkDirection;
             return;
         }
 
@@ -430,7 +436,7 @@ public class Tank : Enemy
         if (dirs.Count < 3)
         {
             //We have not enough space to spawn three mines
-            count = Random.Range(1, dirs.Count);
+            count = Random.Range(1, dirs.Count + 1);
         }
         else
         {

@@ -129,7 +129,6 @@ public class TankMine : MonoBehaviour
                     continue;
                 }
                 enemy.Hit(damage, BulletType.Base);
-                return;
             }
         }
     }

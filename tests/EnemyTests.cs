@@ -210,6 +210,24 @@ namespace Game.Tests
             Assert.True(Health < health);
         }
 
+        // Its shot timer fires as it strafes out of the player's column, a wall between them: it holds fire and keeps its axis.
+        [Fact]
+        public void TankKeepsStrafingAlongItsAxisWhenAWallBlocksItsShot()
+        {
+            var play = Arena();
+            PlaceThePlayer(0, -3);
+            var wall = new GameObject("Wall") { layer = LayerMask.NameToLayer("MainWall") };
+            wall.transform.position = DungeonTests.Current.transform.position + new Vector3(0, 0.5f, 0);
+            wall.AddComponent<BoxCollider>().size = new Vector3(6, 2, 0.5f);
+            var tank = Spawn<Tank>(EnemyType.Tank, 0, 3);
+            tank.shootingPeriod = 0.5f;
+            var start = tank.transform.position;
+            play.Run("wait 1.5");
+            Assert.True(Mathf.Abs(tank.transform.position.x - start.x) > 0.5f);
+            Assert.Equal(start.z, tank.transform.position.z, 2);
+            Assert.Empty(Engine.AllComponents<TankBullet>(false));
+        }
+
         [Fact]
         public void TurretWakesShowsItsLaserFiresVolleysOfThreeAndDies()
         {
@@ -377,8 +395,8 @@ namespace Game.Tests
             Assert.Empty(Engine.exceptions);
         }
 
-        // Level 1 flinches; level 2 goes underground below 15 lives; levels 3-4 at 20 and below, and heal below 10;
-        // higher levels by the part of life left: underground at 23/30, heal below 13/30.
+        // Level 1 flinches; level 2 goes underground below 15 lives; levels 3-4 at 20 and below, and heal at 10 and below;
+        // higher levels by the part of life left: underground at 23/30, heal at 13/30 and below.
         [Theory]
         [InlineData(1, 1, MegaBroSkin.Base)]
         [InlineData(2, 15, MegaBroSkin.Base)]
@@ -410,6 +428,41 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(under, boss.transform.position) > 1f);
             Assert.True(Until(play, 2, () => Played("megabro_energyShot") > shots));
             Assert.True(Until(play, 3, () => !hitBox.enabled));
+        }
+
+        // The underground walk with a shot of one bullet or of three: after the shot it goes under again.
+        [Theory]
+        [InlineData(ShotType.Single)]
+        [InlineData(ShotType.Triple)]
+        public void UndergroundMegaBroGoesUnderAgainAfterEachKindOfShot(ShotType type)
+        {
+            var play = Arena(2, -1);
+            var boss = BossRoom(play);
+            var hitBox = boss.collidersForDeactivateInWarmBehavior[0];
+            boss.behaviorUnderwormProperties.shotType = type;
+            boss.SetBehavior(new MegaBroBehavior_UndergroundWarm(boss), false);
+            Assert.True(Until(play, 3, () => !hitBox.enabled));
+            Assert.True(Until(play, 3, () => hitBox.enabled));
+            Assert.True(Until(play, 4, () => !hitBox.enabled));
+            Assert.Empty(Engine.exceptions);
+        }
+
+        // With no walk distance set, it stands and shoots: in threes, and in its rage.
+        [Fact]
+        public void MegaBroWithNoWalkDistanceStandsAndShoots()
+        {
+            var play = Arena(1, -1);
+            var boss = BossRoom(play);
+            boss.behaviorTripleShotProperties.maxDistance = 0f;
+            boss.SetBehavior(new MegaBroBehavior_TripleShoot(boss), false);
+            play.Run("wait 0.1");
+            var start = boss.transform.position;
+            int shots = Played("megabro_energyShot");
+            Assert.True(Until(play, 4, () => Played("megabro_energyShot") > shots));
+            boss.behaviorRageProperties.maxWalkDistance = 0f;
+            boss.SetBehavior(new MegaBroBehavior_Rage(boss), false);
+            Assert.True(Until(play, 3, () => Played("megabro_rocketShot") > 0));
+            Assert.True(Vector3.Distance(start, boss.transform.position) < 0.01f);
         }
 
         // From the heal: four totems while no hit harms it; with the totems shot, it summons three enemies.

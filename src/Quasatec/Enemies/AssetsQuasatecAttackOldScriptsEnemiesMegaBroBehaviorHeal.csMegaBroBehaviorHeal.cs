@@ -45,7 +45,7 @@ namespace Quasatec.Enemies
         {
             foreach (var totem in totemsPool)
             {
-                GameObject.Destroy(totem.gameObject);
+                totem.Destroy();
             }
 
             totemsPool.Clear();
@@ -118,6 +118,10 @@ namespace Quasatec.Enemies
                     var position = megaBro.transform.position + direction.normalized * totemDistaznce;
                     totem.Cast(position);
                 }
+                else
+                {
+                    totem.Destroy();
+                }
             }
         }
 
@@ -149,6 +153,7 @@ namespace Quasatec.Enemies
 
             liveRoutine.Stop(megaBro);
             observeTotemsRoutine.Stop(megaBro);
+            animator.OnCastTriggered -= Animator_OnCastTriggered;
         }
 
         protected override MegaBroSkin GetSkin()

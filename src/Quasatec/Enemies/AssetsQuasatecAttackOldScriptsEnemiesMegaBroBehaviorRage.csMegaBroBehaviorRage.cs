@@ -59,6 +59,8 @@ namespace Quasatec.Enemies
 
                     yield return null;
                 }
+
+                yield return null;
             }
         }
 

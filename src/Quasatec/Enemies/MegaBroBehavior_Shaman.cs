@@ -154,6 +154,7 @@ namespace Quasatec.Enemies
             }
 
             this.liveRoutine.StopIfNotNull(this.megaBro);
+            this.animator.OnCastTriggered -= this.Animator_OnCastTriggered;
         }
 
         protected override MegaBroSkin GetSkin()

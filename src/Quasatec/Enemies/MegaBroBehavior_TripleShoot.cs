@@ -61,6 +61,8 @@ namespace Quasatec.Enemies
 
                     yield return null;
                 }
+
+                yield return null;
             }
         }
 

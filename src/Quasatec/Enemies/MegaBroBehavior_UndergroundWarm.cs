@@ -20,7 +20,7 @@ namespace Quasatec.Enemies
             public float restBeforeStartDuration = 0.5f;
 
             public ShotType shotType;
-            public ShotBehavior.ShotProperties shotProperties;
+            public MegaBroShotBehavior_TrippleShot.Properties shotProperties;
         }
 
         private Properties properties = null;
@@ -146,6 +146,10 @@ namespace Quasatec.Enemies
         {
             this.liveRoutine.StopIfNotNull(this.megaBro);
             this.walkRoutine.StopIfNotNull(this.megaBro);
+
+            this.animator.OnDisappearanceTriggered -= this.DisappearanceIsOver;
+            MegaBroAnimatorEvents.OnAppearedTriggered -= this.AppearanceOver;
+            this.shotBehavior.OnShoted -= this.ShotBehavior_OnShoted;
         }
 
         protected override MegaBroSkin GetSkin()

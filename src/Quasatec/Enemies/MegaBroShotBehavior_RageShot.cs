@@ -30,6 +30,8 @@ namespace Quasatec.Enemies
                 bullet.Shot(direction, this.GetMuzzle().position);
                 this.sounds.PlayRocketShot();
 			};
+
+            this.NotifyAboutShot();
         }
 
         public override void SetShotProperties(ShotProperties newShotProperties)

@@ -47,6 +47,7 @@ namespace Quasatec.Enemies
                 this.ShotBullet();
 			}
 
+            this.NotifyAboutShot();
             this.shotRoutine.StopIfNotNull(this.megaBro);
         }
 
