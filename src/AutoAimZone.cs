@@ -14,6 +14,7 @@ public class AutoAimZone : MonoBehaviour
 
     private void Awake()
     {
+        CreateSingleton();
         Initialize();
     }
 

@@ -80,6 +80,9 @@ public class BoosterManager : MonoBehaviour
 
     void OnEnable()
     {
+        if (instance != this)
+            return;
+
         Load();
         DontDestroyOnLoad(gameObject);
     }

@@ -270,7 +270,8 @@ public class Bullet : MonoBehaviour
         if (!gameObject.activeInHierarchy)
             return;
 
-        Stop();
+        if (isShooting)
+            Stop();
         rb.constraints = RigidbodyConstraints.FreezeAll;
     }
 

@@ -26,6 +26,8 @@ public class BulletFire : BulletOld
 
             if (enemy == null)
                 return;
+            if (enemy.isDead)
+                return;
 
 			if (!isInjuryArea)
 			{

@@ -296,7 +296,7 @@ public class BulletOld : MonoBehaviour
     {
         if (!gameObject.activeInHierarchy) return;
 
-        Stop();
+        if (isShooting) Stop();
 
         rb.constraints = RigidbodyConstraints.FreezeAll;
     }

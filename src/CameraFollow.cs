@@ -59,6 +59,9 @@ public class CameraFollow : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (instance != this)
+            return;
+
         instance = null;
         isInitialized = false;
     }

@@ -49,7 +49,7 @@ public class CameraSaturationControl : MonoBehaviour
 
         while(time < 1f)
         {
-            float change = Time.deltaTime / fadeDuration;
+            float change = Time.deltaTime / (targetSaturation == 0 ? fadeDuration : unfadeDuration);
 
             curves.saturation = Mathf.Lerp(s, targetSaturation, time);
             time += change;

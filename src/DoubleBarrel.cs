@@ -26,6 +26,9 @@ public class DoubleBarrel : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (instance != this)
+            return;
+
         instance = null;
         isInitialized = false;
     }

@@ -54,6 +54,10 @@ public class GamepadInput : MonoBehaviour
             {
                 SetIdleState();
             }
+            else if(DoSomethingActions() && !NotIdleState())
+            {
+                Activate();
+            }
         }
     }
 

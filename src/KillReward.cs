@@ -86,7 +86,7 @@ public class KillReward : MonoBehaviour
         {
             if (killRewardPickUp.type == KillRewardType.Bullet)
             {
-                return false;
+                return rndChance < props.chance + 3f;
             }
         }
 

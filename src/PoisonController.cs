@@ -33,6 +33,7 @@ public class PoisonController : MonoBehaviour
 
         StopCoroutine("PoisonAsync");
         StartCoroutine("PoisonAsync");
+        CancelInvoke("CreateDamageFX");
 
         ShowFX(duration);
     }

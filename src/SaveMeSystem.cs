@@ -33,7 +33,7 @@ public class SaveMeSystem : MonoBehaviour
 
     private void Update()
      {
-        if (Input.GetKeyDown(KeyCode.Q))
+        if (Input.GetKeyDown(KeyCode.Q) && !isActive)
             SetActive(true);
 
         if (!isActive)

@@ -110,6 +110,7 @@ public class SmallBullet : MonoBehaviour
 
     public void Stop()
     {
+        isShooting = false;
         Destroy(gameObject);
     }
 
@@ -156,6 +157,7 @@ public class SmallBullet : MonoBehaviour
         else
         {
             Explode();
+            Stop();
         }
     }
 

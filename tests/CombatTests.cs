@@ -147,7 +147,10 @@ namespace Game.Tests
         public void TheShotButtonFiresAFreeBulletAlongTheStickOrAtTheNearestEnemyAndClicksWhenNoneIsFree()
         {
             var play = Run();
-            play.Run("axis 0 1", "press A", "axis 0 0");
+            // The aim zone is the scene's; a second barrel destroys itself and leaves the first one shooting.
+            Assert.Same(Control.instance.gun.aim, AutoAimZone.instance);
+            new GameObject("DoubleBarrel").AddComponent<DoubleBarrel>();
+            play.Run("wait 0.05", "axis 0 1", "press A", "axis 0 0");
             Assert.True(Vector3.Distance(new Vector3(0, 0, 1), Flying().transform.forward) < 0.01f);
             Assert.Equal("shot", AudioSource.played.Last(c => c != "ricochet"));
             CollectBullets(play);
@@ -261,6 +264,42 @@ namespace Game.Tests
             Assert.Contains(Engine.AllComponents<DigitalRuby.LightningBolt.LightningBoltScript>(false), l => !l.ManualMode && all.Any(t => t.gameObject == l.EndObject));
         }
 
+        // Each enemy in turn is hit with the others around it: the bullet turns to the nearest of the others.
+        [Fact]
+        public void RedirectToEnemyTurnsTheBulletToTheNearestOtherEnemy()
+        {
+            var play = Fight();
+            var all = Turrets();
+            Assert.True(all.Length >= 2);
+            for (int i = 1; i < all.Length; i++) all[i].transform.position = all[0].transform.position + new Vector3(1.5f, 0, 1.5f) * i;
+            var bullet = Engine.AllComponents<Quasatec.Bullet>(true).First();
+            var ability = new BulletAbility_RedirectToEnemy(bullet);
+            foreach (var hit in all)
+            {
+                bullet.transform.position = hit.transform.position + Vector3.back * 0.5f;
+                ability.Play(hit);
+                var next = all.Where(t => t != hit).OrderBy(t => Vector3.Distance(t.transform.position, bullet.transform.position)).First();
+                var to = next.transform.position - bullet.transform.position;
+                var way = bullet.transform.forward;
+                Assert.True(Vector3.Angle(new Vector3(way.x, 0, way.z), new Vector3(to.x, 0, to.z)) < 1f);
+            }
+        }
+
+        // An exploding small bullet (the old explosive bullet's) explodes on the first trigger it enters and is gone.
+        [Fact]
+        public void AnExplodingSmallBulletExplodesOnceAndIsGone()
+        {
+            var play = Run();
+            var small = UnityEngine.Object.Instantiate(Assets.Bullets().OfType<Quasatec.BulletFraction>().Single().propertiesFraction.smallBulletPref);
+            small.explode = true;
+            small.explosionFX = new GameObject("Explosion");
+            small.SetDistance(50f);
+            small.Shot(Vector3.forward, Control.instance.transform.position + Vector3.up * 0.5f, BulletType.Fraction);
+            play.Run("wait 1");
+            Assert.True(small == null);
+            Assert.Single(Engine.AllComponents<Transform>(false), t => t.name == "Explosion(Clone)");
+        }
+
         [Fact]
         public void EachBulletTypeMakesTheAbilitiesItsRanksPlayAndFractionsNeedAFractionBullet()
         {
@@ -328,6 +367,33 @@ namespace Game.Tests
             Kill(play, Turrets()[0]);
             Assert.Contains("turret_death", AudioSource.played);
             Assert.Empty(Engine.exceptions);
+        }
+
+        // The bullet outfit raises a bullet reward's chance as the NK outfit raises NK's.
+        [Fact]
+        public void WearingTheBulletOutfitABulletRewardDropsMoreOften()
+        {
+            var play = Play.Home(() => { PlayerPrefs.SetInt("SHOP_PRODUCT_Clothes_Beatrix", 1); PlayerPrefs.SetString("CHARACTER_SKIN", "Beatrix"); });
+            Assert.True(BoosterManager.clothes_bulletBooster);
+            var pref = new GameObject("Reward_Bullet");
+            pref.SetActive(false);
+            pref.AddComponent<KillRewardPickUp>().type = KillRewardType.Bullet;
+            var doSpawn = typeof(KillReward).GetMethod("DoSpawn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.True((bool)doSpawn.Invoke(new GameObject("KillReward").AddComponent<KillReward>(), new object[] { new KillRewartProperties { pref = pref, chance = 99.9f } }));
+        }
+
+        [Fact]
+        public void EnteringARoomNotClearedRaisesEachAmmoChanceByItsStep()
+        {
+            var play = Run();
+            var chances = CollectableAmmoManager.instance.propertiesTemplate.settingsProperties.SelectMany(s => s.bulletChances).ToArray();
+            var before = chances.Select(c => c.currentChance).ToArray();
+            int entered = 0;
+            Room.OnRoomEntered += (room, clear) => { if (!clear) entered++; };
+            GoToTurrets(play);
+            var rise = chances.Select((c, i) => (step: c.step * entered, rise: c.currentChance - before[i])).Where(r => r.rise != 0).ToArray();
+            Assert.NotEmpty(rise);
+            Assert.All(rise, r => Assert.Equal(r.step, r.rise, 3));
         }
 
         [Fact]

@@ -89,6 +89,19 @@ namespace Game.Tests
             Assert.True(LevelSchemePopup.instance.isShown);
         }
 
+        // The stick used again before the idle time runs out keeps the gamepad on.
+        [Fact]
+        public void TheGamepadStaysOnWhileTheStickIsUsedAgainWithinTheIdleTime()
+        {
+            var play = Play.Home();
+            play.Run("tap NewsCloseBtn", "axis 0 -1", "axis 0 0", "wait 1", "axis 0 0.2");
+            for (int i = 0; i < 300; i++)
+            {
+                play.Run("wait 0.02");
+                Assert.Equal(ControlType.Gamepad, InputControl.instance.controlType);
+            }
+        }
+
         [Fact]
         public void ATapOnAPausedItemOpensItsPopupWithTheGamePausedUntilItCloses()
         {

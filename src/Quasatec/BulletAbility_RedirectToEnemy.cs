@@ -1,6 +1,7 @@
 /*
  * Homing ability: it turns the bullet toward the nearest collider on the Enemy layer within 6
- * units and always returns true. If no enemy is found, the bullet keeps its heading.
+ * units, other than the hit enemy's, and always returns true. If no enemy is found, the bullet
+ * keeps its heading.
  */
 using UnityEngine;
 
@@ -27,9 +28,10 @@ namespace Quasatec
             float currentClosestDistance = searchRadius;
 
             foreach (RaycastHit item in hits) {
-                if (item.distance < currentClosestDistance) {
+                float distance = Vector3.Distance(item.transform.position, bulletTransform.position);
+                if (distance < currentClosestDistance && item.collider.GetComponentInParent<Enemy>() != enemy) {
                     closestHit = item;
-                    currentClosestDistance = item.distance;
+                    currentClosestDistance = distance;
                 }
             }
 

@@ -28,7 +28,7 @@ namespace Quasatec {
         }
 
         public void NextStep() {
-            currentChance = Mathf.Clamp(currentChance + step / 3, 0, 100);
+            currentChance = Mathf.Clamp(currentChance + step, 0, 100);
         }
 
         public bool Do() {
