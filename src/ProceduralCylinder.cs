@@ -87,7 +87,6 @@ public class ProceduralCylinder : MonoBehaviour {
         int[] indices = new int[numIndices];
 
         // now fill in the mesh data
-        float heightPerSegment = length / heightSegments;
         float deltaRadialAngle = (2.0f * Mathf.PI) / radialSegments;
 
         float deltaU = 1.0f / radialSegments;
