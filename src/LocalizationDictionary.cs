@@ -220,10 +220,10 @@ public class LocalizationDictionary : MonoBehaviour
     [ContextMenu("Update dictionary")]
     public void DownloadSpreadsheetEditorMode()
     {
-        WebClient client = new WebClient();
+        using WebClient client = new WebClient();
         string url = LocalizationParser.GetSpreadsheetURL(onlineSpreadsheetTitle);
-        Stream stream = client.OpenRead(url);
-        StreamReader sr = new StreamReader(stream);
+        using Stream stream = client.OpenRead(url);
+        using StreamReader sr = new StreamReader(stream);
         string text = sr.ReadToEnd();
         UpdateOfflineDictionary(text);
         stream.Close();

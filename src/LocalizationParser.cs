@@ -16,6 +16,7 @@ public class LocalizationParser : MonoBehaviour
     public float maxResponceTime = 5f;
 
     string spreadsheetTitle;
+    WWW webRequest;
 
     /// <summary>
     /// Downloads the spreadsheet from a server.
@@ -37,7 +38,7 @@ public class LocalizationParser : MonoBehaviour
     IEnumerator DownloadAsync()
     {
         var timer = 0f;
-        var webRequest = new WWW(GetSpreadsheetURL(spreadsheetTitle));
+        webRequest = new WWW(GetSpreadsheetURL(spreadsheetTitle));
 
         while (webRequest.isDone == false)
         {
@@ -61,6 +62,7 @@ public class LocalizationParser : MonoBehaviour
 
         if (result >= maxResponceTime)
         {
+            webRequest.Dispose();
             BreakDownloading();
         }
 
