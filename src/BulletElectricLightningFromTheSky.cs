@@ -65,9 +65,9 @@ public class BulletElectricLightningFromTheSky : MonoBehaviour
 
     Vector3 GetUpPosition(Enemy enemy)
     {
-        float step = 20;
+        float height = 20;
         Vector3 pos = enemy.transform.position;
-        pos.y = step;
+        pos.y = height;
 
         return pos;
     }

@@ -45,13 +45,13 @@ public class CameraSaturationControl : MonoBehaviour
     {
         //calc time
         float time = 0;
-        float s = curves.saturation;
+        float startSaturation = curves.saturation;
 
         while(time < 1f)
         {
             float change = Time.deltaTime / (targetSaturation == 0 ? fadeDuration : unfadeDuration);
 
-            curves.saturation = Mathf.Lerp(s, targetSaturation, time);
+            curves.saturation = Mathf.Lerp(startSaturation, targetSaturation, time);
             time += change;
 
             yield return null;

@@ -93,10 +93,10 @@ namespace Quasatec
                 var xSize = size.x / 2;
                 var zSize = size.z / 2;
 
-                var localLeftTop = pivot + new Vector3(-xSize, 0, -zSize);
-                var localBottomRight = pivot + new Vector3(xSize, 0, zSize);
+                var bottomLeft = pivot + new Vector3(-xSize, 0, -zSize);
+                var topRight = pivot + new Vector3(xSize, 0, zSize);
 
-                behavior.SetBorders(localBottomRight, localLeftTop);
+                behavior.SetBorders(topRight, bottomLeft);
             }
         }
 

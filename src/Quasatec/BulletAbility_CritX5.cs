@@ -13,8 +13,8 @@ namespace Quasatec
         public BulletAbility_CritX5(Bullet _bullet) : base(_bullet)
         {
             // The chance object is built from 25 and kept for the whole life of the ability.
-            float random = 25f;
-            chance = new ZenroTia.Chance(random);
+            float defaultChance = 25f;
+            chance = new ZenroTia.Chance(defaultChance);
         }
 
         protected override BulletAbilityType GetAbilityType()

@@ -12,8 +12,8 @@ namespace Quasatec
         public BulletAbility_RedirectToPlayer(Bullet _bullet) : base(_bullet)
         {
             // The chance object is built from 25 and kept for the whole life of the ability.
-            const float random = 25f;
-            chance = new ZenroTia.Chance(random);
+            const float defaultChance = 25f;
+            chance = new ZenroTia.Chance(defaultChance);
         }
 
         public override bool Play(Enemy enemy)

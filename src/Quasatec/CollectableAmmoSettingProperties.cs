@@ -19,11 +19,11 @@ namespace Quasatec {
         }
 
         public void SpawnCollectableAmmo(Vector3 position, int count) {
-            int HP = 0;
+            int spawnedCount = 0;
 
             List<CollectableAmmoChance> chances = new List<CollectableAmmoChance>(bulletChances);
             if (chances.Count > 0) {
-                while (HP < count) {
+                while (spawnedCount < count) {
                     int rnd = Random.Range(0, chances.Count);
                     CollectableAmmoChance chance = chances[rnd];
 
@@ -31,7 +31,7 @@ namespace Quasatec {
                         CollectableAmmo ammoPref = ammoProperties.GetAmmoPref(chance.bulletType);
                         CollectableAmmo ammo = Object.Instantiate(ammoPref) as CollectableAmmo;
                         ammo.transform.position = position;
-                        HP++;
+                        spawnedCount++;
                     }
                     chances.Remove(chance);
                     if (chances.Count == 0) {
