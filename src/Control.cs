@@ -102,7 +102,7 @@ public class Control : MonoBehaviour
     }
     public int GetDefaultLifes()
     {
-        int def = Mathf.RoundToInt((float)BoosterManager.GetMaxLifes() * Quasatec.Boosters.lifeBoost);
+        int def = Mathf.RoundToInt(BoosterManager.GetMaxLifes() * Quasatec.Boosters.lifeBoost);
         return def;
     }
 

@@ -29,7 +29,7 @@ namespace Quasatec {
 
                     if (chance.Do()) {
                         CollectableAmmo ammoPref = ammoProperties.GetAmmoPref(chance.bulletType);
-                        CollectableAmmo ammo = Object.Instantiate(ammoPref) as CollectableAmmo;
+                        CollectableAmmo ammo = Object.Instantiate(ammoPref);
                         ammo.transform.position = position;
                         spawnedCount++;
                     }
