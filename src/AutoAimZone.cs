@@ -110,8 +110,7 @@ public class AutoAimZone : MonoBehaviour
         if (target == null)
             return Vector3.zero;
         
-        Vector3 dir = (target.position - myTransform.position).normalized;
-        return dir;
+        return (target.position - myTransform.position).normalized;
     }
 
     private void ClearPool()

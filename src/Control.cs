@@ -97,13 +97,11 @@ public class Control : MonoBehaviour
 
     public bool MaximumLifes()
     {
-        bool maximum = lifes == GetDefaultLifes();
-        return maximum;
+        return lifes == GetDefaultLifes();
     }
     public int GetDefaultLifes()
     {
-        int def = Mathf.RoundToInt(BoosterManager.GetMaxLifes() * Quasatec.Boosters.lifeBoost);
-        return def;
+        return Mathf.RoundToInt(BoosterManager.GetMaxLifes() * Quasatec.Boosters.lifeBoost);
     }
 
     public static bool MaximumArmor() {

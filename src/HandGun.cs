@@ -110,7 +110,6 @@ public class HandGun : MonoBehaviour
     {
         float dirX = inputDir.x;
         float dirZ = inputDir.y;
-        Vector3 newDir = new Vector3(dirX, 0, dirZ);
-        return newDir;
+        return new Vector3(dirX, 0, dirZ);
     }
 }

@@ -329,8 +329,7 @@ namespace Quasatec
             if ( !SaveMeSystem.isActive )
                 return;
 
-            var tank = Control.instance;
-            tank.Rebirth();
+            Control.instance.Rebirth();
         }
 
         /// <summary>
