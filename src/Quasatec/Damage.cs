@@ -10,7 +10,7 @@ namespace Quasatec {
         }
 
         public Damage () {
-            defValue = 100;
+            defValue = Bullet.BASE_DAMAGE;
         }
 
         public virtual int GetDamage (Ammo ammo) {
