@@ -69,8 +69,8 @@ public class DailyRewardLoader : MonoBehaviour
             {
                 if(OnTimeReceived != null)
                 {
-                    DailyRewardResultArgs drra = new DailyRewardResultArgs(0, false, "The responce from the server is too long: " + url);
-                    OnTimeReceived(drra);
+                    DailyRewardResultArgs result = new DailyRewardResultArgs(0, false, "The responce from the server is too long: " + url);
+                    OnTimeReceived(result);
                 }
                 Log("FAILED: The responce from the server is too long");
                 yield break;
@@ -117,7 +117,7 @@ public class DailyRewardLoader : MonoBehaviour
     {
         // Must run before LoadDate, which writes the date key; the value is true only when a saved
         // date already exists.
-        bool isFirstRun = ItIsFirstRun();
+        bool hasSavedDate = HasSavedDate();
 
         DateTime saveDate = LoadDate(curDate);
         int curDayNumb = LoadDayNumb();
@@ -126,20 +126,20 @@ public class DailyRewardLoader : MonoBehaviour
 
         // With no saved date, LoadDate returns today, so offset 0 becomes 1 and the final branch
         // grants day 1.
-        if(!isFirstRun)
+        if(!hasSavedDate)
             offset++;
 
-        DailyRewardResultArgs drra;
+        DailyRewardResultArgs result;
         
         // With a saved date: 0 days apart means the reward was already claimed, more than 1 means
         // a day was missed and the streak restarts at day 1, and exactly 1 continues the streak.
         if(offset <= 0)
         {
-            drra = new DailyRewardResultArgs(0, false, "Current day hasn't passed yet");
+            result = new DailyRewardResultArgs(0, false, "Current day hasn't passed yet");
         }
         else if(offset > 1)
         {
-            drra = new DailyRewardResultArgs(1, true);
+            result = new DailyRewardResultArgs(1, true);
         }
         else
         {
@@ -147,20 +147,20 @@ public class DailyRewardLoader : MonoBehaviour
             if(curDayNumb > 6)
                 curDayNumb = 0;
 
-            drra = new DailyRewardResultArgs(curDayNumb + 1, true);
+            result = new DailyRewardResultArgs(curDayNumb + 1, true);
         }
 
-        Log("Reward must receive: " + drra.success + "\nDay number: " + drra.dayNumb + "\nError: " + drra.error);
+        Log("Reward must receive: " + result.success + "\nDay number: " + result.dayNumb + "\nError: " + result.error);
 
         if (OnTimeReceived != null)
-            OnTimeReceived(drra);
+            OnTimeReceived(result);
 
         // Listeners are told first; a denied check leaves the stored date unchanged.
-        if(drra.success)
-            Save(curDate, drra.dayNumb);
+        if(result.success)
+            Save(curDate, result.dayNumb);
     }
 
-    private bool ItIsFirstRun()
+    private bool HasSavedDate()
     {
         return PlayerPrefs.HasKey(prefsKeyDate);
     }

@@ -256,11 +256,11 @@ public class ShopPopUp : UiScreen {
 		if (selectedProduct != null)
 		{
 			// For a tile missing from the list this gives -2, so nothing is selected.
-			int indexNext = products.IndexOf(selectedProduct) - 1;
+			int indexPrevious = products.IndexOf(selectedProduct) - 1;
 
-			if (indexNext >= 0)
+			if (indexPrevious >= 0)
 			{
-				products[indexNext].SelectItem();
+				products[indexPrevious].SelectItem();
 			}
 		}
     }

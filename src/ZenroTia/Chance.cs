@@ -11,7 +11,7 @@ namespace ZenroTia
         private float defaultChance;
         private float currentChance;
 
-        private int eventTime;
+        private int missCount;
         
         public Chance(float _defaultChance)
         {
@@ -22,7 +22,7 @@ namespace ZenroTia
         private void Reset()
         {
             currentChance = defaultChance;
-            eventTime = 0;
+            missCount = 0;
         }
 
         public bool IsEventTriggered()
@@ -33,13 +33,13 @@ namespace ZenroTia
                 return true;
             }
 
-            eventTime++;
+            missCount++;
             // The first miss adds the full default, and later misses add default/(2·(misses−1)),
             // so a default of 10 grows to 20, then 25, then 27.5.
-            if (eventTime <= 1)
+            if (missCount <= 1)
                 currentChance += defaultChance;
             else
-                currentChance += (defaultChance / (2f * (eventTime - 1)));
+                currentChance += (defaultChance / (2f * (missCount - 1)));
 
             return false;
         }

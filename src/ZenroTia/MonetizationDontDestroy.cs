@@ -16,7 +16,7 @@ namespace ZenroTia
         {
             if (instance == null)
             {
-                DestroyOnce();
+                KeepAsInstance();
             }
             else
             {
@@ -24,7 +24,7 @@ namespace ZenroTia
             }
         }
 
-        private void DestroyOnce()
+        private void KeepAsInstance()
         {
             instance = this;
             DontDestroyOnLoad(gameObject);

@@ -38,12 +38,12 @@ namespace Quasatec.UI{
         {
             Clean();
 
-            ShopProduct[] vehicleProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
+            ShopProduct[] weaponProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
 
-            if (vehicleProducts.Length > 0)
+            if (weaponProducts.Length > 0)
             {
 
-                foreach (ShopProduct product in vehicleProducts) {
+                foreach (ShopProduct product in weaponProducts) {
                     ShopProduct_Weapons productWeapon = (ShopProduct_Weapons)product;
                     CreateWeaponItem(productWeapon);
                 }

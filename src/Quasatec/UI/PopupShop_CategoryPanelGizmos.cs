@@ -47,9 +47,9 @@ namespace Quasatec.UI{
                 int minutes = seconds / 60;
                 int remainder = seconds % 60;
 
-                string stTime_03 = minutes < 10 ? "0" + minutes.ToString() : minutes.ToString();
-                string stTime_10 = remainder < 10 ? "0" + remainder.ToString() : remainder.ToString();
-                textTimer.text = stTime_03 + ":" + stTime_10;
+                string minutesText = minutes < 10 ? "0" + minutes.ToString() : minutes.ToString();
+                string secondsText = remainder < 10 ? "0" + remainder.ToString() : remainder.ToString();
+                textTimer.text = minutesText + ":" + secondsText;
             }
             else
             {

@@ -138,8 +138,8 @@ namespace Quasatec.UI
                     DateTime lastDateFromSave = DateTime.Parse(currentInfo.lastRefreshTime);
                     var delta = DateTime.Now - lastDateFromSave;
                     int elapsedSeconds = (int)delta.TotalSeconds;
-                    int alwaysFine = elapsedSeconds - (elapsedSeconds / this.refreshTime * this.refreshTime);
-                    refreshTime = refreshTime.AddSeconds(-alwaysFine);
+                    int secondsIntoPeriod = elapsedSeconds - (elapsedSeconds / this.refreshTime * this.refreshTime);
+                    refreshTime = refreshTime.AddSeconds(-secondsIntoPeriod);
                 }
             }
 
