@@ -21,7 +21,7 @@ namespace Quasatec.UI
 
             Clean();
 
-            ShopProduct[] currencyProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Currency) as ShopProduct[];
+            ShopProduct[] currencyProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Currency);
 
             if (currencyProducts.Length > 0)
             {

@@ -38,7 +38,7 @@ namespace Quasatec.UI{
         {
             Clean();
 
-            ShopProduct[] weaponProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon) as ShopProduct[];
+            ShopProduct[] weaponProducts = ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Weapon);
 
             if (weaponProducts.Length > 0)
             {

@@ -151,14 +151,14 @@ namespace Quasatec.UI
             var info = LoadInfo();
 
             ShopProductAmmo[] ammoProductsAll = Array.ConvertAll(ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo),
-                item => (ShopProductAmmo)(object)item);
+                item => (ShopProductAmmo)item);
 
             List<BulletType> bulletTypes = info.lastBulletsList;
 
             List<ShopProductAmmo> resultList = new List<ShopProductAmmo>();
             foreach (BulletType type in bulletTypes)
             {
-                ShopProductAmmo productAmmo = FindAmmoOfType(ammoProductsAll, type) as ShopProductAmmo;
+                ShopProductAmmo productAmmo = FindAmmoOfType(ammoProductsAll, type);
                 resultList.Add(productAmmo);
             }
 
