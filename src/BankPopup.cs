@@ -105,8 +105,7 @@ public class BankPopup : UiScreen
     BankProduct CreateAndGetProductTile()
     {
         //instantiate the shopproduct on the screen
-        var itemGO = Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
-        return itemGO;
+        return Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
     }
 
     public override void closePopUpBtnClick()

@@ -45,9 +45,7 @@ public class DailyRewardPopup : UiScreen
 
     private void OnDailyRewardInfoReceived(DailyRewardResultArgs e)
     {
-        bool isSuccess = e.success;
-
-        if (!isSuccess)
+        if (!e.success)
         {
             return;
         }
@@ -101,8 +99,7 @@ public class DailyRewardPopup : UiScreen
 
     private int NextDay()
     {
-        int nextDay = dayNumbForScreen + 1;
-        return nextDay;
+        return dayNumbForScreen + 1;
     }
 
     private void ApplyReward()

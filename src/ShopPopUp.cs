@@ -142,8 +142,7 @@ public class ShopPopUp : UiScreen {
 
     private PopupShop_ProductItem CreateAndGetProductTile()
     {
-        PopupShop_ProductItem newShopItem = Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
-        return newShopItem;
+        return Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
     }
 
     private void CreateRentableProductTile(ShopProduct rentableProduct)

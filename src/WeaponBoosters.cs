@@ -17,14 +17,12 @@ public struct WeaponBoosterProperties
 
     private static WeaponBoosterProperties GetDefault()
     {
-        WeaponBoosterProperties value = new WeaponBoosterProperties
+        return new WeaponBoosterProperties
         {
             type = WeaponSkinType.DefaultDoubleBarrel,
             autAimMultiple = 1f,
             magnetRangeMultiple = 1f
         };
-
-        return value;
     }
 }
 

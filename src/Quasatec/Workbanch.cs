@@ -17,8 +17,7 @@ namespace Quasatec
         }
 
         private void UpdateIcon(BulletType newBulletType) {
-            Sprite iconSprite = BulletManager.instance.GetBulletPrefByType (newBulletType).GetIcon ();
-            icon.sprite = iconSprite;
+            icon.sprite = BulletManager.instance.GetBulletPrefByType (newBulletType).GetIcon ();
         }
 
         public override void Activate ()

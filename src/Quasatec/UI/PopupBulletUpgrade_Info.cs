@@ -66,8 +66,7 @@ namespace Quasatec.UI {
         }
 
         void UpdateAmmoIcon () {
-            Sprite ammoSprite = currentBullet.GetAmmo().GetProductAmmo_x2().icon;
-            ammoIconImg.sprite = ammoSprite;
+            ammoIconImg.sprite = currentBullet.GetAmmo().GetProductAmmo_x2().icon;
         }
 
         public void OnRankOneBtnClick () {
