@@ -107,7 +107,7 @@ namespace Quasatec.UI {
 
         public void OnUpgradeBulletBtnClick () {
             Ammo ammo = currentBullet.GetAmmo();
-            if (ammo.notUsedCount > 0 && ammo.usedCount < 20) {
+            if (ammo.notUsedCount > 0 && ammo.usedCount < Ammo.MAX_AMMO_COUNT) {
                 ammo.UseAmmo();
                 BulletManager.instance.UpdateBulletsToNew(currentBullet.type);
 
