@@ -142,8 +142,7 @@ public class ShopPopUp : UiScreen {
 
     private PopupShop_ProductItem CreateAndGetProductTile()
     {
-        PopupShop_ProductItem newShopItem = Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
-        return newShopItem;
+        return Instantiate(shopProductPref, Vector3.zero, Quaternion.identity, productsParent);
     }
 
     private void CreateRentableProductTile(ShopProduct rentableProduct)
@@ -256,11 +255,11 @@ public class ShopPopUp : UiScreen {
 		if (selectedProduct != null)
 		{
 			// For a tile missing from the list this gives -2, so nothing is selected.
-			int indexNext = products.IndexOf(selectedProduct) - 1;
+			int indexPrevious = products.IndexOf(selectedProduct) - 1;
 
-			if (indexNext >= 0)
+			if (indexPrevious >= 0)
 			{
-				products[indexNext].SelectItem();
+				products[indexPrevious].SelectItem();
 			}
 		}
     }

@@ -138,8 +138,8 @@ namespace Quasatec.UI
                     DateTime lastDateFromSave = DateTime.Parse(currentInfo.lastRefreshTime);
                     var delta = DateTime.Now - lastDateFromSave;
                     int elapsedSeconds = (int)delta.TotalSeconds;
-                    int alwaysFine = elapsedSeconds - (elapsedSeconds / this.refreshTime * this.refreshTime);
-                    refreshTime = refreshTime.AddSeconds(-alwaysFine);
+                    int secondsIntoPeriod = elapsedSeconds - (elapsedSeconds / this.refreshTime * this.refreshTime);
+                    refreshTime = refreshTime.AddSeconds(-secondsIntoPeriod);
                 }
             }
 
@@ -151,14 +151,14 @@ namespace Quasatec.UI
             var info = LoadInfo();
 
             ShopProductAmmo[] ammoProductsAll = Array.ConvertAll(ZenroTia.ShopBase.instance.GetProductsOfCategory(ProductCategory.Ammo),
-                item => (ShopProductAmmo)(object)item);
+                item => (ShopProductAmmo)item);
 
             List<BulletType> bulletTypes = info.lastBulletsList;
 
             List<ShopProductAmmo> resultList = new List<ShopProductAmmo>();
             foreach (BulletType type in bulletTypes)
             {
-                ShopProductAmmo productAmmo = FindAmmoOfType(ammoProductsAll, type) as ShopProductAmmo;
+                ShopProductAmmo productAmmo = FindAmmoOfType(ammoProductsAll, type);
                 resultList.Add(productAmmo);
             }
 
