@@ -18,8 +18,7 @@ public class LastChanceScreen : UiScreen
     {
         get
         {
-            bool state = instance != null;
-            return state;
+            return instance != null;
         }
     }
 

@@ -45,8 +45,7 @@ public class ScreenGamePlay : UiScreen {
 
     private bool IsHomeLocation()
     {
-        string name = SceneManager.GetActiveScene().name;
-        return name == "04 HOME";
+        return SceneManager.GetActiveScene().name == "04 HOME";
     }
 
     public void HideMinimapBtn()

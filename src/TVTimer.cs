@@ -64,8 +64,7 @@ public class TVTimer : MonoBehaviour
 
     public void StartTimer()
     {
-        double delayTime = adsTimer;
-        StartTimer(delayTime);
+        StartTimer(adsTimer);
     }
 
     public void StartTimer(double time)

@@ -15,9 +15,7 @@ namespace Quasatec.CustomInput
 
         void Initialize()
         {
-            var hitTarget = LayerMask.GetMask("PlayerRadar");
-
-            maskValue = hitTarget;
+            maskValue = LayerMask.GetMask("PlayerRadar");
         }
 
         void Update()
