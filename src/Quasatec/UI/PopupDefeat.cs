@@ -35,7 +35,7 @@ namespace Quasatec.UI
             float animDelay = 0.3f;
 
             int last_money = Bank.mainCurrencySession;
-            int new_money = Mathf.RoundToInt((float)last_money / 2f);
+            int new_money = Mathf.RoundToInt(last_money / 2f);
 
             moneyRoutine.PlayDecreaseAnimation(last_money, new_money, animDuration);
 
@@ -47,7 +47,7 @@ namespace Quasatec.UI
                 BulletType type = popupWin_ItemGizmo.currentBulletType;
 
                 int last_count = BulletManager.instance.GetAmmoSessionCount(type);
-                int new_count = Mathf.RoundToInt((float)last_count / 2f);
+                int new_count = Mathf.RoundToInt(last_count / 2f);
 
                 decreasingValue.PlayDecreaseAnimation(last_count, new_count, animDuration);
             }
