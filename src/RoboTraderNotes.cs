@@ -62,8 +62,8 @@ public class RoboTraderNotes : MonoBehaviour
 
         while(true)
         {
-            int names = System.Enum.GetNames(typeof(RoboTraderNoteType)).Length;
-            int randNumber = Random.Range(1, names);
+            int typesCount = System.Enum.GetNames(typeof(RoboTraderNoteType)).Length;
+            int randNumber = Random.Range(1, typesCount);
             SetNoteType((RoboTraderNoteType)randNumber);
 
             float waitedTime = Random.Range(minTime, maxTime);

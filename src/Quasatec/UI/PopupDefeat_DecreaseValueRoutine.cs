@@ -43,8 +43,8 @@ namespace Quasatec.UI
                 float speed = (Time.deltaTime) / args.duration;
                 timer += speed;
 
-                int temp = Mathf.RoundToInt(Mathf.Lerp(args.startValue, args.endValue, timer));
-                textValue.text = temp.ToString();
+                int value = Mathf.RoundToInt(Mathf.Lerp(args.startValue, args.endValue, timer));
+                textValue.text = value.ToString();
 
                 yield return null;
             }
