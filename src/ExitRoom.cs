@@ -50,7 +50,7 @@ public class ExitRoom : ActivatedItem
         ShowWinPopup();
     }
 
-    private bool IsItBoosRoom()
+    private bool IsItBossRoom()
     {
         return LevelConfigMan.instance.getLevelFloor() < 0;
     }
@@ -60,7 +60,7 @@ public class ExitRoom : ActivatedItem
         GameplayCanvas.instance.ShowPopupWin();
     }
 
-    private void WinPopupClosed(PopupWin.ClosePopupWinType cosingType)
+    private void WinPopupClosed(PopupWin.ClosePopupWinType closingType)
     {
         PopupWin.OnClosed -= WinPopupClosed;
         NextFloorOrLevel();

@@ -161,20 +161,20 @@ public class LevelConfigMan : MonoBehaviour
     /// <summary>
     /// Picks the config with the highest startLevelNumber not above level. Starts of 1, 4 and 8
     /// with level 5 give the start-4 entry. The list must be non-empty, and its first entry should
-    /// have the lowest start, because an entry replaces c only when its start is higher.
+    /// have the lowest start, because an entry replaces config only when its start is higher.
     /// </summary>
     public LevelScrObj getCurrentConfig( ) {
-        LevelScrObj c = levelConfigs[ 0 ];
+        LevelScrObj config = levelConfigs[ 0 ];
 
         foreach ( LevelScrObj configObj in levelConfigs ) {
             if ( level >= configObj.startLevelNumber ) {
-                if ( configObj.startLevelNumber > c.startLevelNumber ) {
-                    c = configObj;
+                if ( configObj.startLevelNumber > config.startLevelNumber ) {
+                    config = configObj;
                 }
             }
         }
 
-        return c;
+        return config;
     }
 
     /// <summary>

@@ -63,15 +63,15 @@ public class LevelFloor : MonoBehaviour
     IEnumerator trackRooms( ) {
         bool allCleared = false;
         while ( !allCleared ) {
-            int r = 0;
+            int clearedRooms = 0;
             foreach ( Room room in rooms ) {
                 if ( room.IsClear )
-                    r++;
+                    clearedRooms++;
             }
-            // 3 cleared rooms out of 4 give 0.75. With no rooms registered, r equals the count of
+            // 3 cleared rooms out of 4 give 0.75. With no rooms registered, clearedRooms equals the count of
             // zero, so the floor is marked clear at once.
-            clearedPercentage = Mathf.Clamp01( (float)r / (float)rooms.Count );
-            if ( r == rooms.Count ) {
+            clearedPercentage = Mathf.Clamp01( (float)clearedRooms / (float)rooms.Count );
+            if ( clearedRooms == rooms.Count ) {
                 clearLevelFloor(  );
             }
             yield return new WaitForSeconds( 1f );

@@ -81,9 +81,9 @@ public class LevelGenerator : MonoBehaviour
 
         currLevelFloor = Instantiate(levelFloorInst, Vector3.zero, Quaternion.identity);
 
-        var mainroomRoom = createRoom(mainRoomInst, Vector3.zero, 0);
-        LevelFloor.inst.setMainRoom(mainroomRoom.GetComponent<MainRoom>());
-        rooms.Add(mainroomRoom);
+        var mainRoom = createRoom(mainRoomInst, Vector3.zero, 0);
+        LevelFloor.inst.setMainRoom(mainRoom.GetComponent<MainRoom>());
+        rooms.Add(mainRoom);
 
         var exitRoom = createRoom(exitRoomInst, Vector3.zero, 1);
         LevelFloor.inst.setExitRoom(exitRoom.GetComponent<ExitRoom>());
@@ -137,19 +137,19 @@ public class LevelGenerator : MonoBehaviour
         yield return StartCoroutine(simulatePhysics());
 
         Vector3 levelFloorSize = new Vector3(100, 0, 100);
-        Vector3 furthestRoompPos = default;
+        Vector3 furthestRoomPos = default;
         foreach (var r in rooms)
         {
             Vector3 roomPos = r.transform.position;
             roomPos += new Vector3(r.Size.x * Mathf.Sign(roomPos.x), 0, r.Size.z * Mathf.Sign(roomPos.z));
-            if (roomPos.magnitude > furthestRoompPos.magnitude)
+            if (roomPos.magnitude > furthestRoomPos.magnitude)
             {
-                furthestRoompPos = roomPos;
+                furthestRoomPos = roomPos;
             }
         }
 
-        levelFloorSize.x = Mathf.Abs(furthestRoompPos.x) * 2;
-        levelFloorSize.z = Mathf.Abs(furthestRoompPos.z) * 2;
+        levelFloorSize.x = Mathf.Abs(furthestRoomPos.x) * 2;
+        levelFloorSize.z = Mathf.Abs(furthestRoomPos.z) * 2;
 
         if (levelFloorSize.x > levelFloorSize.z)
         {
@@ -432,22 +432,22 @@ public class LevelGenerator : MonoBehaviour
     }
 
 
-    Door CreateDoor(RoomObj isWall, RoomObj doorTileInst)
+    Door CreateDoor(RoomObj wall, RoomObj doorTileInst)
     {
-        var roomParentTransform = isWall.transform.parent;
-        var room = isWall.OwnerRoom;
+        var roomParentTransform = wall.transform.parent;
+        var room = wall.OwnerRoom;
 
-        var destWall = Instantiate(doorTileInst, isWall.transform.position, Quaternion.identity);
-        destWall.transform.SetParent(roomParentTransform);
-        destWall.transform.localPosition = isWall.transform.localPosition;
-        destWall.init(room, levelConfig.setting);
-        destWall.activate();
-        var destWallComp = destWall.GetComponent<Door>();
+        var doorObj = Instantiate(doorTileInst, wall.transform.position, Quaternion.identity);
+        doorObj.transform.SetParent(roomParentTransform);
+        doorObj.transform.localPosition = wall.transform.localPosition;
+        doorObj.init(room, levelConfig.setting);
+        doorObj.activate();
+        var door = doorObj.GetComponent<Door>();
 
-        var wallComp = isWall.GetComponent<Wall>();
-        destWallComp.init(destWall, wallComp.FaceDir, levelConfig.setting);
+        var wallComp = wall.GetComponent<Wall>();
+        door.init(doorObj, wallComp.FaceDir, levelConfig.setting);
 
-        return destWallComp;
+        return door;
     }
 
     private void clearSpaceInFrontOfDoor(Door door)

@@ -208,11 +208,11 @@ public class Room : MonoBehaviour
                     //check if this enemy is in the config
                     if (isEnemy)
                     {
-                        EnemyLevelConfig temp = objToSpawn.GetComponent<EnemyLevelConfig>();
+                        EnemyLevelConfig enemyConfig = objToSpawn.GetComponent<EnemyLevelConfig>();
                         bool enemyExists = false;
                         foreach (EnemyTypeConfig eTypeConfig in levelConfig.levelFloors[levelFloorIndex].enemies)
                         {
-                            if (eTypeConfig.type.Equals(temp.type))
+                            if (eTypeConfig.type.Equals(enemyConfig.type))
                             {
                                 enemyExists = true;
                                 break;
@@ -222,21 +222,21 @@ public class Room : MonoBehaviour
                             continue;
                     }
 
-                    int amougntToSpawn = 1;
+                    int amountToSpawn = 1;
                     if (isEnemy)
                     {
-                        EnemyLevelConfig temp = objToSpawn.GetComponent<EnemyLevelConfig>();
+                        EnemyLevelConfig enemyConfig = objToSpawn.GetComponent<EnemyLevelConfig>();
                         foreach (EnemyTypeConfig eTypeConfig in levelConfig.levelFloors[levelFloorIndex].enemies)
                         {
-                            if (eTypeConfig.type.Equals(temp.type))
+                            if (eTypeConfig.type.Equals(enemyConfig.type))
                             {
-                                amougntToSpawn = eTypeConfig.amount;
+                                amountToSpawn = eTypeConfig.amount;
                                 break;
                             }
                         }
                     }
 
-                    for (int i = 0; i < amougntToSpawn; i++)
+                    for (int i = 0; i < amountToSpawn; i++)
                     {
                         // create the new object and put it in place, each copy on its own spot of the tile's area
                         Vector3 spawnPosition = position;

@@ -45,10 +45,10 @@ public class SplineWalker : MonoBehaviour
                 goingForward = true;
             }
         }
-        Vector3 possiion = spline.GetPoint( progress );
-        transform.localPosition = possiion;
+        Vector3 position = spline.GetPoint( progress );
+        transform.localPosition = position;
         if ( lookForward ) {
-            transform.LookAt( possiion + spline.GetDirection( progress ) );
+            transform.LookAt( position + spline.GetDirection( progress ) );
         }
     }
 } 

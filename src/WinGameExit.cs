@@ -65,7 +65,7 @@ public class WinGameExit : ActivatedItem
         }
     }
 
-    private void WinPopupClosed(PopupWin.ClosePopupWinType cosingType)
+    private void WinPopupClosed(PopupWin.ClosePopupWinType closingType)
     {
         PopupWin.OnClosed -= WinPopupClosed;
 
