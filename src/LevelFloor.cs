@@ -70,7 +70,7 @@ public class LevelFloor : MonoBehaviour
             }
             // 3 cleared rooms out of 4 give 0.75. With no rooms registered, clearedRooms equals the count of
             // zero, so the floor is marked clear at once.
-            clearedPercentage = Mathf.Clamp01( (float)clearedRooms / (float)rooms.Count );
+            clearedPercentage = Mathf.Clamp01( (float)clearedRooms / rooms.Count );
             if ( clearedRooms == rooms.Count ) {
                 clearLevelFloor(  );
             }

@@ -470,7 +470,7 @@ public class LevelGenerator : MonoBehaviour
 
                 if (roomObject != null)
                 {
-                    Destroy(roomObject.gameObject.gameObject);
+                    Destroy(roomObject.gameObject);
                 }
             }
         }

@@ -65,7 +65,7 @@ public class RoomTester : MonoBehaviour {
         Vector3 playerSpawnPos = rooms[firstActiveInHierarchyRoomIndex].HasRoomPos ? rooms[firstActiveInHierarchyRoomIndex].transform.position + rooms[firstActiveInHierarchyRoomIndex].TestCharPos : rooms[firstActiveInHierarchyRoomIndex].transform.position + Vector3.up * 0.5f;
         
         // spawn player
-        createdChar = Instantiate(characterInst, playerSpawnPos, Quaternion.identity) as Control;
+        createdChar = Instantiate(characterInst, playerSpawnPos, Quaternion.identity);
 
         InputControl.instance.Start();
 

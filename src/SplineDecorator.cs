@@ -34,7 +34,7 @@ public class SplineDecorator : MonoBehaviour
         int placedCounter = 0;
         for ( int p = 0; p < frequency; p++ ) {
             for ( int i = 0; i < items.Length; i++ ) {
-                Transform item = Instantiate( items[ i ] ) as Transform;
+                Transform item = Instantiate( items[ i ] );
                 Vector3 point = spline.GetPoint( placedCounter * stepSize );
                 item.transform.localPosition = point;
                 if ( lookForward ) {
