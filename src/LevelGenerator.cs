@@ -70,8 +70,7 @@ public class LevelGenerator : MonoBehaviour
         levelConfig = _levelConfig;
         levelConfig.SetupSetting();
 
-        var currLevelFloor = LevelConfigMan.instance.getLevelFloor();
-        StartCoroutine(generateProcess(currLevelFloor - 1));
+        StartCoroutine(generateProcess(LevelConfigMan.instance.getLevelFloor() - 1));
     }
 
     IEnumerator generateProcess(int _levelFloorIndex)
@@ -193,24 +192,21 @@ public class LevelGenerator : MonoBehaviour
         foreach (var t in triangulation)
         {
             float dist = (t.v1.position - t.v2.position).magnitude;
-            var mi = new GraphInputInfo(t.v1.ownerRoom.Index, t.v2.ownerRoom.Index, dist);
-            preMST.Add(mi);
+            preMST.Add(new GraphInputInfo(t.v1.ownerRoom.Index, t.v2.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v1.ownerRoom.Index))
                 usedVertex.Add(t.v1.ownerRoom.Index);
             if (!usedVertex.Contains(t.v2.ownerRoom.Index))
                 usedVertex.Add(t.v2.ownerRoom.Index);
 
             dist = (t.v2.position - t.v3.position).magnitude;
-            var mi2 = new GraphInputInfo(t.v2.ownerRoom.Index, t.v3.ownerRoom.Index, dist);
-            preMST.Add(mi2);
+            preMST.Add(new GraphInputInfo(t.v2.ownerRoom.Index, t.v3.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v2.ownerRoom.Index))
                 usedVertex.Add(t.v2.ownerRoom.Index);
             if (!usedVertex.Contains(t.v3.ownerRoom.Index))
                 usedVertex.Add(t.v3.ownerRoom.Index);
 
             dist = (t.v3.position - t.v1.position).magnitude;
-            var mi3 = new GraphInputInfo(t.v3.ownerRoom.Index, t.v1.ownerRoom.Index, dist);
-            preMST.Add(mi3);
+            preMST.Add(new GraphInputInfo(t.v3.ownerRoom.Index, t.v1.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v3.ownerRoom.Index))
                 usedVertex.Add(t.v3.ownerRoom.Index);
             if (!usedVertex.Contains(t.v1.ownerRoom.Index))
@@ -562,7 +558,6 @@ public class LevelGenerator : MonoBehaviour
 
     Vector3 getRandomPointInCircle(float radius)
     {
-        float _radius = radius;
         var angle = Random.value * 2 * Mathf.PI;
         var progressInTotalRadius = Random.value + Random.value;
         float radiusModToUse = 0;
@@ -576,9 +571,7 @@ public class LevelGenerator : MonoBehaviour
             radiusModToUse = progressInTotalRadius;
         }
 
-        var point = new Vector3(Mathf.RoundToInt(_radius * radiusModToUse * Mathf.Cos(angle)), 0, Mathf.RoundToInt(_radius * radiusModToUse * Mathf.Sin(angle)));
-
-        return point;
+        return new Vector3(Mathf.RoundToInt(radius * radiusModToUse * Mathf.Cos(angle)), 0, Mathf.RoundToInt(radius * radiusModToUse * Mathf.Sin(angle)));
     }
 
     Room createRoom(Room roomInst, Vector3 position, int index)

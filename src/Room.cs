@@ -389,9 +389,7 @@ public class Room : MonoBehaviour
             return null;
         }
 
-        Door door = doors[Random.Range(0, doors.Count)];
-
-        return door;
+        return doors[Random.Range(0, doors.Count)];
     }
 
     public List<Door> getDoors()
