@@ -56,7 +56,7 @@ public class ExitRoomBtn : MonoBehaviour {
         {
             LevelConfigMan.instance.saveLevel(LevelConfigMan.instance.getLevel());
 
-            int newLevelFloor = -1;
+            int newLevelFloor = bossLevelFloorNumber;
             if (LevelConfigMan.instance.hasMoreFloors())
             {
                 newLevelFloor = LevelConfigMan.instance.getLevelFloor() + 1;

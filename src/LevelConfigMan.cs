@@ -232,8 +232,8 @@ public class LevelConfigMan : MonoBehaviour
             SaveNextLevel(  );
         }
         else if ( isRoomBeforeBoss ) {
-            setLevelFloor( -1 );
-            saveLevelFloor( -1 );
+            setLevelFloor( BOSS_FLOOR );
+            saveLevelFloor( BOSS_FLOOR );
         }
         else {
             int _levelFloor = levelFloor + 1;
