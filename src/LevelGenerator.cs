@@ -70,8 +70,7 @@ public class LevelGenerator : MonoBehaviour
         levelConfig = _levelConfig;
         levelConfig.SetupSetting();
 
-        var currLevelFloor = LevelConfigMan.instance.getLevelFloor();
-        StartCoroutine(generateProcess(currLevelFloor - 1));
+        StartCoroutine(generateProcess(LevelConfigMan.instance.getLevelFloor() - 1));
     }
 
     IEnumerator generateProcess(int _levelFloorIndex)
@@ -81,9 +80,9 @@ public class LevelGenerator : MonoBehaviour
 
         currLevelFloor = Instantiate(levelFloorInst, Vector3.zero, Quaternion.identity);
 
-        var mainroomRoom = createRoom(mainRoomInst, Vector3.zero, 0);
-        LevelFloor.inst.setMainRoom(mainroomRoom.GetComponent<MainRoom>());
-        rooms.Add(mainroomRoom);
+        var mainRoom = createRoom(mainRoomInst, Vector3.zero, 0);
+        LevelFloor.inst.setMainRoom(mainRoom.GetComponent<MainRoom>());
+        rooms.Add(mainRoom);
 
         var exitRoom = createRoom(exitRoomInst, Vector3.zero, 1);
         LevelFloor.inst.setExitRoom(exitRoom.GetComponent<ExitRoom>());
@@ -137,19 +136,19 @@ public class LevelGenerator : MonoBehaviour
         yield return StartCoroutine(simulatePhysics());
 
         Vector3 levelFloorSize = new Vector3(100, 0, 100);
-        Vector3 furthestRoompPos = default;
+        Vector3 furthestRoomPos = default;
         foreach (var r in rooms)
         {
             Vector3 roomPos = r.transform.position;
             roomPos += new Vector3(r.Size.x * Mathf.Sign(roomPos.x), 0, r.Size.z * Mathf.Sign(roomPos.z));
-            if (roomPos.magnitude > furthestRoompPos.magnitude)
+            if (roomPos.magnitude > furthestRoomPos.magnitude)
             {
-                furthestRoompPos = roomPos;
+                furthestRoomPos = roomPos;
             }
         }
 
-        levelFloorSize.x = Mathf.Abs(furthestRoompPos.x) * 2;
-        levelFloorSize.z = Mathf.Abs(furthestRoompPos.z) * 2;
+        levelFloorSize.x = Mathf.Abs(furthestRoomPos.x) * 2;
+        levelFloorSize.z = Mathf.Abs(furthestRoomPos.z) * 2;
 
         if (levelFloorSize.x > levelFloorSize.z)
         {
@@ -193,24 +192,21 @@ public class LevelGenerator : MonoBehaviour
         foreach (var t in triangulation)
         {
             float dist = (t.v1.position - t.v2.position).magnitude;
-            var mi = new GraphInputInfo(t.v1.ownerRoom.Index, t.v2.ownerRoom.Index, dist);
-            preMST.Add(mi);
+            preMST.Add(new GraphInputInfo(t.v1.ownerRoom.Index, t.v2.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v1.ownerRoom.Index))
                 usedVertex.Add(t.v1.ownerRoom.Index);
             if (!usedVertex.Contains(t.v2.ownerRoom.Index))
                 usedVertex.Add(t.v2.ownerRoom.Index);
 
             dist = (t.v2.position - t.v3.position).magnitude;
-            var mi2 = new GraphInputInfo(t.v2.ownerRoom.Index, t.v3.ownerRoom.Index, dist);
-            preMST.Add(mi2);
+            preMST.Add(new GraphInputInfo(t.v2.ownerRoom.Index, t.v3.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v2.ownerRoom.Index))
                 usedVertex.Add(t.v2.ownerRoom.Index);
             if (!usedVertex.Contains(t.v3.ownerRoom.Index))
                 usedVertex.Add(t.v3.ownerRoom.Index);
 
             dist = (t.v3.position - t.v1.position).magnitude;
-            var mi3 = new GraphInputInfo(t.v3.ownerRoom.Index, t.v1.ownerRoom.Index, dist);
-            preMST.Add(mi3);
+            preMST.Add(new GraphInputInfo(t.v3.ownerRoom.Index, t.v1.ownerRoom.Index, dist));
             if (!usedVertex.Contains(t.v3.ownerRoom.Index))
                 usedVertex.Add(t.v3.ownerRoom.Index);
             if (!usedVertex.Contains(t.v1.ownerRoom.Index))
@@ -432,22 +428,22 @@ public class LevelGenerator : MonoBehaviour
     }
 
 
-    Door CreateDoor(RoomObj isWall, RoomObj doorTileInst)
+    Door CreateDoor(RoomObj wall, RoomObj doorTileInst)
     {
-        var roomParentTransform = isWall.transform.parent;
-        var room = isWall.OwnerRoom;
+        var roomParentTransform = wall.transform.parent;
+        var room = wall.OwnerRoom;
 
-        var destWall = Instantiate(doorTileInst, isWall.transform.position, Quaternion.identity);
-        destWall.transform.SetParent(roomParentTransform);
-        destWall.transform.localPosition = isWall.transform.localPosition;
-        destWall.init(room, levelConfig.setting);
-        destWall.activate();
-        var destWallComp = destWall.GetComponent<Door>();
+        var doorObj = Instantiate(doorTileInst, wall.transform.position, Quaternion.identity);
+        doorObj.transform.SetParent(roomParentTransform);
+        doorObj.transform.localPosition = wall.transform.localPosition;
+        doorObj.init(room, levelConfig.setting);
+        doorObj.activate();
+        var door = doorObj.GetComponent<Door>();
 
-        var wallComp = isWall.GetComponent<Wall>();
-        destWallComp.init(destWall, wallComp.FaceDir, levelConfig.setting);
+        var wallComp = wall.GetComponent<Wall>();
+        door.init(doorObj, wallComp.FaceDir, levelConfig.setting);
 
-        return destWallComp;
+        return door;
     }
 
     private void clearSpaceInFrontOfDoor(Door door)
@@ -470,7 +466,7 @@ public class LevelGenerator : MonoBehaviour
 
                 if (roomObject != null)
                 {
-                    Destroy(roomObject.gameObject.gameObject);
+                    Destroy(roomObject.gameObject);
                 }
             }
         }
@@ -562,7 +558,6 @@ public class LevelGenerator : MonoBehaviour
 
     Vector3 getRandomPointInCircle(float radius)
     {
-        float _radius = radius;
         var angle = Random.value * 2 * Mathf.PI;
         var progressInTotalRadius = Random.value + Random.value;
         float radiusModToUse = 0;
@@ -576,9 +571,7 @@ public class LevelGenerator : MonoBehaviour
             radiusModToUse = progressInTotalRadius;
         }
 
-        var point = new Vector3(Mathf.RoundToInt(_radius * radiusModToUse * Mathf.Cos(angle)), 0, Mathf.RoundToInt(_radius * radiusModToUse * Mathf.Sin(angle)));
-
-        return point;
+        return new Vector3(Mathf.RoundToInt(radius * radiusModToUse * Mathf.Cos(angle)), 0, Mathf.RoundToInt(radius * radiusModToUse * Mathf.Sin(angle)));
     }
 
     Room createRoom(Room roomInst, Vector3 position, int index)
