@@ -102,11 +102,11 @@ public class GameManager : MonoBehaviour
         if (testMode)
         {
             Control.instance.godMode = true;
-            const int one = 20;
-            BulletManager.instance.AddAmmoSession(BulletType.Base, one, true);
-            BulletManager.instance.AddAmmoSession(BulletType.Electric, one, true);
-            BulletManager.instance.AddAmmoSession(BulletType.Fraction, one, true);
-            BulletManager.instance.AddAmmoSession(BulletType.Carbon, one, true);
+            const int ammoCount = 20;
+            BulletManager.instance.AddAmmoSession(BulletType.Base, ammoCount, true);
+            BulletManager.instance.AddAmmoSession(BulletType.Electric, ammoCount, true);
+            BulletManager.instance.AddAmmoSession(BulletType.Fraction, ammoCount, true);
+            BulletManager.instance.AddAmmoSession(BulletType.Carbon, ammoCount, true);
             BulletManager.instance.SaveSession();
             int needCoins = 9000 - Bank.mainCurrency;
             Bank.instance.AddMainCurrency(needCoins);
