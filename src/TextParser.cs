@@ -16,14 +16,14 @@ public class TextParser {
 
 		// Odd-indexed parts lie between quotes: a,"x","y" splits into five parts, and indices 1
 		// and 3 give x and y.
-		string[] evenParams = new string[paramWithApostrophe.Length / 2];
+		string[] quotedParams = new string[paramWithApostrophe.Length / 2];
 
 		for (int i = 1; i < paramWithApostrophe.Length; i += 2)
 		{
-			evenParams[(i - 1) / 2] = paramWithApostrophe[i];
+			quotedParams[(i - 1) / 2] = paramWithApostrophe[i];
 		}
 
-		return evenParams;
+		return quotedParams;
 
     }
 
