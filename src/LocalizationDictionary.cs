@@ -123,8 +123,7 @@ public class LocalizationDictionary : MonoBehaviour
 
     void SetupDictionaryOffline()
     {
-        string fileText = offlineDictionary.text;
-        MakeDictionaryEntriesFromText(fileText);
+        MakeDictionaryEntriesFromText(offlineDictionary.text);
         NotifyAboutLanguageChanging();
     }
 

@@ -146,8 +146,7 @@ public class LocalizationProperties : MonoBehaviour {
     /// <param name="_language">Required language.</param>
     public void SetLanguage(SystemLanguage _language)
     {
-        var availableLanguage = GetAvailableLanguageFromList(_language);
-        language = availableLanguage;
+        language = GetAvailableLanguageFromList(_language);
         Save();
         LocalizationDictionary.NotifyAboutLanguageChanging();
     }
