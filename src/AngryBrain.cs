@@ -192,7 +192,7 @@ public class AngryBrain : Enemy
         if (target == null)
             return;
 
-        EnemyBullet bullet = Instantiate(bulletPref) as EnemyBullet;
+        EnemyBullet bullet = Instantiate(bulletPref);
 
         direction = target.position - muzzle.position;
 

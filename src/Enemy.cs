@@ -270,7 +270,7 @@ public class Enemy : MonoBehaviour
 
         if (rebirthFX != null)
         {
-            GameObject fx = Instantiate(rebirthFX) as GameObject;
+            GameObject fx = Instantiate(rebirthFX);
             fx.transform.position = transform.position;
         }
 

@@ -51,7 +51,7 @@ public class MegaBro : Boss {
 
 	private float GetLifesNormalized()
 	{
-		return (float)lifesCurrent / (float)lifesCount;
+		return (float)lifesCurrent / lifesCount;
 	}
 
 	protected override void Awake()

@@ -144,7 +144,7 @@ public class MegaBroShamanStateController : MegaBroController
 
 		shotTimer = 0;
 
-		EnemyBullet bullet = Instantiate(bulletPref) as EnemyBullet;
+		EnemyBullet bullet = Instantiate(bulletPref);
 		Vector3 direction = target.position - muzzle.position;
 		bullet.Shot(direction, muzzle.position);	
   	}
@@ -188,7 +188,7 @@ public class MegaBroShamanStateController : MegaBroController
 			Vector3 direction = availDirections[randomDirectionIndex];
 			Vector3 e_pos = rb.position + direction.normalized * distance;
          
-			Enemy enemy = Instantiate(enemies[rnd]) as Enemy;
+			Enemy enemy = Instantiate(enemies[rnd]);
 			enemy.transform.position = e_pos;
 			enemy.SetTarget(target);
 			enemyBuffer.Add(enemy);
