@@ -310,9 +310,7 @@ public class Enemy : MonoBehaviour
     {
         Transform fromTransform = fromEnemy.transform;
 
-        float maxRadiusCount = maxRadius;
-
-        RaycastHit[] allHits = Physics.SphereCastAll(fromTransform.position, maxRadiusCount, Vector3.up * 0.1f, maxRadiusCount, mask);
+        RaycastHit[] allHits = Physics.SphereCastAll(fromTransform.position, maxRadius, Vector3.up * 0.1f, maxRadius, mask);
 
         RaycastHit[] allWithoutMain = GetHitsWithoutMainEnemy(fromEnemy, allHits);
 
@@ -329,9 +327,7 @@ public class Enemy : MonoBehaviour
         Transform fromTransform = fromEnemy.transform;
 
 
-        float maxRadiusCount = maxRadius;
-
-        RaycastHit[] allHits = Physics.SphereCastAll(fromTransform.position, maxRadiusCount, Vector3.up * 0.1f, maxRadiusCount, mask);
+        RaycastHit[] allHits = Physics.SphereCastAll(fromTransform.position, maxRadius, Vector3.up * 0.1f, maxRadius, mask);
 
         RaycastHit[] allWithoutMain = GetHitsWithoutMainEnemy(fromEnemy, allHits);
 

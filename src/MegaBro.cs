@@ -105,9 +105,7 @@ public class MegaBro : Boss {
 
 		var lifesMulti = 15;
 		var curLevelLifesPercentMulti = 1.5f;
-		var lifes = Mathf.RoundToInt(maxLifes * lifesMulti + maxLifes * curLevelLifesPercentMulti * curLevel) ;
-
-		return lifes;			
+		return Mathf.RoundToInt(maxLifes * lifesMulti + maxLifes * curLevelLifesPercentMulti * curLevel) ;
 	}
 	
 	private void InitAmmoSpawner()

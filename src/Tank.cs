@@ -574,7 +574,6 @@ public class Tank : Enemy
     void ShotBullet(Vector3 shotDirection)
     {
         EnemyBullet bullet = Instantiate(bulletPref);
-        Vector3 v3 = shotDirection;
-        bullet.Shot(v3, muzzle.position);
+        bullet.Shot(shotDirection, muzzle.position);
     }
 }
