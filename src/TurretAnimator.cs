@@ -84,7 +84,7 @@ public class TurretAnimator : MonoBehaviour
 
     public void PlayShot()
     {
-        SetTrigger("shot");
+        SetTrigger(TRIGGER_SHOT);
     }
 
     private void Handle_ShootTriggered()
@@ -95,7 +95,7 @@ public class TurretAnimator : MonoBehaviour
     public void PlayDeath()
     {
         ResetAllTriggers();
-        SetTrigger("death");
+        SetTrigger(TRIGGER_DEATH);
         MakeDeathFX();
     }
 
