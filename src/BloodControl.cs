@@ -9,7 +9,7 @@ public class BloodControl : MonoBehaviour {
 
     public void Hit()
     {
-        var x = Instantiate(pref);
-        x.transform.position = transform.position;
+        var blood = Instantiate(pref);
+        blood.transform.position = transform.position;
     }
 }
