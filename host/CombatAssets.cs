@@ -79,6 +79,7 @@ namespace Host
             return Scenes.Prefab(() =>
             {
                 var g = Scenes.Go(name);
+                g.layer = Scenes.RewardLayer;
                 g.AddComponent<Rigidbody>().freezeRotation = true;
                 g.AddComponent<SphereCollider>().radius = 0.2f;
                 var fly = g.AddComponent<KillRewardController>();

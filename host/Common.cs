@@ -13,6 +13,8 @@ namespace Host
     {
         // Layers as the project's tag manager names them.
         public const int PlayerLayer = 8, EnemyLayer = 9, MainWallLayer = 10, RicochetLayer = 11, PlayerRadarLayer = 12, EnemyBulletLayer = 13, BulletLayer = 14;
+        // The kill rewards' solid bodies: they lie on the floor and stop at walls, but never push the player.
+        public const int RewardLayer = 15;
 
         public static void Layers()
         {
@@ -24,8 +26,9 @@ namespace Host
             LayerMask.Define(EnemyBulletLayer, "EnemyBullet");
             LayerMask.Define(BulletLayer, "Bullet");
             // The collision matrix: what senses the player (radars, pick-up zones) touches only the player; enemy bullets
-            // touch only the player and the walls; the player's bullets pass through the player.
+            // touch only the player and the walls; the player's bullets and the rewards' bodies pass through the player.
             Physics.IgnoreLayerCollision(BulletLayer, PlayerLayer);
+            Physics.IgnoreLayerCollision(RewardLayer, PlayerLayer);
             for (int layer = 0; layer < 32; layer++)
             {
                 if (layer != PlayerLayer) Physics.IgnoreLayerCollision(PlayerRadarLayer, layer);

@@ -214,6 +214,7 @@ public class Slytherin : Enemy
     public override void Death()
     {
         base.Death();
+        CancelInvoke("ReactDelay");                    // Отменяем запланированную реакцию на игрока.
 
         animController.Death();                        // Воспроизводим анимацию смерти
         PlaySFX(deathSFX);

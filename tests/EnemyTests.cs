@@ -186,6 +186,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASlytherinKilledWithinItsReactionDelayStaysStill()
+        {
+            var play = Arena();
+            var snake = Spawn<Slytherin>(EnemyType.Slytherin, 3, 3);
+            Assert.True(Until(play, 1, () => snake.target != null));
+            snake.Hit(1000, BulletType.Base);
+            play.Run("wait 1");
+            Assert.False(snake.walkingState.gameObject.activeSelf);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void TankStrafesFiresEightBulletsAndOnDeathThrowsMinesThatExplodeOnThePlayer()
         {
             var play = Arena();
